@@ -1,0 +1,48 @@
+namespace Elrevia.Delphi
+{
+    [TUnitName("Elrevia.Delphi.System")]
+    public class EConvertError : System.Exception {
+        static EConvertError() {
+            // Runs the Elrevia.Delphi.Units.System class constructor before this type is first
+            // used, so that unit is initialized before any EConvertError exists.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Delphi.Units.System).TypeHandle);
+        }
+        public EConvertError() {
+        }
+        public EConvertError(string message) : base(message) {
+        }
+        public EConvertError(string message, System.Exception innerException) : base(message, innerException) {
+        }
+        [System.CLSCompliant(false)]
+        [System.Runtime.InteropServices.ComVisible(false)]
+        public class MetaEConvertError : j {
+            public static EConvertError.MetaEConvertError bag;
+            public MetaEConvertError() {
+                // Ties this meta instance to EConvertError's type handle.
+                FInstanceTypeHandle = typeof(EConvertError).TypeHandle;
+            }
+            static MetaEConvertError() {
+                // The shared bag instance is created before EConvertError's class constructor is
+                // forced to run.
+                bag = new EConvertError.MetaEConvertError();
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(EConvertError).TypeHandle);
+            }
+            /// <summary>
+            /// Each overload mirrors one EConvertError constructor and returns a new instance typed
+            /// as object.
+            /// </summary>
+            public virtual object __n44d8890f883820620ec58307() {
+                object instance = new EConvertError();
+                return instance;
+            }
+            public virtual object __n44d8890f883820620ec58307(string message) {
+                object instance = new EConvertError(message);
+                return instance;
+            }
+            public virtual object __n44d8890f883820620ec58307(string message, System.Exception innerException) {
+                object instance = new EConvertError(message, innerException);
+                return instance;
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using Elrevia.Delphi;
+
+namespace Elrevia.Vcl
+{
+    /// <summary>
+    /// The alias maps this class reference to the nested type vt, and GetOriginalType returns that
+    /// same type.
+    /// </summary>
+    [TAlias(typeof(Elrevia.Vcl.TActionBarItem.vt))]
+    [TClassRef(typeof(Elrevia.Vcl.TActionBarItem))]
+    public class TActionBarItemClass : TAliasTypeBase
+    {
+        public Type GetOriginalType()
+        {
+            Type typeOfT = typeof(Elrevia.Vcl.TActionBarItem.vt);
+            return typeOfT;
+        }
+    }
+}

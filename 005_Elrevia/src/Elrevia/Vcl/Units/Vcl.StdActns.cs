@@ -1,0 +1,9 @@
+namespace Elrevia.Vcl.Units
+{
+    /// <summary>
+    /// Empty sealed holder; it declares no members.
+    /// </summary>
+    public sealed class StdActns
+    {
+    }
+}
