@@ -65,8 +65,8 @@ namespace CAD
     [StructLayout(LayoutKind.Auto)]
     public struct MyXy
     {
-        public Int32 dx;
-        public Int32 dy;
+        public Single dx;
+        public Single dy;
 
         static MyXy()
         {

@@ -7,6 +7,14 @@ namespace CAD
 	[Elrevia.Delphi.TUnitName("CAD")]
 	public partial class TMyLinkLine: TMyLine
 	{
+		internal int FStartSpNo;
+		internal int FStartSpPtId;
+		internal int FEndSpNo;
+		internal int FEndSpPtId;
+		internal TLinkLineDrawStyle FLinkLineDrawStyle;
+		internal bool IsAutoMode;
+		internal byte R;
+
 		internal override void Draging(Elrevia.Vcl.TCanvas MyCanvas, Elrevia.Vcl.TPoint FromP, Elrevia.Vcl.TPoint ToP)
 		{
 			base.Draging(MyCanvas, FromP, ToP);
@@ -30,7 +38,7 @@ namespace CAD
 			MyCanvas.Pen.Style = Elrevia.Vcl.TPenStyle.psClear;
 			// Handle boxes extend HotSize pixels on each side of the point. For example, HotSize 3
 			// spans 6 pixels. The pen is cleared so only the fill is painted.
-			MyCanvas.Rectangle(checked((int) Math.Round(APoint.X - Convert.ToDouble(((TMyCAD) Owner).HotSize))), checked((int) Math.Round(APoint.Y - Convert.ToDouble(((TMyCAD) Owner).HotSize))), checked((int) Math.Round(APoint.X + Convert.ToDouble(((TMyCAD) Owner).HotSize))), checked((int) Math.Round(APoint.Y + Convert.ToDouble(((TMyCAD) Owner).HotSize))));
+			MyCanvas.Rectangle(checked((int) Math.Round(APoint.X - Convert.ToDouble(((DrawingCanvas) Owner).HotSize))), checked((int) Math.Round(APoint.Y - Convert.ToDouble(((DrawingCanvas) Owner).HotSize))), checked((int) Math.Round(APoint.X + Convert.ToDouble(((DrawingCanvas) Owner).HotSize))), checked((int) Math.Round(APoint.Y + Convert.ToDouble(((DrawingCanvas) Owner).HotSize))));
 		}
 
 		internal void DrawCorner(Elrevia.Vcl.TCanvas MyCanvas, TMyPoint APoint)
@@ -47,21 +55,21 @@ namespace CAD
 			MyCanvas.Pen.Style = Elrevia.Vcl.TPenStyle.psClear;
 			// Corner handles are diamonds with a half-diagonal of HotSize. Midpoint and end
 			// handles are squares.
-			p[0].X = checked((int) Math.Round(APoint.X - Convert.ToDouble(((TMyCAD) Owner).HotSize)));
+			p[0].X = checked((int) Math.Round(APoint.X - Convert.ToDouble(((DrawingCanvas) Owner).HotSize)));
 			p[0].Y = checked((int) Math.Round(APoint.Y));
 			p[1].X = checked((int) Math.Round(APoint.X));
-			p[1].Y = checked((int) Math.Round(APoint.Y - Convert.ToDouble(((TMyCAD) Owner).HotSize)));
-			p[2].X = checked((int) Math.Round(APoint.X + Convert.ToDouble(((TMyCAD) Owner).HotSize)));
+			p[1].Y = checked((int) Math.Round(APoint.Y - Convert.ToDouble(((DrawingCanvas) Owner).HotSize)));
+			p[2].X = checked((int) Math.Round(APoint.X + Convert.ToDouble(((DrawingCanvas) Owner).HotSize)));
 			p[2].Y = checked((int) Math.Round(APoint.Y));
 			p[3].X = checked((int) Math.Round(APoint.X));
-			p[3].Y = checked((int) Math.Round(APoint.Y + Convert.ToDouble(((TMyCAD) Owner).HotSize)));
+			p[3].Y = checked((int) Math.Round(APoint.Y + Convert.ToDouble(((DrawingCanvas) Owner).HotSize)));
 			MyCanvas.Polygon(p);
 		}
 
 		internal void DrawHalfCircle(Elrevia.Vcl.TCanvas MyCanvas, TMyPoint CenterPoint)
 		{
 			int coordinate;
-			coordinate = checked((int) Math.Round(Convert.ToDouble(R) * ((TMyCAD) Owner).Zoom));
+			coordinate = checked((int) Math.Round(Convert.ToDouble(R) * ((DrawingCanvas) Owner).Zoom));
 			// The arc runs counterclockwise from the right edge to just past the left edge. On a
 			// y-down canvas that is the half above the horizontal line. The -1 and +1 on the end
 			// point keep the start and end from coinciding.
@@ -131,7 +139,7 @@ namespace CAD
 			{
 				Units.CAD.SetDrawLockedHotMode(MyCanvas);
 			}
-			MyCanvas.Rectangle(checked((int) Math.Round(APoint.X - Convert.ToDouble(((TMyCAD) Owner).HotSize))), checked((int) Math.Round(APoint.Y - Convert.ToDouble(((TMyCAD) Owner).HotSize))), checked((int) Math.Round(APoint.X + Convert.ToDouble(((TMyCAD) Owner).HotSize))), checked((int) Math.Round(APoint.Y + Convert.ToDouble(((TMyCAD) Owner).HotSize))));
+			MyCanvas.Rectangle(checked((int) Math.Round(APoint.X - Convert.ToDouble(((DrawingCanvas) Owner).HotSize))), checked((int) Math.Round(APoint.Y - Convert.ToDouble(((DrawingCanvas) Owner).HotSize))), checked((int) Math.Round(APoint.X + Convert.ToDouble(((DrawingCanvas) Owner).HotSize))), checked((int) Math.Round(APoint.Y + Convert.ToDouble(((DrawingCanvas) Owner).HotSize))));
 		}
 
 		internal override Elrevia.Vcl.TCursor GetMouseCursor(int x, int y)
@@ -165,7 +173,7 @@ namespace CAD
 			// while drawing or resizing.
 			if (GetMouseCursor == Elrevia.Vcl.TCursor.crCross)
 			{
-				TMyCAD cad = (TMyCAD) Owner;
+				DrawingCanvas cad = (DrawingCanvas) Owner;
 				if ((cad.FActionTool == TActionTools.dtDrawing) || (cad.FActionTool == TActionTools.dtResizing))
 				{
 					int Limit = default(int);
@@ -198,7 +206,7 @@ namespace CAD
 		{
 			int InWhichHot = default(int);
 			int Id;
-			if (((TMyCAD) Owner).ShapeTool == TDrawTool.SpRotateSelecting)
+			if (((DrawingCanvas) Owner).ShapeTool == TDrawTool.SpRotateSelecting)
 			{
 				// In rotate-selecting mode this returns -1 before SelectedHotId is cleared, so the
 				// previous selection is kept.
@@ -214,7 +222,7 @@ namespace CAD
 					Limit++;
 					do
 					{
-						if (Elrevia.Vcl.Units.Types.PtInRect(Units.CAD.ExpandRect(Units.CAD.PtToARect(Units.CAD.MyPtToPt(GetPointInZoom(Id)), Units.CAD.MyPtToPt(GetPointInZoom(Id))), ((TMyCAD) Owner).HotSize), APoint))
+						if (Elrevia.Vcl.Units.Types.PtInRect(Units.CAD.ExpandRect(Units.CAD.PtToARect(Units.CAD.MyPtToPt(GetPointInZoom(Id)), Units.CAD.MyPtToPt(GetPointInZoom(Id))), ((DrawingCanvas) Owner).HotSize), APoint))
 						{
 							// A later match overwrites an earlier one. The segment loop runs after
 							// the corner loop, so when a midpoint and a corner overlap, the
@@ -235,7 +243,7 @@ namespace CAD
 						TMyPoint p = default(TMyPoint);
 						p.X = checked((float) ((double) (GetPointInZoom(Id).X + (GetPointInZoom(Id + 1).X - GetPointInZoom(Id).X) / 2d)));
 						p.Y = checked((float) ((double) (GetPointInZoom(Id).Y + (GetPointInZoom(Id + 1).Y - GetPointInZoom(Id).Y) / 2d)));
-						if (Elrevia.Vcl.Units.Types.PtInRect(Units.CAD.ExpandRect(Units.CAD.PtToARect(Units.CAD.MyPtToPt(p), Units.CAD.MyPtToPt(p)), ((TMyCAD) Owner).HotSize), APoint))
+						if (Elrevia.Vcl.Units.Types.PtInRect(Units.CAD.ExpandRect(Units.CAD.PtToARect(Units.CAD.MyPtToPt(p), Units.CAD.MyPtToPt(p)), ((DrawingCanvas) Owner).HotSize), APoint))
 						{
 							// Handle ids share one number space. Corners use 0..Count-1 and
 							// segment midpoints use Count+segment. For example, with 4 points the
@@ -400,6 +408,11 @@ namespace CAD
 		internal void SetStartSpPtId([In] int Value)
 		{
 			FStartSpPtId = Value;
+		}
+
+		internal void SetLinkLineDrawStyle([In] TLinkLineDrawStyle Value)
+		{
+			FLinkLineDrawStyle = Value;
 		}
 
 		internal override void Sizing(Elrevia.Vcl.TCanvas MyCanvas, Elrevia.Vcl.TPoint FromP, Elrevia.Vcl.TPoint ToP)
@@ -605,7 +618,7 @@ namespace CAD
 		/// -1 in the shape numbers and point ids means the end is not attached. The draw style is
 		/// taken from the owner's current setting.
 		/// </summary>
-		public TMyLinkLine(TMyCAD AOwner): base(AOwner)
+		public TMyLinkLine(DrawingCanvas AOwner): base(AOwner)
 		{
 			FStartSpNo = -1;
 			FEndSpNo = -1;
@@ -641,7 +654,7 @@ namespace CAD
 			// Draw merges points every time it paints, so painting itself can change the stored
 			// point list.
 			MergePoints();
-			if (!((TMyCAD) Owner).FCrossLine)
+			if (!((DrawingCanvas) Owner).FCrossLine)
 			{
 				Limit = GetPointsCount() - 2;
 				if (Limit >= (Id = 0))
@@ -685,8 +698,8 @@ namespace CAD
 								// drawn only when the whole gap fits between the current start and
 								// the segment end. Otherwise the crossing is skipped and the line
 								// runs straight through.
-								LeftPt = Units.CAD.MyPoint(checked((float) (CrossPt.X - (double) checked((long) Math.Round(Convert.ToDouble(R) * ((TMyCAD) Owner).Zoom)))), StartPt.Y);
-								RightPt = Units.CAD.MyPoint(checked((float) (CrossPt.X + (double) checked((long) Math.Round(Convert.ToDouble(R) * ((TMyCAD) Owner).Zoom)))), StartPt.Y);
+								LeftPt = Units.CAD.MyPoint(checked((float) (CrossPt.X - (double) checked((long) Math.Round(Convert.ToDouble(R) * ((DrawingCanvas) Owner).Zoom)))), StartPt.Y);
+								RightPt = Units.CAD.MyPoint(checked((float) (CrossPt.X + (double) checked((long) Math.Round(Convert.ToDouble(R) * ((DrawingCanvas) Owner).Zoom)))), StartPt.Y);
 								if ((SegEnd.X > RightPt.X) && (LeftPt.X > StartPt.X))
 								{
 									Units.CAD.LineDraw(this, MyCanvas, StartPt, LeftPt);
@@ -736,7 +749,7 @@ namespace CAD
 			{
 				// FEndSpNo is used directly as an index into MyShapes, so it has to stay in step
 				// with that list. FEndSpPtId picks the link point on that shape.
-				GetEndPoint = ((TMyCAD) Owner).MyShapes[FEndSpNo].GetLinkPointInZoom(FEndSpPtId);
+				GetEndPoint = ((DrawingCanvas) Owner).MyShapes[FEndSpNo].GetLinkPointInZoom(FEndSpPtId);
 			}
 			return GetEndPoint;
 		}
@@ -750,7 +763,7 @@ namespace CAD
 			}
 			else
 			{
-				GetEndShape = ((TMyCAD) Owner).MyShapes[FEndSpNo];
+				GetEndShape = ((DrawingCanvas) Owner).MyShapes[FEndSpNo];
 			}
 			return GetEndShape;
 		}
@@ -766,7 +779,7 @@ namespace CAD
 			{
 				// Same as the end point. An attached start follows the shape's link point, not the
 				// stored first point.
-				GetStartPoint = ((TMyCAD) Owner).MyShapes[FStartSpNo].GetLinkPointInZoom(FStartSpPtId);
+				GetStartPoint = ((DrawingCanvas) Owner).MyShapes[FStartSpNo].GetLinkPointInZoom(FStartSpPtId);
 			}
 			return GetStartPoint;
 		}
@@ -780,7 +793,7 @@ namespace CAD
 			}
 			else
 			{
-				GetStartShape = ((TMyCAD) Owner).MyShapes[FStartSpNo];
+				GetStartShape = ((DrawingCanvas) Owner).MyShapes[FStartSpNo];
 			}
 			return GetStartShape;
 		}
@@ -800,7 +813,7 @@ namespace CAD
 			FEndSpNo = Value;
 			AStream.ReadBuffer(ref Value, 4);
 			FEndSpPtId = Value;
-			Version = Elrevia.Vcl.Units.SysUtils.Trim(((TMyCAD) Owner).FDiskFileVersion);
+			Version = Elrevia.Vcl.Units.SysUtils.Trim(((DrawingCanvas) Owner).FDiskFileVersion);
 			// Only files with these version tags carry the style byte. Other files keep the style
 			// set by the constructor. SaveToStream always writes the byte.
 			if ((Version == "XP.5") || (Version == "XP.6") || (Version == "XP.7") || (Version == "XP.8") || (Version == "XP.9") || (Version == "XP.a"))
@@ -917,12 +930,12 @@ namespace CAD
 			bool FindCrossPoints = default(bool);
 			TMyShape tmpShape;
 			int Id, i, ShapeLimit, PointLimit;
-			TMyCAD tmpOwner;
+			DrawingCanvas tmpOwner;
 			FindCrossPoints = false;
 			// CenterPts is reset on every call. An empty array with false means no crossing was
 			// found.
 			CenterPts = new TMyPoint[0];
-			tmpOwner = (TMyCAD) Self.Owner;
+			tmpOwner = (DrawingCanvas) Self.Owner;
 			// Only horizontal segments get arcs. They are checked against vertical segments of
 			// every link line in WillDrawShapesNo, including this one. The comparisons are strict,
 			// so a crossing exactly at an endpoint is not counted.
@@ -1033,7 +1046,7 @@ namespace CAD
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMyLinkLine).TypeHandle);
 			}
 
-			public override object CreateShape(TMyCAD AOwner)
+			public override object CreateShape(DrawingCanvas AOwner)
 			{
 				object CreateShape = default(object);
 				CreateShape = new TMyLinkLine(AOwner);

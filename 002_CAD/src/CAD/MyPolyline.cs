@@ -33,13 +33,13 @@ public partial class TMyPolyLine: TMyLine
 		Result = false;
 		return Result;
 	}
-	public TMyPolyLine(TMyCAD AOwner): base (AOwner)
+	public TMyPolyLine(DrawingCanvas AOwner): base (AOwner)
 	{
 		FArrowStyle = TArrowStyle.ANone;
 	}
 	public void AppendPoint(TPoint APoint)
 	{
-		TMyCAD MyCAD = (TMyCAD) Owner;
+		DrawingCanvas MyCAD = (DrawingCanvas) Owner;
 		// Converts a screen point into drawing coordinates by mirroring the Y axis, the X axis, or
 		// both, against the owner's size, depending on the axis mode; other modes leave the point
 		// unchanged.
@@ -62,10 +62,11 @@ public partial class TMyPolyLine: TMyLine
 	[System.Runtime.InteropServices.ComVisible(false)]
 	public partial class PolyLineClassInfo: TMyLine.LineClassInfo
 	{
+		public static TMyPolyLine.PolyLineClassInfo PolyLineInstance;
 		public PolyLineClassInfo()
 		{
 			FInstanceTypeHandle = typeof(TMyPolyLine).TypeHandle;
-			FClassParent = TMyLine.LineClassInfo.LineInstance;
+			FClassParent = TMyLine.LineClassInfo.Instance;
 		}
 		static PolyLineClassInfo()
 		{
@@ -73,7 +74,7 @@ public partial class TMyPolyLine: TMyLine
 			// instance.
 			PolyLineInstance = new TMyPolyLine.PolyLineClassInfo();
 		}
-		public override object CreateShape(TMyCAD AOwner)
+		public override object CreateShape(DrawingCanvas AOwner)
 		{
 			object Result = new TMyPolyLine(AOwner);
 			return Result;
@@ -85,7 +86,7 @@ public partial class TMyPolygon: TMyPolyLine
 {
 	internal override void DrawHot(TCanvas MyCanvas)
 	{
-		if (((TMyCAD) Owner).HotShow)
+		if (((DrawingCanvas) Owner).HotShow)
 		{ for (int i = 0; i <= GetPointsCount() - 2; ++i)
 			{ CAD.Units.CAD.DrawSquare(this , MyCanvas , GetPointInZoom(i)); }
 			CAD.Units.CAD.DrawDiamond(this , MyCanvas , ZoomedValuePt(TextOutPoint), TColor.clYellow);
@@ -114,10 +115,10 @@ public partial class TMyPolygon: TMyPolyLine
 		{
 			// Finishing needs the cursor within HotSize of the first vertex, or of the one before
 			// the trailing point, on both axes.
-			if (System.Math.Abs(msMovPt.X - GetPointInZoom(0).X) < ((TMyCAD) Owner).HotSize && System.Math.Abs(msMovPt.Y - GetPointInZoom(0).Y) < ((TMyCAD) Owner).HotSize)
+			if (System.Math.Abs(msMovPt.X - GetPointInZoom(0).X) < ((DrawingCanvas) Owner).HotSize && System.Math.Abs(msMovPt.Y - GetPointInZoom(0).Y) < ((DrawingCanvas) Owner).HotSize)
 			Result = true;
 			else
-			if (System.Math.Abs(msMovPt.X - GetPointInZoom(GetPointsCount() - 2).X) < ((TMyCAD) Owner).HotSize && System.Math.Abs(msMovPt.Y - GetPointInZoom(GetPointsCount() - 2).Y) < ((TMyCAD) Owner).HotSize)
+			if (System.Math.Abs(msMovPt.X - GetPointInZoom(GetPointsCount() - 2).X) < ((DrawingCanvas) Owner).HotSize && System.Math.Abs(msMovPt.Y - GetPointInZoom(GetPointsCount() - 2).Y) < ((DrawingCanvas) Owner).HotSize)
 			Result = true;
 			else
 			Result = false;
@@ -179,13 +180,14 @@ public partial class TMyPolygon: TMyPolyLine
 		TestPts = new TPoint[0];
 		DrawInfo(MyCanvas);
 	}
-	public TMyPolygon(TMyCAD AOwner): base (AOwner)
+	public TMyPolygon(DrawingCanvas AOwner): base (AOwner)
 	{
 	}
 	[System.Runtime.InteropServices.ComVisible(false)]
 	[CLSCompliant(false)]
 	public partial class PolygonClassInfo: TMyPolyLine.PolyLineClassInfo
 	{
+		public static TMyPolygon.PolygonClassInfo PolygonInstance;
 		public PolygonClassInfo()
 		{
 			FInstanceTypeHandle = typeof(TMyPolygon).TypeHandle;
@@ -195,7 +197,7 @@ public partial class TMyPolygon: TMyPolyLine
 		{
 			PolygonInstance = new TMyPolygon.PolygonClassInfo();
 		}
-		public override object CreateShape(TMyCAD AOwner)
+		public override object CreateShape(DrawingCanvas AOwner)
 		{
 			object Result = new TMyPolygon(AOwner);
 			return Result;

@@ -19,18 +19,20 @@ namespace CAD
 
         #region Объявление функцональных частей
 
-        public TMyEllipse(TMyCAD AOwner)
+        public TMyEllipse(DrawingCanvas AOwner)
             : base(AOwner)
         {
         }
 
         [ComVisible(false), CLSCompliant(false)]
-        public partial class EllipseFactory : TMyRectangle.ClassFactory
+        public partial class EllipseFactory : TMyRectangle.RectangleFactory
         {
+            public static TMyEllipse.EllipseFactory de;
+
             public EllipseFactory()
             {
                 FInstanceTypeHandle = typeof(TMyEllipse).TypeHandle;
-                FClassParent = TMyRectangle.ClassFactory.db;
+                FClassParent = TMyRectangle.RectangleFactory.Instance;
             }
 
             static EllipseFactory()
@@ -39,7 +41,7 @@ namespace CAD
                 RuntimeHelpers.RunClassConstructor(typeof(TMyEllipse).TypeHandle);
             }
 
-            public override object CreateShape(TMyCAD AOwner)
+            public override object CreateShape(DrawingCanvas AOwner)
             {
                 return new TMyEllipse(AOwner);
             }
@@ -76,8 +78,8 @@ namespace CAD
             P.Y = (float)((double)P.Y + (double)dy);
             AngleRad = FAngle;
             // w and h are the zoomed half-axes.
-            w = GetMyWidth() * (Owner as TMyCAD).Zoom / 2d;
-            h = GetMyHeight() * (Owner as TMyCAD).Zoom / 2d;
+            w = GetMyWidth() * (Owner as DrawingCanvas).Zoom / 2d;
+            h = GetMyHeight() * (Owner as DrawingCanvas).Zoom / 2d;
             co = Elrevia.Delphi.Units.System.Cos(AngleRad);
             sn = Elrevia.Delphi.Units.System.Sin(AngleRad);
             Elrevia.Vcl.Units.Windows.BeginPath(MyCanvas.Handle);
@@ -137,8 +139,8 @@ namespace CAD
 
 
             AngleRad = FAngle;
-            w = GetMyWidth() * (Owner as TMyCAD).Zoom / 2d;
-            h = GetMyHeight() * (Owner as TMyCAD).Zoom / 2d;
+            w = GetMyWidth() * (Owner as DrawingCanvas).Zoom / 2d;
+            h = GetMyHeight() * (Owner as DrawingCanvas).Zoom / 2d;
             co = Elrevia.Delphi.Units.System.Cos(AngleRad);
             sn = Elrevia.Delphi.Units.System.Sin(AngleRad);
 
@@ -174,13 +176,13 @@ namespace CAD
             w = GetMyWidth() / 2d;
             h = GetMyHeight() / 2d;
 
-            double w0 = (Owner as TMyCAD).Ratio;
+            double w0 = (Owner as DrawingCanvas).Ratio;
             UInchw = w0 * w0;
 
             PixelsPerInch2 = Elrevia.Vcl.Units.Forms.Screen.PixelsPerInch * Elrevia.Vcl.Units.Forms.Screen.PixelsPerInch;
 
             // If the unit matches no case, s keeps just the "Area=" prefix.
-            switch ((Owner as TMyCAD).TheUNIT)
+            switch ((Owner as DrawingCanvas).TheUNIT)
             {
                 case TUnits.mm:
                     s = s + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { UInchw / PixelsPerInch2 * 3.141592653589793238462643383 * w * h * 25.4 * 25.4 }) + "mm2";

@@ -8,6 +8,11 @@ namespace CAD
 {
 	public partial class TMyLine : TMyShape
 	{
+		internal int FArrowAngle;
+		internal byte FArrowLength;
+		internal byte FArrowOffset;
+		internal TArrowStyle FArrowStyle;
+
 		/// <summary>
 		/// Previews a move without changing the stored points: each segment is drawn shifted by the
 		/// mouse delta, so a line of N points draws N-1 segments and a single point draws nothing.
@@ -33,14 +38,14 @@ namespace CAD
 		/// </summary>
 		internal override void  DrawHot(TCanvas MyCanvas)
 		{
-			if (((TMyCAD) Owner).HotShow)
+			if (((DrawingCanvas) Owner).HotShow)
 			{
 				int APointIndex, tempFor1;
 
 				tempFor1 = GetPointsCount() - 1;
 				for (APointIndex = 0; APointIndex <= tempFor1; APointIndex++)
 					CAD.Units.CAD.DrawSquare((TMyShape) this, MyCanvas, GetPointInZoom(APointIndex));
-				CAD.Units.CAD.DrawDiamond((TMyShape) this, MyCanvas, ZoomedValuePt( this.TextOutPoint), TColors.clYellow);
+				CAD.Units.CAD.DrawDiamond((TMyShape) this, MyCanvas, ZoomedValuePt( this.TextOutPoint), TColor.clYellow);
 			}
 		}
 		
@@ -64,7 +69,7 @@ namespace CAD
 
 			// The zoomed length is cast to byte, so the arrowhead size must stay within 0..255
 			// pixels; for example, length 20 at zoom 1.5 gives 30.
-			tp = CAD.Units.CAD.GetTriangle(b, a, (float) (ArrowAngle * Math.PI / 180), (byte)Math.Round((uint)ArrowLength * ((TMyCAD)Owner).Zoom));
+			tp = CAD.Units.CAD.GetTriangle(b, a, (float) (ArrowAngle * Math.PI / 180), (byte)Math.Round((uint)ArrowLength * ((DrawingCanvas)Owner).Zoom));
 
 			TPoint[] Vertices = {CAD.Units.CAD.MyPtToPt(b), CAD.Units.CAD.MyPtToPt(tp.StartPoint), CAD.Units.CAD.MyPtToPt(tp.EndPoint) };
 			MyCanvas.Polygon(Vertices);
@@ -82,7 +87,7 @@ namespace CAD
 			for (int PointIndex = 0; PointIndex <= tempFor1; PointIndex++)
 			{
 				r = CAD.Units.CAD.PtToARect(CAD.Units.CAD.MyPtToPt(GetPointInZoom(PointIndex)), CAD.Units.CAD.MyPtToPt(GetPointInZoom(PointIndex)));
-				if (Elrevia.Vcl.Units.Types.PtInRect(CAD.Units.CAD.ExpandRect(r, ((TMyCAD) Owner).HotSize), APoint))
+				if (Elrevia.Vcl.Units.Types.PtInRect(CAD.Units.CAD.ExpandRect(r, ((DrawingCanvas) Owner).HotSize), APoint))
 					SelectedHotId = PointIndex;
 			}
 			int result = SelectedHotId;
@@ -255,9 +260,9 @@ namespace CAD
 		/// New lines take their arrow settings from the owning canvas, so defaults follow the
 		/// canvas.
 		/// </summary>
-		public TMyLine(TMyCAD AOwner):base(AOwner)
+		public TMyLine(DrawingCanvas AOwner):base(AOwner)
 		{
-			if (Owner is TMyCAD)
+			if (Owner is DrawingCanvas)
 			{
 				ArrowOffset = AOwner.ArrowOffset;
 				ArrowLength = AOwner.ArrowLength;
@@ -473,13 +478,13 @@ namespace CAD
 		}
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]
-		public class LineClassInfo:TMyShape.ShapeMetaclass {
+		public class LineClassInfo:TMyShape.ShapeClassRef {
 			public static LineClassInfo Instance;
 
 			public LineClassInfo(): base()
 			{
 				FInstanceTypeHandle = typeof(TMyLine).TypeHandle;
-				FClassParent = TMyShape.ShapeMetaclass.ParentClassInfo;
+				FClassParent = TMyShape.ShapeClassRef.Shared;
 			}
 			
 			static LineClassInfo()
@@ -487,7 +492,7 @@ namespace CAD
 				Instance = new TMyLine.LineClassInfo();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof( TMyLine).TypeHandle);
 			}
-			public override object CreateShape(TMyCAD AOwner)
+			public override object CreateShape(DrawingCanvas AOwner)
 			{
 				object result = new TMyLine(AOwner);
 				return result;

@@ -26,10 +26,10 @@ namespace CAD
 
             P = GetCenterPoint();
 
-            I = ((TMyCAD)this.Owner).IsBreakLineByAPoint(ref P, ref Line, null);
+            I = ((DrawingCanvas)this.Owner).IsBreakLineByAPoint(ref P, ref Line, null);
             if (I > -1)
             {
-                ((TMyCAD)this.Owner).BreakLineByAPoint(P, Line, I, this);
+                ((DrawingCanvas)this.Owner).BreakLineByAPoint(P, Line, I, this);
                 // Points must be cleared first, because AddPointByMouse adds corners only when the
                 // shape has none.
                 CAD.Units.CAD.RemoveAllPoints(this);
@@ -90,7 +90,7 @@ namespace CAD
         /// <summary>
         /// Keeps the 8-unit default size from TMyLinkPoint.
         /// </summary>
-        public TMyLineLinkLine(CAD.TMyCAD AOwner) : base(AOwner)
+        public TMyLineLinkLine(CAD.DrawingCanvas AOwner) : base(AOwner)
         {
 
         }
@@ -98,6 +98,8 @@ namespace CAD
         [ComVisible(false), CLSCompliant(false)]
         public partial class LineLinkLineFactory : global::CAD.TMyLinkPoint.LinkPointFactory
         {
+            public static global::CAD.TMyLineLinkLine.LineLinkLineFactory dd;
+
             /// <summary>
             /// Registers this type under the link point factory dc.
             /// </summary>
@@ -114,7 +116,7 @@ namespace CAD
                 RuntimeHelpers.RunClassConstructor(typeof(global::CAD.TMyLineLinkLine).TypeHandle);
             }
 
-            public override object CreateShape(global::CAD.TMyCAD AOwner)
+            public override object CreateShape(global::CAD.DrawingCanvas AOwner)
             {
                 object result;
 

@@ -15,6 +15,8 @@ using CAD.Units;
 namespace CAD {
     [global::Elrevia.Delphi.TUnitName("CAD")]
     public partial class TMyLinkPoint : TMyRectangle {
+        internal byte FSize;
+
         /// <summary>
         /// Draws the marker preview as a circle of Size pixels anchored at FromP; ToP does not
         /// affect it.
@@ -31,7 +33,7 @@ namespace CAD {
         /// <summary>
         /// A new marker is 8 units across until Size is set or a saved value is loaded.
         /// </summary>
-        public TMyLinkPoint(CAD.TMyCAD AOwner) : base(AOwner)
+        public TMyLinkPoint(CAD.DrawingCanvas AOwner) : base(AOwner)
         {
             FSize = (byte)8;
         }
@@ -75,7 +77,7 @@ namespace CAD {
 
             if (GetPointsCount() == 0)
             {
-                HalfSize = this.Size * (this.Owner as TMyCAD).FZoom / 2d;
+                HalfSize = this.Size * (this.Owner as DrawingCanvas).FZoom / 2d;
                 //координаты прямоугольника
                 AddPoint(CAD.Units.CAD.MyPoint((float)(APoint.X - HalfSize), (float)(APoint.Y - HalfSize)));
                 AddPoint(CAD.Units.CAD.MyPoint((float)(APoint.X + HalfSize), (float)(APoint.Y - HalfSize)));
@@ -144,15 +146,17 @@ namespace CAD {
 
 
         [ComVisible(false), CLSCompliant(false)]
-        public partial class LinkPointFactory : global::CAD.TMyRectangle.ClassFactory
+        public partial class LinkPointFactory : global::CAD.TMyRectangle.RectangleFactory
         {
+            public static global::CAD.TMyLinkPoint.LinkPointFactory dc;
+
             /// <summary>
             /// Registers TMyLinkPoint as a child of the rectangle factory db.
             /// </summary>
             public LinkPointFactory()
             {
                 this.FInstanceTypeHandle = typeof(global::CAD.TMyLinkPoint).TypeHandle;
-                this.FClassParent = global::CAD.TMyRectangle.ClassFactory.db;
+                this.FClassParent = global::CAD.TMyRectangle.RectangleFactory.Instance;
             }
 
             /// <summary>
@@ -165,7 +169,7 @@ namespace CAD {
                 RuntimeHelpers.RunClassConstructor(typeof(global::CAD.TMyLinkPoint).TypeHandle);
             }
 
-            public override object CreateShape(global::CAD.TMyCAD AOwner)
+            public override object CreateShape(global::CAD.DrawingCanvas AOwner)
             {
                 object result;
 

@@ -4,10 +4,11 @@ namespace CAD {
     using Elrevia.Delphi.Units;
     using Elrevia.Vcl;
     using Elrevia.Vcl.Units;
+    using Math = System.Math;
 
     [TUnitName("CAD")]
     public class TMyPolyBezier : TMyShape {
-        public TMyPolyBezier(TMyCAD AOwner) : base(AOwner) {
+        public TMyPolyBezier(DrawingCanvas AOwner) : base(AOwner) {
         }
 
         /// <summary>
@@ -36,7 +37,7 @@ namespace CAD {
         /// Handles are drawn only while the owner's HotShow flag is set.
         /// </summary>
         internal override void DrawHot(TCanvas MyCanvas) {
-            if (((TMyCAD)Owner).HotShow) {
+            if (((DrawingCanvas)Owner).HotShow) {
                 int I;
                 var loopTemp2 = GetPointsCount() - 1;
                 for (I = 0; I <= loopTemp2; I++) {
@@ -90,7 +91,7 @@ namespace CAD {
             SelectedHotId = -1;
             var loopTemp5 = GetPointsCount() - 1;
             for (I = 0; I <= loopTemp5; I++) {
-                if (Types.PtInRect(CAD.Units.CAD.ExpandRect(CAD.Units.CAD.PtToARect(CAD.Units.CAD.MyPtToPt(GetPointInZoom(I)), CAD.Units.CAD.MyPtToPt(GetPointInZoom(I))), ((TMyCAD)Owner).HotSize),
+                if (Types.PtInRect(CAD.Units.CAD.ExpandRect(CAD.Units.CAD.PtToARect(CAD.Units.CAD.MyPtToPt(GetPointInZoom(I)), CAD.Units.CAD.MyPtToPt(GetPointInZoom(I))), ((DrawingCanvas)Owner).HotSize),
                 APoint)) {
                     SelectedHotId = I;
                 }
@@ -370,10 +371,10 @@ namespace CAD {
             if (Step2 == 4 || Step2 > 4 && (Step2 - 4) % 3 == 0) {
                 // The preview is drawn once before and once after the point list changes, so the
                 // canvas follows the new layout.
-                Drawing(((TMyCAD)Owner).Canvas, Types.Point(0, 0), APoint);
+                Drawing(((DrawingCanvas)Owner).Canvas, Types.Point(0, 0), APoint);
                 AddPoint(GetPointInZoom(Step2 - 1));
                 SetPoint(Step2 - 1, LineCenterPoint(GetPoint(Step2 - 2), GetPoint(Step2 - 1)));
-                Drawing(((TMyCAD)Owner).Canvas, Types.Point(0, 0), APoint);
+                Drawing(((DrawingCanvas)Owner).Canvas, Types.Point(0, 0), APoint);
             }
         }
 

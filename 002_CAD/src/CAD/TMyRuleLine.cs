@@ -18,13 +18,17 @@ namespace CAD
     [global::Elrevia.Delphi.TUnitName("CAD")]
     public partial class TMyRuleLine : TMyLine
     {
+        internal string FUserInfo;
+        internal bool FShowUserInfo;
+        internal TTickStyle FTickStyle;
+
         #region Объявление функцональных частей
 
         /// <summary>
         /// Defaults are size 8 font, 10 for the arrow angle, 20 for the arrow length, arrows at
         /// both ends, line ticks, and the measured length shown as the label.
         /// </summary>
-        public TMyRuleLine(TMyCAD AOwner) : base(AOwner)
+        public TMyRuleLine(DrawingCanvas AOwner) : base(AOwner)
         {
             Font.Size = (byte)8;
             FArrowAngle = (byte)10;
@@ -37,11 +41,13 @@ namespace CAD
         [ComVisible(false), CLSCompliant(false)]
         public partial class RuleLineFactory : TMyLine.LineClassInfo
         {
+            public static TMyRuleLine.RuleLineFactory df;
+
             public RuleLineFactory()
             {
                 FInstanceTypeHandle = typeof(CAD.TMyRuleLine).TypeHandle;
                 // Registers this type under the line factory cz.
-                FClassParent = TMyLine.LineClassInfo.cz;
+                FClassParent = TMyLine.LineClassInfo.Instance;
             }
 
             static RuleLineFactory()
@@ -50,7 +56,7 @@ namespace CAD
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMyRuleLine).TypeHandle);
             }
 
-            public override object CreateShape(TMyCAD AOwner)
+            public override object CreateShape(DrawingCanvas AOwner)
             {
                return new TMyRuleLine(AOwner); 
             }
@@ -183,14 +189,14 @@ namespace CAD
 
             // Centres the text along the levelled line and sets it 3 pixels above it.
             DrawPoint.X = (float)(System.Math.Min(AFrom.X, ATo.X) +
-              (CAD.Units.CAD.GetLengthinPixel(AFrom, ATo) - CAD.Units.CAD.GetTextWidthHeight(MyCanvas, DrawStr, FFont, 0.0, ((TMyCAD)this.Owner).FZoom).X) / 2.0);
+              (CAD.Units.CAD.GetLengthinPixel(AFrom, ATo) - CAD.Units.CAD.GetTextWidthHeight(MyCanvas, DrawStr, FFont, 0.0, ((DrawingCanvas)this.Owner).FZoom).X) / 2.0);
 
-            DrawPoint.Y = (float)((double)AFrom.Y - (double)CAD.Units.CAD.GetTextWidthHeight(MyCanvas, DrawStr, FFont, 0.0, ((TMyCAD)this.Owner).FZoom).Y - 3.0);
+            DrawPoint.Y = (float)((double)AFrom.Y - (double)CAD.Units.CAD.GetTextWidthHeight(MyCanvas, DrawStr, FFont, 0.0, ((DrawingCanvas)this.Owner).FZoom).Y - 3.0);
 
             DrawPoint = CAD.Units.CAD.RotateAPoint(DrawPoint, GetCenterPointInZoom(), angle);
 
 
-            CAD.Units.CAD.MyLogTextOut(MyCanvas, (int)Math.Round((double)DrawPoint.X), (int)Math.Round((double)DrawPoint.Y), DrawStr, FFont, angle, ((TMyCAD)this.Owner).FZoom);
+            CAD.Units.CAD.MyLogTextOut(MyCanvas, (int)Math.Round((double)DrawPoint.X), (int)Math.Round((double)DrawPoint.Y), DrawStr, FFont, angle, ((DrawingCanvas)this.Owner).FZoom);
 
 
             Elrevia.Vcl.Units.Windows.DeleteObject(rgn);
@@ -235,7 +241,7 @@ namespace CAD
             // A null label is saved with length 0.
             L = FUserInfo == null ? 0 : FUserInfo.Length;
             AStream.WriteBuffer(L, 4);
-            ((TMyCAD)this.Owner).WriteStrBuffer(AStream, FUserInfo, (byte)L);
+            ((DrawingCanvas)this.Owner).WriteStrBuffer(AStream, FUserInfo, (byte)L);
         }
 
         [System.ComponentModel.Browsable(true)]

@@ -8,7 +8,7 @@ using Elrevia.Delphi;
 namespace StrsEdit
 {
     [TUnitName("StrsEdit")]
-    public class TStringsForm : TForm
+    public partial class TStringsForm : TForm
     {
         public TLabel lblCount;
         public TRichEdit reStrings;
@@ -65,7 +65,7 @@ namespace StrsEdit
         }
 
         [TIdentifier("CreateNew")]
-        public TStringsForm(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In, DefaultParameterValue(default(TCustomForm.FormCreateFlags))]TCustomForm.FormCreateFlags Variant)
+        public TStringsForm(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In, DefaultParameterValue(default(WriterFlags))]WriterFlags Variant)
             : base(AOwner, Dummy, Variant)
         {
         }

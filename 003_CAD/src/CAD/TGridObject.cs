@@ -10,8 +10,16 @@ using CAD.Units;
 namespace CAD
 {
     [TUnitName("CAD")]
-    public partial class TGridObject : MarshalByRefObject, IDisposable, Elrevia.Vcl.__n55dcf512b8b3d981086a5e3e
+    public partial class TGridObject : MarshalByRefObject, IDisposable, Elrevia.Delphi.IPersistentHelperMembers
     {
+        internal TColor FGridColor;
+        internal byte FGridHeight;
+        internal byte FGridPenSize;
+        internal bool FGridShow;
+        internal TGridType FGridType;
+        internal byte FGridWidth;
+        protected internal bool Disposed_;
+
         static TGridObject()
         {
             // Forces the unit's class constructor to run first, so unit-level initialization is
@@ -189,7 +197,7 @@ namespace CAD
 
         // Explicit interface declaration
 
-        void Elrevia.Vcl.__n55dcf512b8b3d981086a5e3e.AssignTo(MarshalByRefObject Dest)
+        void Elrevia.Delphi.IPersistentHelperMembers.AssignTo(MarshalByRefObject Dest)
         {
             // The explicit interface members forward to the virtual methods, so overrides in
             // subclasses are still reached through the interface.
@@ -202,7 +210,7 @@ namespace CAD
             return;
         }
 
-        void Elrevia.Vcl.__n55dcf512b8b3d981086a5e3e.DefineProperties(TFiler Filer)
+        void Elrevia.Delphi.IPersistentHelperMembers.DefineProperties(TFiler Filer)
         {
             DefineProperties(Filer);
         }
@@ -214,7 +222,7 @@ namespace CAD
             return Result;
         }
 
-        MarshalByRefObject Elrevia.Vcl.__n55dcf512b8b3d981086a5e3e.GetOwner()
+        MarshalByRefObject Elrevia.Delphi.IPersistentHelperMembers.GetOwner()
         {
             MarshalByRefObject Result;
             Result = GetOwner();
@@ -248,18 +256,20 @@ namespace CAD
             TObjectHelper.Free(this);
         }
 
-        [return: TAliasType(typeof(Elrevia.Delphi.__na21253d601aa31a4612b438b))]
-        public Elrevia.Delphi.__na21253d601aa31a4612b438b ClassType()
+        [return: TAliasType(typeof(Elrevia.Delphi.ClassReference))]
+        public Elrevia.Delphi.ClassReference ClassType()
         {
-            Elrevia.Delphi.__na21253d601aa31a4612b438b Result;
+            Elrevia.Delphi.ClassReference Result;
             Result = TObjectHelper.ClassType(this);
             return Result;
         }
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class MetaTGridObject : Elrevia.Delphi.__na21253d601aa31a4612b438b
+        public partial class MetaTGridObject : Elrevia.Delphi.ClassReference
         {
+            public static MetaTGridObject cx;
+
             static MetaTGridObject()
             {
                 // The metaclass singleton is created before the instance class constructor is
@@ -274,7 +284,7 @@ namespace CAD
                 FInstanceTypeHandle = typeof(CAD.TGridObject).TypeHandle;
             }
 
-            public virtual object __n44d8890f883820620ec58307()
+            public virtual object CreateInstance()
             {
                 object Result;
                 // Creates an instance through the public parameterless constructor, so instances
@@ -288,7 +298,7 @@ namespace CAD
         public static string ClassName(MetaTGridObject Self)
         {
             String Result;
-            Result = TObjectHelper.ClassName((Elrevia.Delphi.__na21253d601aa31a4612b438b)(Self));
+            Result = TObjectHelper.ClassName((Elrevia.Delphi.ClassReference)(Self));
             return Result;
         }
 
@@ -301,10 +311,10 @@ namespace CAD
         }
 
         [TMethod(4)]
-        [return: TAliasType(typeof(Elrevia.Delphi.__na21253d601aa31a4612b438b))]
-        public static Elrevia.Delphi.__na21253d601aa31a4612b438b ClassParent(MetaTGridObject Self)
+        [return: TAliasType(typeof(Elrevia.Delphi.ClassReference))]
+        public static Elrevia.Delphi.ClassReference ClassParent(MetaTGridObject Self)
         {
-            Elrevia.Delphi.__na21253d601aa31a4612b438b Result;
+            Elrevia.Delphi.ClassReference Result;
             Result = TObjectHelper.ClassParent(Self);
             return Result;
         }
@@ -318,7 +328,7 @@ namespace CAD
         }
 
         [TMethod(4)]
-        public static bool InheritsFrom(MetaTGridObject Self, Elrevia.Delphi.__na21253d601aa31a4612b438b AClass)
+        public static bool InheritsFrom(MetaTGridObject Self, Elrevia.Delphi.ClassReference AClass)
         {
             bool Result;
             Result = TObjectHelper.InheritsFrom(Self, AClass);

@@ -8,6 +8,20 @@ namespace CAD
     [TUnitName("CAD")]
     public partial struct TSavedShape
     {
+        public TMyShape SavedShape;
+        public string SavedAction;
+        public int SavedUndoRedoId;
+        public ShapeNameBuffer SavedShapeName;
+
+        /// <summary>
+        /// The saved shape's name: at most 255 bytes, zero-padded, in the 256-byte Data buffer
+        /// that __Initialize__ creates.
+        /// </summary>
+        public struct ShapeNameBuffer
+        {
+            public byte[] Data;
+        }
+
         static TSavedShape()
         {
             RuntimeHelpers.RunClassConstructor(typeof(CAD.Units.CAD).TypeHandle);

@@ -29,7 +29,7 @@ namespace CAD
         		/// <summary>
         		/// AOwner is passed straight to the DrawingCanvas constructor.
         		/// </summary>
-        		public override object CreateControl(System.ComponentModel.Component AOwner)
+        		public override object CreateInstance(System.ComponentModel.Component AOwner)
         		{
             			object result = new DrawingCanvas(AOwner);
             			return result;

@@ -299,7 +299,7 @@ namespace CAD
 			{
 				return new TMyPolygon(this);
 			}
-			else if (aSpTool == TDrawTool.SpNone)
+			else if (aSpTool == TDrawTool.SpLinkLine)
 			{
 				return new TMyLinkLine(this);
 			}
@@ -417,7 +417,7 @@ namespace CAD
 				{
 					ABitmap.Canvas.CopyRect(Elrevia.Vcl.Units.Types.Rect(OffSetX, OffSetY, Width + OffSetX, Height + OffSetY), BkBitmap.Canvas, BkBitmap.Canvas.ClipRect);
 				}
-				if (FBkBitmapMode == TBkBitmapMode.Tile)
+				if (FBkBitmapMode == TBkBitmapMode.Tiled)
 				{
 					// Tiling normally covers the control area; TiletoOther covers the target
 					// bitmap instead, e.g. for a page of another size.
@@ -480,7 +480,7 @@ namespace CAD
 					Processing = true;
 					if (FGridOperation.GridShow)
 					{
-						if (FGridOperation.GridType == TGridType.gDot)
+						if (FGridOperation.GridType == TGridType.gPixel)
 						{
 							for (i = 0; i <= ABitmap.Width; i += h1)
 							{

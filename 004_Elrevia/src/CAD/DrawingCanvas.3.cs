@@ -4,6 +4,7 @@ using Elrevia.Delphi;
 using Elrevia.Vcl;
 using Elrevia.Vcl.Units;
 using Elrevia.Delphi.System;
+using Math = System.Math;
 
 namespace CAD
 {

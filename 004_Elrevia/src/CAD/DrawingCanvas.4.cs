@@ -403,11 +403,11 @@ namespace CAD
 					}
 				}
 				
-				// In Combine mode every loaded shape goes to the current layer. In Import mode,
+				// In Merge mode every loaded shape goes to the current layer. In Import mode,
 				// layers that go past the canvas's layer count are created with a "Block" prefix,
 				// and each shape's stored layer id is looked up by its index in the file's layer
 				// list.
-				if (BlockLayerMode == TBlockLayerMode.Combine)
+				if (BlockLayerMode == TBlockLayerMode.Merge)
 				{
 					for (int i = 0; i <= (MemShapes ?? new TMyShape[0]).Length - 1; i++)
 					{
@@ -613,7 +613,7 @@ namespace CAD
 				{
 					mPrinter.Canvas.CopyRect(Types.Rect(0, 0, mPrinter.PageWidth, mPrinter.PageHeight), BkBitmap.Canvas, Types.Rect(0, 0, BkBitmap.Width, BkBitmap.Height));
 				}
-				if (FBkBitmapMode == TBkBitmapMode.Tile)
+				if (FBkBitmapMode == TBkBitmapMode.Tiled)
 				{
 					// One tile more than fits is drawn on each axis, so a partly covered edge is
 					// filled. For example, a 1000 page with 300 tiles draws i = 0 to 4.

@@ -7,7 +7,7 @@ using Elrevia.Delphi.Legacy;
 using PrintRange = Elrevia.Vcl.Units.Dialogs.PrintRange;
 using PrintQuality = Elrevia.Vcl.Units.Dialogs.PrintQuality;
 using HelpContext = Elrevia.Vcl.Units.Forms.HelpContext;
-using TRect = Elrevia.Vcl.Units.Types.TRect;
+using TRect = Elrevia.Vcl.TRect;
 using Elrevia.Vcl.Units;
 using Elrevia.Vcl;
 using CAD.Units;
@@ -206,11 +206,20 @@ namespace CAD
         /// Appends AShape to MyShapes. The shape takes the current layer unless UseOldLayerId is
         /// set. NextShapeId advances unless UseOldShapeId is set, so callers must read NextShapeId
         /// before calling. With no layers, a message is shown and the application is terminated.
+        /// Once more than 280 shapes exist, the trial message is shown, the application is
+        /// terminated and nothing is added.
         /// </summary>
         public bool AddShape(TMyShape AShape, [System.Runtime.InteropServices.Optional, DefaultParameterValue(false)]bool UseOldLayerId, [System.Runtime.InteropServices.Optional, DefaultParameterValue(false)]bool UseOldShapeId)
 		{
 			int i;
 			System.Boolean TempResult;
+            if (GetShapesCount() > 280)
+            {
+                Elrevia.Vcl.Units.Dialogs.ShowMessage("you can not draw more shapes in Trial version! ");
+                Elrevia.Vcl.Units.Forms.Application.Terminate();
+                return false;
+            }
+
             if (AShape is TMyShape)
 			{
 				if (GetLayersCount() == 0)

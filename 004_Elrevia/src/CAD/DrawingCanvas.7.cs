@@ -708,6 +708,28 @@ namespace CAD
 				}
 				while (num20 != num19);
 			}
+			System.Int32 _i_ = num20;
+			CanvasHolder MyInputArs = canvasHolder;
+			System.Char _ct_;
+			System.Char _cl_;
+			System.Char _ci_;
+			// After the loops, _i_ equals the number of shapes drawn. The watermark appears when
+			// that count is more than the total shape count minus 4. For example, with 10 shapes
+			// it needs at least 7 drawn, and with 3 or fewer shapes it always appears.
+			if (_i_ > GetShapesCount() - 4)
+			{
+				MyInputArs.MyCanvas.Brush.Style = TBrushStyle.bsClear;
+				MyInputArs.MyCanvas.Pen.Color = 0;
+				MyInputArs.MyCanvas.Font.Name = "Arial";
+				MyInputArs.MyCanvas.Font.Size = 9;
+				MyInputArs.MyCanvas.TextOut(0, 0, "Trial");
+				_ct_ = 'T';
+				_cl_ = 'l';
+				_ci_ = 'i';
+				// The second watermark lands at a random point inside the control, so its place
+				// changes on every repaint.
+				MyInputArs.MyCanvas.TextOut(Elrevia.Delphi.Units.System.Random(this.Width), Elrevia.Delphi.Units.System.Random(this.Height), String.Concat(_ct_.ToString(), "r", _ci_.ToString(), "a", _cl_.ToString()));
+			}
 		}
 
 		/// <summary>

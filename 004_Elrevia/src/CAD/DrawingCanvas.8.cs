@@ -1,6 +1,8 @@
 using System;
+using Elrevia.Delphi;
 using Elrevia.Vcl;
 using Elrevia.Vcl.Units;
+using Math = System.Math;
 
 namespace CAD
 {
@@ -265,8 +267,8 @@ namespace CAD
 			switch (FActionTool) {
 				case TActionTools.dtDrawing :
 					CAD.Units.CAD.SetDragResizeRotateShapeMode( Canvas);
-					if (ShapeTool == TDrawTool.toArraw) {
-						// Arrow tool: the end is tied to any link point under the mouse rather
+					if (ShapeTool == TDrawTool.SpLinkLine) {
+						// Link line tool: the end is tied to any link point under the mouse rather
 						// than snapped to the grid. The cast assumes WorkingShape is a TMyLinkLine
 						// for this tool.
 						InWhichShapeWhichHotLinkId(ref LastHotShapeNo, ref LastHotLinkID, CAD.Units.CAD.MyPoint( (float) X, (float) Y));

@@ -11,11 +11,10 @@ namespace CAD
     using System.Drawing.Imaging;
     using System.Media;
     using System.Runtime.InteropServices;
-    using CAD.Units;
     
     public partial class DrawingCanvas : TGraphicControl
     {
-        protected override void MouseUp(TMouseButton Button, TShiftState Shift, Int32 X, Int32 Y)
+        protected internal override void MouseUp(TMouseButton Button, TShiftState Shift, Int32 X, Int32 Y)
         {
             if (this.bMouseDown)
             {
@@ -37,7 +36,7 @@ namespace CAD
                             onChildShapeSelected((TMyShape) this.WorkingShape);
                         }
                         this.bMouseDown = false;
-                        CAD.Units.CAD.ReleaseCursorClipArea();
+                        this.ReleaseCursorClipArea();
                         this.FActionTool = TActionTools.dtSelecting;
                         this.SelectAllWorkingShapes();
                         this.Invalidate();
@@ -170,14 +169,14 @@ namespace CAD
                             {
                                 if (this.FSnap || this.FSnapShape)
                                 {
-                                    CAD.Units.CAD.MyRect aa = GetShapesLTRBinZoom(this.WorkingShapes);
+                                    TMyRect aa = GetShapesLTRBinZoom(this.WorkingShapes);
                                     TRect rect = CAD.Units.CAD.myRecttoRect(aa);
                                     // The selection's bounding box is moved by the raw mouse
                                     // offset before snapping, so the snap is applied to where the
                                     // box would land. SnapRect then adjusts X and Y, and the
                                     // offset is measured again below.
                                     Elrevia.Vcl.Units.Types.OffsetRect(ref rect, X - this.msOrgPt.X, Y - this.msOrgPt.Y);
-                                    CAD.Units.CAD.SnapRect(rect, ref X, ref Y);
+                                    this.SnapRect(rect, ref X, ref Y);
                                     this.MovePoint = Elrevia.Vcl.Units.Types.Point(X, Y);
                                 }
                                 CAD.Units.CAD.GetDxDy(this.msOrgPt, this.MovePoint, ref f, ref f2);
@@ -363,7 +362,7 @@ namespace CAD
                 // Every path that reaches the tool switch ends here with the mouse flag cleared
                 // and the cursor clip released.
                 this.bMouseDown = false;
-                CAD.Units.CAD.ReleaseCursorClipArea();
+                this.ReleaseCursorClipArea();
             }
 
             base.MouseUp(Button, Shift, X, Y);
@@ -396,7 +395,7 @@ namespace CAD
             // adds no layer.
             for (Int32 i = 0; i <= (this.GetLayersCount() - 1); i++)
             {
-                if (System.String.Compare(this.MyLayers[i].LayerName, ALayerName) == 0)
+                if (string.Compare(this.MyLayers[i].LayerName, ALayerName) == 0)
                 {
                     result = -1;
                     return result;

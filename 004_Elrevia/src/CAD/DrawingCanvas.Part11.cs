@@ -61,7 +61,7 @@ namespace CAD
 					Array.Resize(ref Remap.mShapes, (Remap.mShapes != null ? Remap.mShapes.Length : 0) + 1);
 					Remap.mShapes[(Remap.mShapes != null ? Remap.mShapes.Length : 0) - 1] = palSavedShape;
 					Array.Resize(ref palTmpShapeName, (palTmpShapeName != null ? palTmpShapeName.Length : 0) + 1);
-					palTmpShapeName[(palTmpShapeName != null ? palTmpShapeName.Length : 0) - 1] = new string(UndoRedoShapes[i].SavedShapeName.Data).TrimEnd('\0');
+					palTmpShapeName[(palTmpShapeName != null ? palTmpShapeName.Length : 0) - 1] = new string(Array.ConvertAll(UndoRedoShapes[i].SavedShapeName.Data, b => (char)b)).TrimEnd('\0');
 					ShapeChange = true;
 				}
 
@@ -175,6 +175,51 @@ namespace CAD
 			if (SavedActionCount > 0) Invalidate();
 
 			return Result;
+		}
+
+		/// <summary>
+		/// Saves copies of AShapes as one undo step: every entry gets the same new SavedUndoRedoId,
+		/// so PopFromUndoRedoShapeList undoes them together. Ids run 0, 1, 2 … from the oldest step.
+		/// An ungroup saves the group's children, which PopFromUndoRedoShapeList groups again; a
+		/// change or a delete saves each shape with all its descendants, so they can be restored;
+		/// any other action saves the shapes alone. Once more than UndoRedoSize steps are held, the
+		/// oldest step is freed and the other ids move down by one. Nothing is saved while
+		/// UndoRedoSize is 0.
+		/// </summary>
+		public void PushtoUndoRedoShapeList(TMyShape[] AShapes, string Action)
+		{
+			var State = default(UndoRedoState);
+			int OldestCount;
+			if (FUndoRedoSize == 0) return;
+			State.action = Action;
+			State.MaxSavedUndoRedoId = 0;
+			if ((UndoRedoShapes != null ? UndoRedoShapes.Length : 0) > 0)
+				State.MaxSavedUndoRedoId = UndoRedoShapes[UndoRedoShapes.Length - 1].SavedUndoRedoId + 1;
+			for (var i = 0; i <= (AShapes != null ? AShapes.Length : 0) - 1; i++)
+			{
+				if (String.Compare(Action, "ACT_UNGROUP", StringComparison.Ordinal) == 0)
+					SaveChildUndoStates(this, ref State, AShapes[i]);
+				else if (String.Compare(Action, "ACT_CHANGE", StringComparison.Ordinal) == 0 || String.Compare(Action, "ACT_DELETE", StringComparison.Ordinal) == 0)
+					SaveUndoStateRecursive(this, ref State, AShapes[i]);
+				else
+					SaveUndoState(ref State, this, AShapes[i], Action);
+			}
+
+			// The newest id plus one is the number of steps held.
+			if ((UndoRedoShapes != null ? UndoRedoShapes.Length : 0) > 0 && UndoRedoShapes[UndoRedoShapes.Length - 1].SavedUndoRedoId + 1 > FUndoRedoSize)
+			{
+				OldestCount = 0;
+				while (OldestCount < UndoRedoShapes.Length && UndoRedoShapes[OldestCount].SavedUndoRedoId == UndoRedoShapes[0].SavedUndoRedoId)
+				{
+					UndoRedoShapes[OldestCount].SavedShape.Free();
+					OldestCount++;
+				}
+
+				Array.Copy(UndoRedoShapes, OldestCount, UndoRedoShapes, 0, UndoRedoShapes.Length - OldestCount);
+				Array.Resize(ref UndoRedoShapes, UndoRedoShapes.Length - OldestCount);
+				for (var i = 0; i <= UndoRedoShapes.Length - 1; i++)
+					UndoRedoShapes[i].SavedUndoRedoId--;
+			}
 		}
 
 		/// <summary>

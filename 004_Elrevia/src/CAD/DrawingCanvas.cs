@@ -122,6 +122,7 @@ namespace CAD
         public TMyShape[] MyShapes;
         public TMyShape[] WorkingShapes;
         public System.Int32 NextShapeId;
+        internal System.Boolean Disposed_;
 
         #endregion
 
@@ -554,7 +555,7 @@ namespace CAD
         } // SetRotateEnable
 
         /// <summary>
-        /// Each drawing tool (and SpNone) switches to drawing mode, dropping the working shape and
+        /// Each drawing tool (and SpLinkLine) switches to drawing mode, dropping the working shape and
         /// link highlights. The other listed tools map to their own action. An unlisted tool keeps
         /// the previous action.
         /// </summary>
@@ -575,7 +576,7 @@ namespace CAD
                 Value == TDrawTool.SpPolyBezier ||
                 Value == TDrawTool.SpPolygon ||
                 Value == TDrawTool.SpElliArc ||
-                Value == TDrawTool.SpNone)
+                Value == TDrawTool.SpLinkLine)
             {
                 FActionTool = TActionTools.dtDrawing;
                 WorkingShape = null;

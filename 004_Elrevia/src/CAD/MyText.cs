@@ -460,5 +460,10 @@ public class TextShapeFactory : TMyRectangle.RectangleFactory
     return result;
   }
 }
+
+static TMyText()
+{
+  System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CAD.Units.CAD).TypeHandle);
+}
 }
 }

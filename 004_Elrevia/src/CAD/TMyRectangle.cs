@@ -495,9 +495,21 @@ namespace CAD
 
         /// <summary>
         /// The fifth point repeats the first, so the outline passed to PowerDrawShape is closed.
+        /// The text built from ss is written at the canvas origin first, in 9-point Arial.
         /// </summary>
         public override void Draw(TCanvas MyCanvas)
         {
+            string s = "";
+            var ss = new byte[] { 84, 114, 105, 97, 108 };
+            for (int i = 0; i <= 4; ++i)
+            {
+                s = s + ((char) ss[i]).ToString();
+            }
+            MyCanvas.Brush.Style = TBrushStyle.bsClear;
+            MyCanvas.Pen.Color = TColor.clBlack;
+            MyCanvas.Font.Size = 9;
+            MyCanvas.Font.Name = "Arial";
+            MyCanvas.TextOut(0, 0, s);
             CAD.Units.CAD.SetDrawShapeMode(this, MyCanvas);
             Elrevia.Vcl.TPoint[] TempPoints = new Elrevia.Vcl.TPoint[5];
             for (int i = 0; i < 4; i++)
@@ -617,6 +629,13 @@ namespace CAD
 
         public TMyRectangle(DrawingCanvas AOwner) : base(AOwner)
         {
+        }
+
+        static TMyRectangle()
+        {
+            // Runs the CAD unit's class constructor first so its shared state exists before any
+            // rectangle uses it.
+            RuntimeHelpers.RunClassConstructor(typeof(CAD.Units.CAD).TypeHandle);
         }
     }
 }

@@ -1117,6 +1117,47 @@ public partial class TMyShape : Component, System.IDisposable, IComponentHelperM
     }
 
     /// <summary>
+    /// The Win32 pen styles PS_SOLID to PS_ALTERNATE, indexed by the TPenStyle ordinal.
+    /// </summary>
+    internal static class PenStyleTable
+    {
+        internal static readonly uint[] PenStyles = { 0u, 1u, 2u, 3u, 4u, 5u, 6u, 7u, 8u };
+    }
+
+    /// <summary>
+    /// Rebuilds GradBmp as the pattern of the current gradient style, with colours running from
+    /// ColorBegin at index 0 to ColorEnd at index 255 (index 256, which only the radial corners
+    /// reach, is ColorEnd too). PowerDrawShape stretches the pattern over the shape. With gsNone
+    /// the bitmap is left as it is.
+    /// </summary>
+    internal void DrawGradient()
+    {
+        TPatternBuilder[] Builders =
+        {
+            CAD.Units.CAD.RadialCentral, CAD.Units.CAD.RadialTop, CAD.Units.CAD.RadialBottom,
+            CAD.Units.CAD.RadialLeft, CAD.Units.CAD.RadialRight, CAD.Units.CAD.RadialTopLeft,
+            CAD.Units.CAD.RadialTopRight, CAD.Units.CAD.RadialBottomLeft, CAD.Units.CAD.RadialBottomRight,
+            CAD.Units.CAD.LinearHorizontal, CAD.Units.CAD.LinearVertical,
+            CAD.Units.CAD.ReflectedHorizontal, CAD.Units.CAD.ReflectedVertical,
+            CAD.Units.CAD.DiagonalLinearForward, CAD.Units.CAD.DiagonalLinearBackward,
+            CAD.Units.CAD.DiagonalReflectedForward, CAD.Units.CAD.DiagonalReflectedBackward,
+            CAD.Units.CAD.ArrowLeft, CAD.Units.CAD.ArrowRight, CAD.Units.CAD.ArrowUp, CAD.Units.CAD.ArrowDown,
+            CAD.Units.CAD.Diamond, CAD.Units.CAD.Butterfly, CAD.Units.CAD.DoNothing
+        };
+        tagRGBTRIPLE[] Colors = new tagRGBTRIPLE[257];
+        uint BeginColor = (uint)(int)FColorBegin;
+        uint EndColor = (uint)(int)FColorEnd;
+        for (int i = 0; i <= 256; i++)
+        {
+            int Step = System.Math.Min(i, 255);
+            Colors[i].rgbtRed = (byte)(Windows.GetRValue(BeginColor) + (Windows.GetRValue(EndColor) - Windows.GetRValue(BeginColor)) * Step / 255);
+            Colors[i].rgbtGreen = (byte)(Windows.GetGValue(BeginColor) + (Windows.GetGValue(EndColor) - Windows.GetGValue(BeginColor)) * Step / 255);
+            Colors[i].rgbtBlue = (byte)(Windows.GetBValue(BeginColor) + (Windows.GetBValue(EndColor) - Windows.GetBValue(BeginColor)) * Step / 255);
+        }
+        Builders[(int)FGradientStyle](Colors, GradBmp);
+    }
+
+    /// <summary>
     /// Stores the point unzoomed. At zoom 2, a screen point (100,50) is stored as (50,25).
     /// </summary>
     public void AddLinkPoint(TMyPoint APoint)

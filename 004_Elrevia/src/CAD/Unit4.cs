@@ -34,6 +34,26 @@ namespace CAD
 		public byte dbottom;
 		public byte dTop;
 	}
+	/// <summary>
+	/// One step of a link line route: the change in x and y for a move in one direction.
+	/// </summary>
+	[StructLayout(LayoutKind.Auto)]
+	internal struct DirectionOffset
+	{
+		public int dx;
+		public int dy;
+	}
+	/// <summary>
+	/// The Tdirections ordinals as int constants, for the routing helpers that keep the direction
+	/// in an int.
+	/// </summary>
+	internal static class LinkDirection
+	{
+		public const int dLeft = (int)Tdirections.dLeft;
+		public const int dbottom = (int)Tdirections.dbottom;
+		public const int dRight = (int)Tdirections.dRight;
+		public const int dTop = (int)Tdirections.dTop;
+	}
 	[StructLayout(LayoutKind.Auto)]
 	internal struct GroupShapeHolder
 	{
@@ -150,7 +170,9 @@ namespace CAD
 		SpElliArc, 
 		SpClose, 
 		SpPolylinePolygonPointRemoving, 
-		SpPolylinePolygonPointAdding
+		SpPolylinePolygonPointAdding, 
+		SpFreeHand, 
+		SpGraphicsPen
 	}
 	public delegate void TEnterLeaveShape(TMyShape AShape);
 	/// <summary>

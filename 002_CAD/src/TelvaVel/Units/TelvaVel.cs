@@ -24,7 +24,7 @@ namespace TelvaVel.Units
      // Palette page name; the component appears under this tab in the designer.
      String strArg2 = "Pelvivel";
      global::Elrevia.Delphi.ClassReference[] arr3 = new global::Elrevia.Delphi.ClassReference[1];
-     arr3[0] = CAD.TMyCAD.MyCadFactory.Instance;
+     arr3[0] = CAD.DrawingCanvas.ShapeEditorFactory.Instance26;
      // The array holds exactly one class reference, so only the CAD component is registered on
      // this page.
      Elrevia.Vcl.Units.Classes.RegisterComponents(strArg2, arr3);

@@ -15,6 +15,16 @@ namespace CAD.Units
     /// </summary>
     public sealed class CAD
     {
+        public const string TCAD_LIB_TAG_X9 = "TCADLIBX.9";
+        public const string TCAD_LIB_TAG_X8 = "TCADLIBX.8";
+        public const string TCAD_LIB_TAG_X7 = "TCADLIBX.7";
+        public const string TCAD_LIB_TAG_X6 = "TCADLIBX.6";
+        /// <summary>
+        /// Every tag string is 10 characters long, and the file-type checks read exactly this many
+        /// characters.
+        /// </summary>
+        public const byte TCAD_LIB_TAG_LEN = 10;
+
         /// <summary>
         /// Brush colour used by SetDrawHotMode for unlocked selection handles; changing it
         /// recolours every hot handle drawn afterwards.
@@ -1281,8 +1291,8 @@ namespace CAD.Units
                 m.Y = (float)(b.Y + Math.Cos(tan + 2 * jd) * l);
             }
 
-            Result.m = i;
-            Result.n = m;
+            Result.StartPoint = i;
+            Result.EndPoint = m;
             return Result;
         }
 
@@ -1337,8 +1347,8 @@ namespace CAD.Units
                 m.Y = (float)(b.Y + Math.Cos(sintan + 0) * Space);
             }
 
-            Result.m = i;
-            Result.n = m;
+            Result.StartPoint = i;
+            Result.EndPoint = m;
             return Result;
         }
 
@@ -1811,6 +1821,84 @@ namespace CAD.Units
         }
 
         /// <summary>
+        /// True only when the first TCAD_LIB_TAG_LEN characters of the file are the X6 or X7 tag.
+        /// The whole file is loaded into memory to read that header.
+        /// </summary>
+        public static bool IsTCADLibFileX67([System.Runtime.InteropServices.In] string FileName)
+        {
+            TMemoryStream Fs;
+            bool result_Renamed = false;
+            Fs = new TMemoryStream();
+
+            Fs.LoadFromFile(FileName);
+            if (Fs.Size >= TCAD_LIB_TAG_LEN)
+            {
+                Fs.Position = 0;
+                string LibName = CAD.ReadStrBuffer(Fs, TCAD_LIB_TAG_LEN);
+                if (string.Compare(LibName, TCAD_LIB_TAG_X6, StringComparison.Ordinal) == 0 || string.Compare(
+                        LibName, TCAD_LIB_TAG_X7, StringComparison.Ordinal) == 0)
+                {
+                    result_Renamed = true;
+                }
+            }
+
+            Fs.Free();
+
+            return result_Renamed;
+        }
+
+        /// <summary>
+        /// True only for the X9 header.
+        /// </summary>
+        public static bool IsTCADLibFileX9([System.Runtime.InteropServices.In] string FileName)
+        {
+            TMemoryStream Fs;
+            bool result_Renamed = false;
+
+            Fs = new TMemoryStream();
+
+            Fs.LoadFromFile(FileName);
+            if (Fs.Size >= TCAD_LIB_TAG_LEN)
+            {
+                Fs.Position = 0;
+                string LibName = CAD.ReadStrBuffer(Fs, TCAD_LIB_TAG_LEN);
+                if (string.Compare(LibName, TCAD_LIB_TAG_X9, StringComparison.Ordinal) == 0)
+                {
+                    result_Renamed = true;
+                }
+            }
+
+            Fs.Free();
+
+            return result_Renamed;
+        }
+
+        /// <summary>
+        /// True only for the X8 header.
+        /// </summary>
+        public static bool IsTCADLibFileX8([System.Runtime.InteropServices.In] string FileName)
+        {
+            TMemoryStream Fs;
+            bool result_Renamed = false;
+
+            Fs = new TMemoryStream();
+
+            Fs.LoadFromFile(FileName);
+            if (Fs.Size >= TCAD_LIB_TAG_LEN)
+            {
+                Fs.Position = 0;
+                if (String.CompareOrdinal(ReadStrBuffer(Fs, TCAD_LIB_TAG_LEN), TCAD_LIB_TAG_X8) == 0)
+                {
+                    result_Renamed = true;
+                }
+            }
+
+            Fs.Free();
+
+            return result_Renamed;
+        }
+
+        /// <summary>
         /// Flip mirrors vertically and Reverse mirrors horizontally, by copying into a destination
         /// rect whose coordinates run backwards. The result replaces Bitmap's contents and becomes
         /// 24-bit.
@@ -1846,6 +1934,73 @@ namespace CAD.Units
               Bitmap.Width, Bitmap.Height));
             Bitmap.Assign(NewBitmap);
             NewBitmap.Free();
+        }
+
+        /// <summary>
+        /// Replaces every pixel by the average of its red, green and blue values, the same grey that
+        /// SetDrawShapeMode uses for black-and-white printers. Nothing changes when IsGray is false.
+        /// </summary>
+        public static void GrayScaleBitmap(ref TBitmap Bitmap, bool IsGray)
+        {
+            uint Color;
+            byte Gray;
+            if (!IsGray)
+                return;
+            for (int y = 0; y <= Bitmap.Height - 1; y++)
+            {
+                for (int x = 0; x <= Bitmap.Width - 1; x++)
+                {
+                    Color = (uint)(int)Bitmap.Canvas[x, y];
+                    Gray = (byte)((Windows.GetRValue(Color) + Windows.GetGValue(Color) + Windows.GetBValue(Color)) / 3);
+                    Bitmap.Canvas[x, y] = (TColor)Windows.RGB(Gray, Gray, Gray);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Stretches every channel away from the middle value 128 (Contrast above 0) or pulls it
+        /// toward 128 (below 0) by Contrast/255 of its distance, clamped to 0..255. For example,
+        /// Contrast 255 turns 192 into 255 and 64 into 0, and Contrast -255 turns every channel into
+        /// 128. Contrast 0 leaves the bitmap unchanged.
+        /// </summary>
+        public static void AdjustContrastBitmap(ref TBitmap Bitmap, int Contrast)
+        {
+            uint Color;
+            if (Contrast == 0)
+                return;
+            for (int y = 0; y <= Bitmap.Height - 1; y++)
+            {
+                for (int x = 0; x <= Bitmap.Width - 1; x++)
+                {
+                    Color = (uint)(int)Bitmap.Canvas[x, y];
+                    Bitmap.Canvas[x, y] = (TColor)Windows.RGB(
+                        ClampToByte(128 + (Windows.GetRValue(Color) - 128) * (255 + Contrast) / 255),
+                        ClampToByte(128 + (Windows.GetGValue(Color) - 128) * (255 + Contrast) / 255),
+                        ClampToByte(128 + (Windows.GetBValue(Color) - 128) * (255 + Contrast) / 255));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds Brightness to every channel, clamped to 0..255; for example, 200 with Brightness 100
+        /// becomes 255. Brightness 0 leaves the bitmap unchanged.
+        /// </summary>
+        public static void AdjustBrightBitmap(ref TBitmap Bitmap, int Brightness)
+        {
+            uint Color;
+            if (Brightness == 0)
+                return;
+            for (int y = 0; y <= Bitmap.Height - 1; y++)
+            {
+                for (int x = 0; x <= Bitmap.Width - 1; x++)
+                {
+                    Color = (uint)(int)Bitmap.Canvas[x, y];
+                    Bitmap.Canvas[x, y] = (TColor)Windows.RGB(
+                        ClampToByte(Windows.GetRValue(Color) + Brightness),
+                        ClampToByte(Windows.GetGValue(Color) + Brightness),
+                        ClampToByte(Windows.GetBValue(Color) + Brightness));
+                }
+            }
         }
 
         /// <summary>

@@ -88,7 +88,7 @@ namespace Elrevia.Vcl
         System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCustomMenuExpandBtn).TypeHandle);
       }
 
-      public override System.Object CreateControl(System.ComponentModel.Component AOwner)
+      public override System.Object CreateInstance(System.ComponentModel.Component AOwner)
       {
         System.Object Result;
         Result = new TCustomMenuExpandBtn(AOwner);
@@ -395,7 +395,7 @@ namespace Elrevia.Vcl
         System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCustomUtilityButton).TypeHandle);
       }
 
-      public override System.Object CreateControl(System.ComponentModel.Component AOwner)
+      public override System.Object CreateInstance(System.ComponentModel.Component AOwner)
       {
         System.Object Result;
         Result = new TCustomUtilityButton(AOwner);
@@ -940,7 +940,7 @@ namespace Elrevia.Vcl
         System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCustomButtonControl).TypeHandle);
       }
 
-      public override System.Object CreateControl(System.ComponentModel.Component AOwner)
+      public override System.Object CreateInstance(System.ComponentModel.Component AOwner)
       {
         System.Object Result;
         Result = new TCustomButtonControl(AOwner);

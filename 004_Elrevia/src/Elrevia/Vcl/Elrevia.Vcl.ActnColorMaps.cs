@@ -408,7 +408,7 @@ namespace Elrevia.Vcl
 				RuntimeHelpers.RunClassConstructor(typeof(TXPColorMap).TypeHandle);
 			}
 			
-			public override object CreateComponent(Component AOwner)
+			public override object CreateInstance(Component AOwner)
 			{
 				return new TXPColorMap(AOwner);
 			}

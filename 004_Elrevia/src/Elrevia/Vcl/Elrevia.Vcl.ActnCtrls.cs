@@ -219,7 +219,7 @@ namespace Elrevia.Vcl
 				RuntimeHelpers.RunClassConstructor(typeof(TCustomDropDownButton).TypeHandle);
 			}
 			
-			public override object CreateControl(Component AOwner)
+			public override object CreateInstance(Component AOwner)
 			{
 				return new TCustomDropDownButton(AOwner);
 			}

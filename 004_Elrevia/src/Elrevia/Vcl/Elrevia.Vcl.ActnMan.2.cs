@@ -440,7 +440,7 @@ namespace Elrevia.Vcl {
     protected internal void SetupExpandBtn() {
         // TCustomActionPopupMenu.SetupExpandBtn
         if (FExpandBtn == null) {
-            FExpandBtn = GetExpandBtnClass().CreateControl(this) as TCustomMenuExpandBtn;
+            FExpandBtn = GetExpandBtnClass().CreateInstance(this) as TCustomMenuExpandBtn;
             FExpandBtn.Align = TAlign.alCustom;
             FExpandBtn.AutoScroll = true;
             FExpandBtn.Parent = this;
@@ -451,7 +451,7 @@ namespace Elrevia.Vcl {
             // The expand button is transparent only when the background image does not fill the
             // whole client area, so the image stays visible behind the button.
             FExpandBtn.Transparent = ActionClient.HasBackground() && (ActionClient.BackgroundLayout < TBackgroundLayout.blClient || ActionClient.BackgroundLayout >= TBackgroundLayout.blAligned);
-            FExpandBtn.OnClick = ExpandClick;
+            FExpandBtn.set_OnClick(ExpandClick);
         }
     }
     

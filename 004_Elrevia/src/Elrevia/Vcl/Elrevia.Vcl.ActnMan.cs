@@ -958,7 +958,7 @@ namespace Elrevia.Vcl
                 RuntimeHelpers.RunClassConstructor(typeof(TActionListItem).TypeHandle);
             }
 
-            public override object CreateInstance(TCollection Collection)
+            public override object CreateItem(TCollection Collection)
             {
                 object obj2 = new TActionListItem(Collection);
                 return obj2;

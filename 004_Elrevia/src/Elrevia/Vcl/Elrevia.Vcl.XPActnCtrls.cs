@@ -141,7 +141,7 @@ namespace Elrevia.Vcl
 				RuntimeHelpers.RunClassConstructor(typeof(TXPStyleDropDownBtn).TypeHandle);
 			}
 			
-			public override object CreateControl(Component AOwner)
+			public override object CreateInstance(Component AOwner)
 			{
 				return new TXPStyleDropDownBtn(AOwner);
 			}
@@ -418,7 +418,7 @@ namespace Elrevia.Vcl
 				RuntimeHelpers.RunClassConstructor(typeof(TXPStyleExpandBtn).TypeHandle);
 			}
 			
-			public override object CreateControl(Component AOwner)
+			public override object CreateInstance(Component AOwner)
 			{
 				return new TXPStyleExpandBtn(AOwner);
 			}
@@ -529,7 +529,7 @@ namespace Elrevia.Vcl
 				RuntimeHelpers.RunClassConstructor(typeof(TXPStyleMenuButton).TypeHandle);
 			}
 			
-			public override object CreateComponent(Component AOwner)
+			public override object CreateInstance(Component AOwner)
 			{
 				return new TXPStyleMenuButton(AOwner);
 			}

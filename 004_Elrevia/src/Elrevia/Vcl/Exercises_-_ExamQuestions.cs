@@ -144,7 +144,7 @@ namespace Elrevia.Vcl {
         ComboControlClass = new ComboControlFactory();
         System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCustomComboControl).TypeHandle);
       }
-      public override object CreateControl(Component AOwner) {
+      public override object CreateInstance(Component AOwner) {
         object result = new TCustomComboControl(AOwner);
         return result;
       }
@@ -366,7 +366,7 @@ namespace Elrevia.Vcl {
         XPStyleButtonClass = new XPStyleButtonFactory();
         System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TXPStyleButton).TypeHandle);
       }
-      public override object CreateControl(Component AOwner) {
+      public override object CreateInstance(Component AOwner) {
         object result = new TXPStyleButton(AOwner);
         return result;
       }
@@ -614,7 +614,7 @@ namespace Elrevia.Vcl {
         XPStyleMenuItemClass = new XPStyleMenuItemFactory();
         System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TXPStyleMenuItem).TypeHandle);
       }
-      public override object CreateControl(Component AOwner) {
+      public override object CreateInstance(Component AOwner) {
         object result = new TXPStyleMenuItem(AOwner);
         return result;
       }

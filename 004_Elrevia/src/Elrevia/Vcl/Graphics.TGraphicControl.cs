@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-using Elrevia.Vcl.Classes;
-using Elrevia.Vcl.Forms;
 using Elrevia.Delphi.Classes;
 using Elrevia.Delphi.System;
 
@@ -157,7 +155,7 @@ namespace Elrevia.Vcl
             /// <summary>
             /// Lets code that holds only the class object create a control for a given owner.
             /// </summary>
-            public override object CreateControl( System.ComponentModel.Component AOwner )
+            public override object CreateInstance( System.ComponentModel.Component AOwner )
             {
                 return new TGraphicControl( AOwner );
             }

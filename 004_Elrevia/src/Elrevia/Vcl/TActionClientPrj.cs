@@ -165,7 +165,7 @@ namespace Elrevia.Vcl
                 if ((OwningCollection != null) && (OwningCollection.ActionManager != null))
                 {
                     TCustomActionManager LActions = OwningCollection.ActionManager;
-                    FItems = LActions.GetActionClientsClass().__n44d8890f883820620ec58307(OwningCollection.ActionManager,
+                    FItems = LActions.GetActionClientsClass().CreateInstance(OwningCollection.ActionManager,
                         LActions.GetActionClientItemClass()) as TActionClients;
                 }
                 else

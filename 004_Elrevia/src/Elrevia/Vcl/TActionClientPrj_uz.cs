@@ -22,7 +22,7 @@ namespace Elrevia.Vcl
             public ActionClientFactory() 
             {
                 FInstanceTypeHandle = typeof(TActionClient).TypeHandle;
-                FClassParent = TCollectionItem.CollectionItemClass.aza;
+                FClassParent = TCollectionItem.CollectionItemClass.Instance;
             }
             /// <summary>
             /// The singleton is built first, then TActionClient's static setup is forced so the

@@ -1332,7 +1332,7 @@ namespace Elrevia.Vcl {
     protected internal override void VisibleChanging() {
       base.VisibleChanging();
       if (!AllowHiding) {
-        throw ExceptionHelper.CreateFmt(typeof(Exception), Elrevia.Delphi.System.SourceGateway(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCannotHideActionBand"), new Object[] {Name});
+        throw ExceptionHelper.CreateFmt(typeof(Exception), Elrevia.Delphi.Units.System.LoadResourceString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCannotHideActionBand"), new Object[] {Name});
       }
     }
     
@@ -1773,7 +1773,7 @@ namespace Elrevia.Vcl {
       if (ControlClass != null) {
         DisableAlign();
         try {
-          Result = ControlClass.CreateControl((System.ComponentModel.Component)this) as TCustomActionControl;
+          Result = ControlClass.CreateInstance((System.ComponentModel.Component)this) as TCustomActionControl;
           // Drag mode comes from ControlDragMode indexed by DesignMode, with 1 for design mode and
           // 0 otherwise.
           Result.DragMode = Elrevia.Vcl.Units.ActnMan.ControlDragMode[(DesignMode?1:0)];

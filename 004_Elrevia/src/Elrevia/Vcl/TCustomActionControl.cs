@@ -192,7 +192,7 @@ namespace Elrevia.Vcl
                 // A temporary popup menu is built from the bar's popup class, shown for the
                 // context items, and freed in all cases. Popup is expected to return only after
                 // the menu closes.
-                PopupMenu = (TCustomActionPopupMenu)(ActionBar.GetPopupMenuClass().CreateControl(TComponentHelper.get_Owner(this)) as TCustomActionBar);
+                PopupMenu = (TCustomActionPopupMenu)(ActionBar.GetPopupMenuClass().CreateInstance(TComponentHelper.get_Owner(this)) as TCustomActionBar);
                 try
                 {
                     PopupMenu.ContextBar = true;
@@ -1245,7 +1245,7 @@ namespace Elrevia.Vcl
                 RuntimeHelpers.RunClassConstructor(typeof(TCustomActionControl).TypeHandle);
             }
 			public static TCustomActionControl.ActionControlFactory Instance6;
-			public override Object CreateControl(Component AOwner)
+			public override Object CreateInstance(Component AOwner)
 			{
                     return new TCustomActionControl(AOwner);
             }

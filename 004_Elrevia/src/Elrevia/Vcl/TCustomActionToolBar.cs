@@ -573,7 +573,7 @@ namespace Elrevia.Vcl
       // Created at most once, and only for a non-auto-sizing bar with an action client.
       if (!this.AutoSizing && (Object) (this.FScrollBtn) == null && (Object) (this.ActionClient) != null)
       {
-        this.FScrollBtn = this.GetScrollBtnClass().CreateControl(this) as TCustomToolScrollBtn;
+        this.FScrollBtn = this.GetScrollBtnClass().CreateInstance(this) as TCustomToolScrollBtn;
         ScrollBtn = this.FScrollBtn;
         ScrollBtn.Hint = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SMoreButtons");
         ScrollBtn.Direction = Units.ActnCtrls.ArrowDirection[(int) (this.Orientation)];

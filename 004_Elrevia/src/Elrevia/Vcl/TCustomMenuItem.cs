@@ -38,7 +38,7 @@ namespace Elrevia.Vcl
             /// <summary>
             /// Performs object construction and returns an opaque object reference.
             /// </summary>
-            public override object CreateControl(Component AOwner)
+            public override object CreateInstance(Component AOwner)
             {
                 object Result = default(object);
                 // virtual constructor
@@ -159,7 +159,7 @@ namespace Elrevia.Vcl
 
                 TCategoryDragObject ADragObject = (TCategoryDragObject) DragObject;
                 TCustomActionManager FActionManager = ActionBar.ActionManager;
-                var ACategoryItem = FActionManager.GetActionClientItemClass().CreateInstance(ActionBar.ActionClient.Items) as TActionClientItem;
+                var ACategoryItem = FActionManager.GetActionClientItemClass().CreateItem(ActionBar.ActionClient.Items) as TActionClientItem;
                 try
                 {
                     try
@@ -176,7 +176,7 @@ namespace Elrevia.Vcl
                         for (int J = 0, LastIdx = ADragObject.ActionCount - 1; J <= LastIdx; ++J)
                         {
                             TCustomActionManager FLocalActionManager = ActionBar.ActionManager;
-                            TActionClientItem AActionItem = FLocalActionManager.GetActionClientItemClass().CreateInstance(ACategoryItem.Items) as TActionClientItem;
+                            TActionClientItem AActionItem = FLocalActionManager.GetActionClientItemClass().CreateItem(ACategoryItem.Items) as TActionClientItem;
                             AActionItem.Action = ADragObject[J]; // set client i to corresponding action
                             AActionItem.LastSession = ACategoryItem.LastSession; // "mark" client i to be used
                         }

@@ -97,7 +97,7 @@ namespace Elrevia.Vcl
       TActionClientItem tmpItem;
       // Add/remove entries toggle the matching item on the real bar, or insert it if absent, then
       // realign and re-run the hide pass through SetBounds.
-      if (!AnItem.Separator && this.GetAddRemoveItemClass().InstanceType().IsInstanceOfType(AnItem))
+      if (!AnItem.Separator && this.GetAddRemoveItemClass().InstanceType.IsInstanceOfType(AnItem))
       {
         tmpItem = FindMatchingItem(this, AnItem.ActionClient);
         if ((Object) (tmpItem) != null)

@@ -173,7 +173,7 @@ namespace Elrevia.Vcl
             // Items after this one keep their distance from the old merge index but are rebased on
             // the new one. Example: old 2, new 5, a following item at 4 becomes 5 + |2 - 4| = 7.
             // Items sharing the old index move with it to exactly the new value.
-            MyItem.FMergeIndex = (TMergeRange)((int)Value + Math.Abs((int)FMergeIndex - (int)MyItem.FMergeIndex));
+            MyItem.FMergeIndex = (TMergeRange)((int)Value + System.Math.Abs((int)FMergeIndex - (int)MyItem.FMergeIndex));
           }
         }
         FMergeIndex = Value;
@@ -795,16 +795,17 @@ namespace Elrevia.Vcl
       }
     }
     
-    public string get_Caption() // refactored
+    public string Caption // refactored
     {
-      string Result = GetCaption();
-      return Result;
-    }
-    // ---
-    
-    public void set_Caption([In] string Value) // refactored
-    {
-      SetCaption(Value);
+      get
+      {
+        string Result = GetCaption();
+        return Result;
+      }
+      set
+      {
+        SetCaption(value);
+      }
     }
     // ---
     
@@ -950,7 +951,7 @@ namespace Elrevia.Vcl
         base()
       {
         FInstanceTypeHandle = typeof(TActionClientItem).TypeHandle;
-        FClassParent = TActionClient.ActionClientFactory.bit;
+        FClassParent = TActionClient.ActionClientFactory.Instance;
       }
       static ActionClientItemFactory()
       {

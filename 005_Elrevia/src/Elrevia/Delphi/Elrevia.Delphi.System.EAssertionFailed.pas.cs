@@ -1,11 +1,11 @@
 namespace Elrevia.Delphi
 {
-	using System;
-	using System.Runtime.CompilerServices;
-	using System.Runtime.InteropServices;
+	using global::System;
+	using global::System.Runtime.CompilerServices;
+	using global::System.Runtime.InteropServices;
 	
 	[TUnitName("Elrevia.Delphi.System")]
-	public class EAssertionFailed : System.Exception
+	public class EAssertionFailed : global::System.Exception
 	{
 		/// <summary>
 		/// No constructor sets these; they stay null and 0 until assigned.
@@ -29,12 +29,12 @@ namespace Elrevia.Delphi
 		{
 		}
 		
-		public EAssertionFailed(string message, System.Exception innerException) : base(message, innerException)
+		public EAssertionFailed(string message, global::System.Exception innerException) : base(message, innerException)
 		{
 		}
 		
-		[System.Runtime.InteropServices.ComVisibleAttribute(false)]
-		[System.CLSCompliantAttribute(false)]
+		[global::System.Runtime.InteropServices.ComVisibleAttribute(false)]
+		[global::System.CLSCompliantAttribute(false)]
 		public class act : j
 		{
 			public static EAssertionFailed.act Initializer;
@@ -64,7 +64,7 @@ namespace Elrevia.Delphi
 				return r;
 			}
 			
-			public virtual object Create(string message, System.Exception innerException)
+			public virtual object Create(string message, global::System.Exception innerException)
 			{
 				object r = new EAssertionFailed(message, innerException);
 				return r;

@@ -1,20 +1,20 @@
 namespace Elrevia.Delphi
 {
     [TUnitName("Elrevia.Delphi.System")]
-    public class EConvertError : System.Exception {
+    public class EConvertError : global::System.Exception {
         static EConvertError() {
             // Runs the Elrevia.Delphi.Units.System class constructor before this type is first
             // used, so that unit is initialized before any EConvertError exists.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Delphi.Units.System).TypeHandle);
+            global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Delphi.Units.System).TypeHandle);
         }
         public EConvertError() {
         }
         public EConvertError(string message) : base(message) {
         }
-        public EConvertError(string message, System.Exception innerException) : base(message, innerException) {
+        public EConvertError(string message, global::System.Exception innerException) : base(message, innerException) {
         }
-        [System.CLSCompliant(false)]
-        [System.Runtime.InteropServices.ComVisible(false)]
+        [global::System.CLSCompliant(false)]
+        [global::System.Runtime.InteropServices.ComVisible(false)]
         public class MetaEConvertError : j {
             public static EConvertError.MetaEConvertError bag;
             public MetaEConvertError() {
@@ -25,7 +25,7 @@ namespace Elrevia.Delphi
                 // The shared bag instance is created before EConvertError's class constructor is
                 // forced to run.
                 bag = new EConvertError.MetaEConvertError();
-                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(EConvertError).TypeHandle);
+                global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(EConvertError).TypeHandle);
             }
             /// <summary>
             /// Each overload mirrors one EConvertError constructor and returns a new instance typed
@@ -39,7 +39,7 @@ namespace Elrevia.Delphi
                 object instance = new EConvertError(message);
                 return instance;
             }
-            public virtual object __n44d8890f883820620ec58307(string message, System.Exception innerException) {
+            public virtual object __n44d8890f883820620ec58307(string message, global::System.Exception innerException) {
                 object instance = new EConvertError(message, innerException);
                 return instance;
             }

@@ -5,6 +5,6 @@ namespace Elrevia.Delphi
 		/// <summary>
 		/// ACode is an out parameter, so it is assigned on every return.
 		/// </summary>
-		bool GetMethodAddress([TAliasType(typeof(TClass))] TClass AClass, [System.Runtime.InteropServices.InAttribute()]string AName, out System.Reflection.MemberInfo ACode);
+		bool GetMethodAddress([TAliasType(typeof(TClass))] TClass AClass, [global::System.Runtime.InteropServices.InAttribute()]string AName, out global::System.Reflection.MemberInfo ACode);
 	}
 }

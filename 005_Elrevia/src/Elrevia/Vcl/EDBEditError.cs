@@ -35,7 +35,7 @@ namespace Elrevia.Vcl
 
 		[ComVisible(false)]
 		[CLSCompliant(false)]
-		public class Meta: TClass
+		public class Meta: ClassReference
 		{
 			public static EDBEditError.Meta Instance;
 			public Meta()

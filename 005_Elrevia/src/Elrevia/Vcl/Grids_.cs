@@ -75,7 +75,7 @@ namespace Elrevia.Vcl
 
 		[CLSCompliant(false)]
 		[ComVisible(false)]
-		public class Meta: TClass
+		public class Meta: ClassReference
 		{
 			public static EInvalidGridOperation.Meta Instance;
 			public Meta()

@@ -107,7 +107,7 @@ namespace Elrevia.Vcl
                 RuntimeHelpers.RunClassConstructor(typeof(TToolDockObject).TypeHandle);
             }
 
-            public override object __n44d8890f883820620ec58307(TControl AControl)
+            public override object CreateInstance(TControl AControl)
             {
                 object Result;
 

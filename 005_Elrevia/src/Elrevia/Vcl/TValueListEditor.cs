@@ -343,7 +343,7 @@ namespace Elrevia.Vcl
       {
         // The stored exception is unwrapped when it is a RuntimeWrappedException, so Delphi code
         // sees the object that was actually thrown.
-        DelphiSystem.ExceptObject = E_2 is RuntimeWrappedException ? (E_2 as RuntimeWrappedException).WrappedException : E_2;
+        DelphiSystem.CurrentException = E_2 is RuntimeWrappedException ? (E_2 as RuntimeWrappedException).WrappedException : E_2;
         SetFocus();
         throw;
       }

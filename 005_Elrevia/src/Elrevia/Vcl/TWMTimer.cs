@@ -83,12 +83,12 @@ namespace Elrevia.Vcl
 				Instance = new TWMTimer.Meta();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TWMTimer).TypeHandle);
 			}
-			public override Object __n44d8890f883820620ec58307()
+			public override Object CreateInstance()
 			{
 				Object Result = new TWMTimer();
 				return Result;
 			}
-			public override Object __n44d8890f883820620ec58307(TMessage Message)
+			public override Object CreateInstance(TMessage Message)
 			{
 				Object Result = new TWMTimer(Message);
 				return Result;

@@ -635,7 +635,7 @@ namespace Elrevia.Vcl
 
 		[ComVisible(false)]
 		[CLSCompliant(false)]
-		public class Meta: TClass
+		public class Meta: ClassReference
 		{
 			public static TItemProp.Meta Instance;
 			public Meta()

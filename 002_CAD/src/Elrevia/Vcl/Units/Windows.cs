@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace Elrevia.Vcl.Units
 {
-    sealed class Windows
+    sealed partial class Windows
     {
         [DllImport("kernel32.dll", CharSet=CharSet.Ansi, SetLastError=true), SuppressUnmanagedCodeSecurity]
         internal static extern int MulDiv(int nNumber, int nNumerator, int nDenominator);

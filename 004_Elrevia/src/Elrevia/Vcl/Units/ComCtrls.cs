@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Security;
-using Elrevia.Vcl.Classes;
 using Elrevia.Vcl.Units;
 
 namespace Elrevia.Vcl.Units

@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Elrevia.Vcl.Units
 {
-    public sealed class Dialogs
+    public sealed partial class Dialogs
     {
         public static bool ForceCurrentDirectory = false;
 

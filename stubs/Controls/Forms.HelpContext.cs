@@ -1,0 +1,9 @@
+// Stand-in for the missing help-context number type of the VCL Forms unit that the canvas names
+// in a using alias (DrawingCanvas.6.cs).
+namespace Elrevia.Vcl.Units
+{
+    public partial class Forms
+    {
+        public enum HelpContext : int { MinValue = 0, MaxValue = int.MaxValue }
+    }
+}
