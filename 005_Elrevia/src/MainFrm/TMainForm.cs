@@ -8,6 +8,7 @@ using Elrevia.Delphi;
 using Elrevia.Vcl;
 using Elrevia.Vcl.Units;
 using Elrevia.Delphi.Units;
+using Math = System.Math;
 namespace MainFrm
 {
 	[TUnitName("MainFrm")]
@@ -81,7 +82,7 @@ namespace MainFrm
 		public TAction HelpOrder = null!;
 		public TAction HelpHome = null!;
 		public TPageControl PageControl1 = null!;
-		public CAD.TMyCAD MyCAD1 = null!;
+		public CAD.DrawingCanvas MyCAD1 = null!;
 		public TTabSheet tsLibrary = null!;
 		public TListView LibListView = null!;
 		public TTabSheet tsInspector = null!;
@@ -170,7 +171,7 @@ namespace MainFrm
 			{
 				TBitmap TempBMP;
 				TempBMP = CAD.Units.CAD.LoadGraphicsFile(OpenPictureDialog1.FileName);
-				MyCAD1.SetMyImage(MyCAD1.GetSelectedShape().ShapeId, TempBMP);
+				MyCAD1.SetMyImage((int)MyCAD1.GetSelectedShape().ShapeId, TempBMP);
 				TempBMP.Free();
 			}
 		}
@@ -647,7 +648,7 @@ namespace MainFrm
 					OutShapes[I]!.TextOutPoint!.Y = (float)((double)M + OutShapes[I]!.TextOutPoint!.Y);
 					// Each shape is re-created by its runtime class name, so the copy added to the
 					// canvas has the same concrete type as the stored shape.
-					MyCAD1.CreateAddShapeByName(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(OutShapes[I]!) as CAD.TMyShape.aar), OutShapes[I]!);
+					MyCAD1.CreateAddShapeByName(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(OutShapes[I]!) as CAD.TMyShape.ShapeClassRef), OutShapes[I]!);
 				}
 				// The shapes have been handed to the canvas by this point, so the local array is
 				// dropped.
@@ -794,7 +795,7 @@ namespace MainFrm
 					// Link points are left out of the bounding box, so the stored width and height
 					// cover only the drawn shapes. The full list, link points included, is still
 					// what gets saved below.
-					if (!SysUtils.SameText(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(MyCAD1.MyShapes![I]) as CAD.TMyShape.aar), "TMyLinkPoint"))
+					if (!SysUtils.SameText(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(MyCAD1.MyShapes![I]) as CAD.TMyShape.ShapeClassRef), "TMyLinkPoint"))
 					{
 						// This grows the array by one slot and copies the old items across, so
 						// ThisShapes always holds exactly the shapes accepted so far, in canvas
@@ -1158,12 +1159,12 @@ namespace MainFrm
 		public void MyCAD1ShapeAdded(ref CAD.TMyShape AShape, int ShapeCount)
 		{
 			TBitmap TempBMP;
-			if (SysUtils.SameText(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(AShape) as CAD.TMyShape.aar), "TMyImage"))
+			if (SysUtils.SameText(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(AShape) as CAD.TMyShape.ShapeClassRef), "TMyImage"))
 			{
 				if (OpenPictureDialog1.Execute())
 				{
 					TempBMP = CAD.Units.CAD.LoadGraphicsFile(OpenPictureDialog1.FileName);
-					MyCAD1.SetMyImage(AShape.ShapeId, TempBMP);
+					MyCAD1.SetMyImage((int)AShape.ShapeId, TempBMP);
 					TempBMP.Free();
 				}
 			}
@@ -1543,7 +1544,7 @@ namespace MainFrm
 		{
 		}
 		[TIdentifier("CreateNew")]
-		public TMainForm(System.ComponentModel.Component AOwner, [Optional, DefaultParameterValue(0)] int Dummy, [In, Optional, DefaultParameterValue(TCreateMode.cmNormal)] TCreateMode a) : base(AOwner, Dummy, a)
+		public TMainForm(System.ComponentModel.Component AOwner, [Optional, DefaultParameterValue(0)] int Dummy, [In, Optional, DefaultParameterValue(Elrevia.Vcl.WriterFlags.cmNormal)] Elrevia.Vcl.WriterFlags a) : base(AOwner, Dummy, a)
 		{
 		}
 		/// <summary>
@@ -1551,24 +1552,24 @@ namespace MainFrm
 		/// constructor.
 		/// </summary>
 		[System.Runtime.InteropServices.ComVisibleAttribute(false), System.CLSCompliantAttribute(false)]
-		public class zs : Elrevia.Vcl.TForm.os
+		public class zs : Elrevia.Vcl.TForm.FormClassFactory
 		{
 			static new public MainFrm.TMainForm.zs bpt = new MainFrm.TMainForm.zs();
 			public zs()
 			{
 				FInstanceTypeHandle = typeof(MainFrm.TMainForm).TypeHandle;
-				FClassParent = Elrevia.Vcl.TForm.os.bey;
+				FClassParent = Elrevia.Vcl.TForm.FormClassFactory.Instance;
 			}
 			static zs()
 			{
 				RuntimeHelpers.RunClassConstructor(typeof(MainFrm.TMainForm).TypeHandle);
 			}
-			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner)
+			public override object CreateInstance(System.ComponentModel.Component AOwner)
 			{
 				var Temp = new MainFrm.TMainForm(AOwner);
 				return Temp;
 			}
-			public override object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, int Dummy, TCreateMode a)
+			public override object CreateInstance(System.ComponentModel.Component AOwner, int Dummy, Elrevia.Vcl.WriterFlags a)
 			{
 				var Temp = new MainFrm.TMainForm(AOwner, Dummy, a);
 				return Temp;

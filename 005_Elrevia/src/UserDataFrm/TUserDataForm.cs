@@ -120,5 +120,23 @@ namespace UserDataFrm
 				UserDataEditor.InsertRow(Key, Value, true);
 			}
 		}
+
+		/// <summary>
+		/// Class reference that lets the framework create this form by type.
+		/// </summary>
+		[ComVisible(false), CLSCompliant(false)]
+		public class MetaClass : Elrevia.Vcl.TForm.FormClassFactory
+		{
+			public static TUserDataForm.MetaClass MetaInstance = new TUserDataForm.MetaClass();
+			public MetaClass()
+			{
+				FInstanceTypeHandle = typeof(TUserDataForm).TypeHandle;
+				FClassParent = Elrevia.Vcl.TForm.FormClassFactory.Instance;
+			}
+			public override object CreateInstance(Component AOwner)
+			{
+				return new TUserDataForm(AOwner);
+			}
+		}
 	}
 }

@@ -5,8 +5,8 @@ using Elrevia.Delphi;
 using Elrevia.Vcl;
 using RenameFrm;
 using UserKeyAdd;
-namespace UserKeyAdd {
 using UserKeyAdd.Units;
+namespace UserKeyAdd {
 
     /// <summary>
     /// Form for entering a key and its value.
@@ -28,12 +28,12 @@ using UserKeyAdd.Units;
         public TUserKeyAddForm(System.ComponentModel.Component AOwner) : base(AOwner)
 		{ }
 		[Elrevia.Delphi.TIdentifier("CreateNew")]
-        public TUserKeyAddForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] Int32 Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.aec.Create)] Elrevia.Vcl.aec a) : base(AOwner, Dummy, a)
+        public TUserKeyAddForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] Int32 Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.WriterFlags.Create)] Elrevia.Vcl.WriterFlags a) : base(AOwner, Dummy, a)
 		{ }
 
         [System.Runtime.InteropServices.ComVisible(false)]
         [System.CLSCompliant(false)]
-        public class MetaClass : Elrevia.Vcl.TForm.os
+        public class MetaClass : Elrevia.Vcl.TForm.FormClassFactory
         {
             /// <summary>
             /// Single shared metaclass instance, used to create this form by class reference.
@@ -42,18 +42,18 @@ using UserKeyAdd.Units;
             public MetaClass() : base()
             {
                 FInstanceTypeHandle = typeof(TUserKeyAddForm).TypeHandle;
-                FClassParent = Elrevia.Vcl.TForm.os.bey;
+                FClassParent = Elrevia.Vcl.TForm.FormClassFactory.Instance;
             }
             static MetaClass()
             {
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TUserKeyAddForm).TypeHandle);
             }
-            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner)
+            public override System.Object CreateInstance(System.ComponentModel.Component AOwner)
             {
                 System.Object result = new UserKeyAdd.TUserKeyAddForm(AOwner);
                 return result;
             }
-            public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] Int32 Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.aec.Create)] Elrevia.Vcl.aec a)
+            public override System.Object CreateInstance(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] Int32 Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.WriterFlags.Create)] Elrevia.Vcl.WriterFlags a)
             {
                 System.Object result = new UserKeyAdd.TUserKeyAddForm(AOwner, Dummy, a);
                 return result;
@@ -79,29 +79,29 @@ namespace RenameFrm {
         public TRenameForm(System.ComponentModel.Component AOwner) : base(AOwner)
 		{ }
 		[Elrevia.Delphi.TIdentifier("CreateNew")]
-        public TRenameForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] Int32 Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.aec.Create)] Elrevia.Vcl.aec a) : base(AOwner, Dummy, a)
+        public TRenameForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] Int32 Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.WriterFlags.Create)] Elrevia.Vcl.WriterFlags a) : base(AOwner, Dummy, a)
 		{ }
 
         [System.Runtime.InteropServices.ComVisible(false)]
         [System.CLSCompliant(false)]
-        public class MetaClass : Elrevia.Vcl.TForm.os
+        public class MetaClass : Elrevia.Vcl.TForm.FormClassFactory
         {
             public static TRenameForm.MetaClass MetaInstance = new TRenameForm.MetaClass();
             public MetaClass() : base()
             {
                 FInstanceTypeHandle = typeof(TRenameForm).TypeHandle;
-                FClassParent = Elrevia.Vcl.TForm.os.bey;
+                FClassParent = Elrevia.Vcl.TForm.FormClassFactory.Instance;
             }
             static MetaClass()
             {
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TRenameForm).TypeHandle);
             }
-            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner)
+            public override System.Object CreateInstance(System.ComponentModel.Component AOwner)
             {
                 System.Object result = new RenameFrm.TRenameForm(AOwner);
                 return result;
             }
-            public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] Int32 Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.aec.Create)] Elrevia.Vcl.aec a)
+            public override System.Object CreateInstance(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] Int32 Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.WriterFlags.Create)] Elrevia.Vcl.WriterFlags a)
             {
                 System.Object result = new RenameFrm.TRenameForm(AOwner, Dummy, a);
                 return result;
