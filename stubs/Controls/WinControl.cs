@@ -547,7 +547,8 @@ namespace Elrevia.Vcl
 
         public override System.Drawing.Graphics GetDeviceGraphics()
         {
-            return FHost == null || !FHost.IsHandleCreated ? null : FHost.CreateGraphics();
+            HandleNeeded();
+            return FHost.CreateGraphics();
         }
 
         /// <summary>Paints the control (and its children without windows) onto DC at X, Y.</summary>
