@@ -289,8 +289,11 @@ namespace Elrevia.Vcl
         /// <summary>The WinForms control this control stands on (made on first use).</summary>
         public Wf.Control WinControl { get { HandleNeeded(); return FHost; } }
 
+        /// <summary>A child's window goes in its parent's, so the parent's window is made first
+        /// (making it makes its children's too).</summary>
         protected internal virtual void CreateHandle()
         {
+            if (FHost == null && FParent != null) FParent.HandleNeeded();
             if (FHost == null) CreateWnd();
         }
 

@@ -753,6 +753,7 @@ object MainForm: TMainForm
       end
       item
         ActionBar = ActionToolBar1
+        Items.CaptionOptions = coAll
         Items = <
           item
             Action = FileNew
