@@ -89,6 +89,11 @@ namespace UserDataFrm
 			Gbl_Row = -1;
 		}
 
+		public void UserDataEditorSelectCell(object  Sender, int ACol, int ARow, ref bool CanSelect)
+		{
+			Gbl_Row = ARow;
+		}
+
 		/// <summary>
 		/// Rebuilds the main window's store from the grid, so store order always follows row order.
 		/// Row 0 is the title row, which is why the loop starts at 1.
