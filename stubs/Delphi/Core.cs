@@ -49,7 +49,7 @@ namespace Elrevia.Delphi
         static readonly Dictionary<Type, ClassReference> Metas = new Dictionary<Type, ClassReference>();
 
         /// <summary>Finds the metaclass whose instance type is T: the nested ClassReference
-        /// subclass that the type (or, failing that, a base type) declares.</summary>
+        /// subclass that the type declares, or failing that one of its parent's kind.</summary>
         public static ClassReference MetaOf(Type t)
         {
             lock (Metas)
@@ -67,8 +67,13 @@ namespace Elrevia.Delphi
                         if (c != null && c.InstanceType == t) { Metas[t] = c; return c; }
                     }
                 }
-                m = new ClassReference { FInstanceTypeHandle = t.TypeHandle };
-                if (t.BaseType != null && t.BaseType != typeof(object)) m.FClassParent = MetaOf(t.BaseType);
+                // A class that declares no metaclass of its own has one of its parent's kind, as
+                // every Delphi metaclass is a kind of its parent's.
+                ClassReference parent = t.BaseType != null && t.BaseType != typeof(object) ? MetaOf(t.BaseType) : null;
+                m = parent != null && parent.GetType().GetConstructor(Type.EmptyTypes) != null
+                    ? (ClassReference)Activator.CreateInstance(parent.GetType()) : new ClassReference();
+                m.FInstanceTypeHandle = t.TypeHandle;
+                m.FClassParent = parent;
                 Metas[t] = m;
                 return m;
             }

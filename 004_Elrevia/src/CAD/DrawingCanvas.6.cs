@@ -366,7 +366,8 @@ namespace CAD
                 // A link line gets one link point, at its zoomed centre.
                 WorkingShape.AddLinkPoint(WorkingShape.GetCenterPointInZoom());
             }
-            
+            // The centre is what the shape is turned and flipped about.
+            WorkingShape.CenterPoint = WorkingShape.ComputeCenterPoint();
             WorkingShape.Name = TheName;
             // The id is read before AddShape increments NextShapeId, so this shape keeps the
             // current value.

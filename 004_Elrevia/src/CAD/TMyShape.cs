@@ -550,6 +550,7 @@ public partial class TMyShape : Component, System.IDisposable, IComponentHelperM
         GradBmp = new TBitmap();
         GradBmp.PixelFormat = TPixelFormat.pf24bit;
         LinkPoints = new TMyPoint[0];
+        LinkShapesNo = new uint[0];
         ParentShapeNo = -1;
         ThePoints = new TMyPoint[0];
     }

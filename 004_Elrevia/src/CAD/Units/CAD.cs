@@ -940,15 +940,15 @@ namespace CAD.Units
         {
         }
         /// <summary>
-        /// Grows the array by one and puts APoint last. It returns false only if the resize or
-        /// store throws, for example when ArrPt is null.
+        /// Grows the array by one and puts APoint last; a null array is an empty one. It returns
+        /// false only if the resize or store throws.
         /// </summary>
         public static bool AppendAPoint(TMyPoint APoint, ref TMyPoint[] ArrPt)
         {
             bool Result = true;
             try
             {
-                System.Array.Resize(ref ArrPt, ArrPt.Length - 1 + 2);
+                System.Array.Resize(ref ArrPt, (ArrPt != null ? ArrPt.Length : 0) - 1 + 2);
                 ArrPt[ArrPt.Length - 1] = APoint;
             }
             catch

@@ -1,0 +1,82 @@
+using CAD;
+using Xunit;
+using static Tests.Cad.CadHost;
+
+namespace Tests.Cad
+{
+    /// <summary>Adding shapes (by code and by mouse) and picking them with the mouse.</summary>
+    public class ShapeTests
+    {
+        [Fact]
+        public void EachShapeKindIsAddedByCode()
+        {
+            using (var h = new CadHost())
+            {
+                var cad = h.Cad;
+                h.Add(TDrawTool.SpLine, "Line", P(13, 4), P(40, 50));
+                h.Add(TDrawTool.SpRuleLine, "Rule", P(131, 41), P(140, 150));
+                h.Add(TDrawTool.SpPolyLine, "PolyLine", P(90, 11), P(80, 70), P(110, 120));
+                h.Add(TDrawTool.SpPolygon, "Polygon", P(190, 11), P(180, 70), P(210, 120));
+                h.Rect("Rect", 20, 150, 80, 200);
+                h.Add(TDrawTool.SpEllipse, "Ellipse", P(300, 20), P(350, 20), P(350, 80), P(300, 80));
+                h.Add(TDrawTool.SpElliArc, "Arc", P(230, 211), P(280, 211), P(280, 270));
+                h.Add(TDrawTool.SpPolyBezier, "Bezier", P(100, 100), P(123, 211), P(180, 270), P(220, 270));
+                cad.AddShapeByCode(cad, TDrawTool.SpText, "Text", new[] { P(130, 140), P(200, 140), P(200, 180), P(130, 180) }, 0.5, "Hello");
+                h.Add(TDrawTool.SpLineLinkLine, "Pt1", P(96, 246), P(104, 246), P(104, 254), P(96, 254));
+                h.Add(TDrawTool.SpLineLinkLine, "Pt2", P(296, 146), P(304, 146), P(304, 154), P(296, 154));
+                var bmp = new Elrevia.Vcl.TBitmap { Width = 16, Height = 12 };
+                int image = cad.AddImageShapeByCode("Image", Elrevia.Vcl.Units.Types.Point(330, 200), bmp);
+                int link = cad.CreateLink("Link", cad.GetShapeByName("Pt1"), 0, cad.GetShapeByName("Pt2"), 0);
+
+                Assert.Equal(13, cad.GetShapesCount());
+                Assert.True(image >= 0 && link >= 0);
+                Assert.IsType<TMyLine>(cad.GetShapeByName("Line"));
+                Assert.IsType<TMyRuleLine>(cad.GetShapeByName("Rule"));
+                Assert.IsType<TMyPolyLine>(cad.GetShapeByName("PolyLine"));
+                Assert.IsType<TMyPolygon>(cad.GetShapeByName("Polygon"));
+                Assert.Equal(4, cad.GetShapeByName("Polygon").GetPointsCount()); // closed by the first point
+                Assert.IsType<TMyRectangle>(cad.GetShapeByName("Rect"));
+                Assert.IsType<TMyEllipse>(cad.GetShapeByName("Ellipse"));
+                Assert.IsType<TMyElliArc>(cad.GetShapeByName("Arc"));
+                Assert.IsType<TMyPolyBezier>(cad.GetShapeByName("Bezier"));
+                Assert.Equal("Hello", cad.GetShapeByName("Text").Info);
+                Assert.IsType<TMyLineLinkLine>(cad.GetShapeByName("Pt1"));
+                Assert.IsType<TMyImage>(cad.GetShapeByID(image));
+                var line = Assert.IsType<TMyLinkLine>(cad.GetShapeByID(link));
+                Assert.True(cad.GetShapeByName("Pt1").HasLinkShapes() && cad.GetShapeByName("Pt2").HasLinkShapes());
+                Assert.True(line.GetPointsCount() >= 2);
+            }
+        }
+
+        [Fact]
+        public void RectangleIsDrawnWithTheMouse()
+        {
+            using (var h = new CadHost())
+            {
+                h.Cad.ShapeTool = TDrawTool.SpRectangle;
+                h.Click(40, 60);                     // first corner
+                h.Click(140, 120);                   // opposite corner
+                var r = Assert.IsType<TMyRectangle>(Assert.Single(h.Cad.MyShapes));
+                Assert.Equal(P(40, 60), r.GetLeftTop());
+                Assert.Equal(P(140, 120), r.GetRightBottom());
+                Assert.Equal(TDrawTool.SpSelecting, h.Cad.ShapeTool);
+                Assert.Same(r, h.Cad.GetSelectedShape());
+            }
+        }
+
+        [Fact]
+        public void ClickInsideSelectsAndClickOutsideMisses()
+        {
+            using (var h = new CadHost())
+            {
+                h.Rect("A", 20, 20, 100, 80);
+                h.Rect("B", 200, 20, 280, 80);
+                h.Cad.DeSelectedAllShapesByCode();
+                h.Click(240, 50);
+                Assert.Equal("B", Assert.Single(h.Cad.GetSelectedShapes()).Name);
+                h.Click(150, 200);
+                Assert.Equal(0, h.Cad.GetSelectedShapesCount());
+            }
+        }
+    }
+}
