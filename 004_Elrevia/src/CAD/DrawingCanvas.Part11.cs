@@ -237,11 +237,14 @@ namespace CAD
 			var PPI = default(double);
 			var Scale = default(double);
 			OldZoom = FZoom;
+			Printer = Elrevia.Vcl.Units.Printers.Printer();
+			// The printer's pixels per inch (LOGPIXELSX, LOGPIXELSY) against the screen's.
+			pwt = (ushort)Windows.GetDeviceCaps(Printer.Canvas.Handle, 88);
+			pht = (ushort)Windows.GetDeviceCaps(Printer.Canvas.Handle, 90);
 			PPI = System.Math.Min(pwt, pht) / (double)Forms.Screen.PixelsPerInch;
 			Scale = UserScale * PPI;
 			// Shapes draw using FZoom, so the print scale must be set before any drawing.
 			FZoom = Scale;
-			Printer = Elrevia.Vcl.Units.Printers.Printer();
 			Elrevia.Vcl.Units.Printers.Printer().Orientation = FPageOrientation;
 			Elrevia.Vcl.Units.Printers.Printer().BeginDoc();
 			if (FPrintBackground)
@@ -403,8 +406,91 @@ namespace CAD
 			FZoom = OldZoom;
 		}
 
+		/// <summary>
+		/// Writes the visible shapes as an R12 DXF drawing: one ENTITIES section in unzoomed units,
+		/// Y pointing up, each entity on the DXF layer named after its shape's layer. A text shape
+		/// gives one TEXT per line; any other shape gives a POLYLINE along its outline, closed for
+		/// rectangles. Groups and combines write nothing themselves: their children do.
+		/// </summary>
 		public void SaveToDxf(string FileName)
 		{
+			var Dxf = new System.Text.StringBuilder();
+			double Top = Height / FZoom;
+			Action<int, object> Pair = (Code, Value) => Dxf.Append(Code).Append("\r\n").Append(Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture)).Append("\r\n");
+			Pair(0, "SECTION");
+			Pair(2, "ENTITIES");
+			for (int i = 0; i <= GetShapesCount() - 1; i++)
+			{
+				TMyShape AShape = MyShapes[i];
+				if (!AShape.Visible || AShape.HasChildShapes()) continue;
+				string Layer = GetLayerNameByID((byte)AShape.LayerID);
+				if (AShape is TMyText)
+				{
+					// Each line's baseline is one font height further down the text's own (rotated)
+					// left edge; DXF turns angles the other way round.
+					TStrings Lines = ((TMyText)AShape).Lines;
+					double H = System.Math.Abs(AShape.Font.Height), A = AShape.Angle;
+					for (int j = 0; j <= Lines.Count - 1; j++)
+					{
+						Pair(0, "TEXT"); Pair(8, Layer);
+						Pair(10, AShape.GetPoint(0).X - H * (j + 1) * System.Math.Sin(A)); Pair(20, Top - AShape.GetPoint(0).Y - H * (j + 1) * System.Math.Cos(A));
+						Pair(40, H); Pair(1, Lines[j]); Pair(50, -A * 180 / System.Math.PI);
+					}
+					continue;
+				}
+				Pair(0, "POLYLINE"); Pair(8, Layer); Pair(66, 1); Pair(70, AShape is TMyRectangle && !(AShape is TMyEllipse) ? 1 : 0);
+				foreach (TMyPoint P in GetDxfOutline(AShape))
+				{
+					Pair(0, "VERTEX"); Pair(8, Layer); Pair(10, P.X); Pair(20, Top - P.Y);
+				}
+				Pair(0, "SEQEND");
+			}
+			Pair(0, "ENDSEC");
+			Pair(0, "EOF");
+			System.IO.File.WriteAllText(FileName, Dxf.ToString());
+		}
+
+		/// <summary>
+		/// The outline SaveToDxf writes, unzoomed: an ellipse as its 72-step drawing, an elliptic
+		/// arc as it is drawn, a bezier as 12 points a segment, any other shape as its points.
+		/// </summary>
+		internal TMyPoint[] GetDxfOutline(TMyShape AShape)
+		{
+			var Result = new System.Collections.Generic.List<TMyPoint>();
+			if (AShape is TMyEllipse)
+			{
+				TMyPoint C = AShape.GetCenterPoint();
+				double w = AShape.GetMyWidth() / 2d, h = AShape.GetMyHeight() / 2d, co = System.Math.Cos(AShape.Angle), sn = System.Math.Sin(AShape.Angle);
+				for (int i = 0; i <= 72; i++)
+				{
+					double X = w * System.Math.Sin(i * System.Math.PI / 36), Y = h * System.Math.Cos(i * System.Math.PI / 36);
+					Result.Add(CAD.Units.CAD.MyPoint((float)(X * co - Y * sn + C.X), (float)(X * sn + Y * co + C.Y)));
+				}
+			}
+			else if (AShape is TMyElliArc)
+			{
+				foreach (TPoint P in ((TMyElliArc)AShape).GetOutline(AShape.GetPoint(0), AShape.GetPoint(1), AShape.GetPoint(2)))
+					Result.Add(CAD.Units.CAD.PtToMyPt(P));
+			}
+			else if (AShape is TMyPolyBezier)
+			{
+				Result.Add(AShape.GetPoint(0));
+				for (int i = 0; i + 3 <= AShape.GetPointsCount() - 1; i += 3)
+				{
+					TMyPoint P0 = AShape.GetPoint(i), P1 = AShape.GetPoint(i + 1), P2 = AShape.GetPoint(i + 2), P3 = AShape.GetPoint(i + 3);
+					for (int j = 1; j <= 12; j++)
+					{
+						double t = j / 12d, u = 1 - t;
+						Result.Add(CAD.Units.CAD.MyPoint((float)(u * u * u * P0.X + 3 * u * u * t * P1.X + 3 * u * t * t * P2.X + t * t * t * P3.X),
+							(float)(u * u * u * P0.Y + 3 * u * u * t * P1.Y + 3 * u * t * t * P2.Y + t * t * t * P3.Y)));
+					}
+				}
+			}
+			else
+			{
+				for (int i = 0; i <= AShape.GetPointsCount() - 1; i++) Result.Add(AShape.GetPoint(i));
+			}
+			return Result.ToArray();
 		}
 
 		public bool SaveToFile(string FileName)
@@ -443,6 +529,23 @@ namespace CAD
 
 		public void SaveToJpg(string JpgFileName, int Quality = 80)
 		{
+			var Bmp = new TBitmap();
+			var Jpg = new TJPEGImage();
+			try
+			{
+				Bmp.Width = Width;
+				Bmp.Height = Height;
+				DrawBkBitmap(Bmp, 0, 0, false);
+				DrawAllShape(Bmp.Canvas, Types.Rect(0, 0, Width, Height));
+				Jpg.Assign(Bmp);
+				Jpg.CompressionQuality = Quality;
+				Jpg.SaveToFile(JpgFileName);
+			}
+			finally
+			{
+				Jpg.Free();
+				Bmp.Free();
+			}
 		}
 
 		/// <summary>
