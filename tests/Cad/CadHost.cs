@@ -21,7 +21,6 @@ namespace Tests.Cad
             Cad.Parent = Form;
             Cad.SetBounds(0, 0, width, height);
             Cad.ShapeTool = TDrawTool.SpSelecting;   // as the form's view sets it
-            Form.HandleNeeded();
         }
 
         public static TMyPoint P(float x, float y) { return global::CAD.Units.CAD.MyPoint(x, y); }
@@ -44,6 +43,28 @@ namespace Tests.Cad
         public void Click(int x, int y, int keys = 0) { Drag(x, y, x, y, keys); }
 
         static int Pack(int x, int y) { return (x & 0xFFFF) | (y << 16); }
+
+        /// <summary>Runs a job that shows a message box and presses its OK button once the box
+        /// is up, as a user would; returns the message it showed (null when none showed).</summary>
+        public static string PressOkOnMessage(Action job)
+        {
+            string shown = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                for (int i = 0; i < Forms.Screen.FormCount; i++)
+                {
+                    var box = Forms.Screen.get_Forms(i) as TMessageForm;
+                    if (box == null || !box.Visible) continue;
+                    shown = box.Message.Caption;
+                    box.ModalResult = TModalResult.mrOk;
+                }
+            };
+            timer.Start();
+            try { job(); }
+            finally { timer.Dispose(); }
+            return shown;
+        }
 
         public static string TempFile(string ext) { return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ext); }
 
