@@ -545,12 +545,9 @@ namespace Elrevia.Vcl
 
         public override void Repaint() { Invalidate(); Update(); }
 
-        /// <summary>A Graphics over the window, which is made first when missing (as GetDC on
-        /// the control's Handle makes it).</summary>
         public override System.Drawing.Graphics GetDeviceGraphics()
         {
-            HandleNeeded();
-            return FHost == null ? null : FHost.CreateGraphics();
+            return FHost == null || !FHost.IsHandleCreated ? null : FHost.CreateGraphics();
         }
 
         /// <summary>Paints the control (and its children without windows) onto DC at X, Y.</summary>

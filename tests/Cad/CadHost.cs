@@ -21,6 +21,7 @@ namespace Tests.Cad
             Cad.Parent = Form;
             Cad.SetBounds(0, 0, width, height);
             Cad.ShapeTool = TDrawTool.SpSelecting;   // as the form's view sets it
+            Form.HandleNeeded();
         }
 
         public static TMyPoint P(float x, float y) { return global::CAD.Units.CAD.MyPoint(x, y); }
