@@ -85,7 +85,7 @@ namespace Elrevia.Vcl
         public class ToolWindowClass : TWinControl.nn
         {
             public static ToolWindowClass Instance = new ToolWindowClass();
-            public ToolWindowClass() { FInstanceTypeHandle = typeof(TToolWindow).TypeHandle; }
+            public ToolWindowClass() { FInstanceTypeHandle = typeof(TToolWindow).TypeHandle; FClassParent = TWinControl.nn.Instance; }
             public override object CreateInstance(Component AOwner) { return new TToolWindow(AOwner); }
         }
     }
@@ -101,7 +101,7 @@ namespace Elrevia.Vcl
         public class ToolDockFormFactoryBase : TForm.FormClassFactory
         {
             public static ToolDockFormFactoryBase bil = new ToolDockFormFactoryBase();
-            public ToolDockFormFactoryBase() { FInstanceTypeHandle = typeof(TToolDockForm).TypeHandle; }
+            public ToolDockFormFactoryBase() { FInstanceTypeHandle = typeof(TToolDockForm).TypeHandle; FClassParent = TForm.FormClassFactory.Instance; }
             public override object CreateInstance(Component AOwner) { return new TToolDockForm(AOwner); }
             public override object CreateInstance(Component AOwner, int Dummy, WriterFlags flags) { return new TToolDockForm(AOwner, Dummy, flags); }
         }

@@ -81,8 +81,6 @@ namespace Elrevia.Vcl
         protected internal int FDefWndProc;
         protected internal IntPtr FObjectInstance;
         internal string FTemplate = "";
-        internal TNotifyEvent FOnShow;
-        internal TNotifyEvent FOnClose;
 
         public TCommonDialog(Component AOwner) : base(AOwner) { }
 
@@ -90,9 +88,6 @@ namespace Elrevia.Vcl
 
         /// <summary>Name of the dialog template resource that extends the system dialog.</summary>
         public string Template { get { return FTemplate; } set { FTemplate = value ?? ""; } }
-
-        public TNotifyEvent OnShow { get { return FOnShow; } set { FOnShow = value; } }
-        public TNotifyEvent OnClose { get { return FOnClose; } set { FOnClose = value; } }
 
         public virtual bool Execute()
         {
@@ -111,15 +106,11 @@ namespace Elrevia.Vcl
             return false;
         }
 
-        protected internal virtual void DoShow()
-        {
-            if (FOnShow != null) FOnShow(this);
-        }
+        /// <summary>Told when the dialog window is up (the system dialog's init notification).</summary>
+        protected internal virtual void DoShow() { }
 
-        protected internal virtual void DoClose()
-        {
-            if (FOnClose != null) FOnClose(this);
-        }
+        /// <summary>Told when the dialog has closed.</summary>
+        protected internal virtual void DoClose() { }
 
         protected internal virtual void WndProc(ref TMessage Message)
         {
@@ -142,8 +133,8 @@ namespace Elrevia.Vcl
         // TOpenOptions bit n stands for this OFN_* flag (0 = no flag).
         static readonly uint[] OpenFlags = {
             0x1, 0x2, 0x4, 0x8, 0x10, 0x100, 0x200, 0x400, 0x800, 0x1000, 0x2000, 0x4000,
-            0x8000, 0x10000, 0x20000, 0x200000, 0, 0x100000, 0x400000, 0x800000, 0x2000000, 0x10000000 };
-        const uint OFN_EXPLORER = 0x80000, OFN_EXTENSIONDIFFERENT = 0x400;
+            0x8000, 0x10000, 0x20000, 0x40000, 0, 0x100000, 0x400000, 0x800000, 0x2000000, 0x10000000 };
+        const uint OFN_EXPLORER = 0x80000;
 
         static bool ExecuteFileDialog(TOpenDialog D, uint ParentWnd)
         {
@@ -153,7 +144,7 @@ namespace Elrevia.Vcl
             Ofn.hwndOwner = ParentWnd;
             // The filter "Text|*.txt|All|*.*" becomes "Text\0*.txt\0All\0*.*\0\0".
             string Filter = string.IsNullOrEmpty(D.FFilter) ? "" : D.FFilter.Replace('|', '\0') + "\0\0";
-            Ofn.lpstrFilter = Filter.Length == 0 ? IntPtr.Zero : Marshal.StringToHGlobalAuto(Filter);
+            Ofn.lpstrFilter = AllocText(Filter);
             Ofn.nFilterIndex = (uint)D.FFilterIndex;
             D.FCurrentFilterIndex = D.FFilterIndex;
             bool Multi = (D.FOptions & TOpenOptions.ofAllowMultiSelect) != 0;
@@ -162,9 +153,9 @@ namespace Elrevia.Vcl
             for (int i = 0; i < (Ofn.nMaxFile + 2) * CharSize; i++) Marshal.WriteByte(Ofn.lpstrFile, i, 0);
             WriteText(Ofn.lpstrFile, D.FFileName ?? "", (int)Ofn.nMaxFile);
             string InitialDir = string.IsNullOrEmpty(D.FInitialDir) && Elrevia.Vcl.Units.Dialogs.ForceCurrentDirectory ? "." : D.FInitialDir;
-            Ofn.lpstrInitialDir = string.IsNullOrEmpty(InitialDir) ? IntPtr.Zero : Marshal.StringToHGlobalAuto(InitialDir);
-            Ofn.lpstrTitle = string.IsNullOrEmpty(D.FTitle) ? IntPtr.Zero : Marshal.StringToHGlobalAuto(D.FTitle);
-            Ofn.lpstrDefExt = string.IsNullOrEmpty(D.FDefaultExt) ? IntPtr.Zero : Marshal.StringToHGlobalAuto(D.FDefaultExt);
+            Ofn.lpstrInitialDir = AllocText(InitialDir);
+            Ofn.lpstrTitle = AllocText(D.FTitle);
+            Ofn.lpstrDefExt = AllocText(D.FDefaultExt);
             for (int Bit = 0; Bit < OpenFlags.Length; Bit++)
                 if (((uint)D.FOptions & (1u << Bit)) != 0) Ofn.Flags |= OpenFlags[Bit];
             if ((D.FOptions & TOpenOptions.ofOldStyleDialog) == 0) Ofn.Flags |= OFN_EXPLORER;
@@ -179,14 +170,6 @@ namespace Elrevia.Vcl
                 {
                     Ofn = (tagOFN)Marshal.PtrToStructure(Data, typeof(tagOFN));
                     D.GetFileNames(ref Ofn);
-                    if ((Ofn.Flags & OFN_EXTENSIONDIFFERENT) != 0)
-                        D.FOptions |= TOpenOptions.ofExtensionDifferent;
-                    else
-                        D.FOptions &= ~TOpenOptions.ofExtensionDifferent;
-                    if ((Ofn.Flags & 0x1) != 0)
-                        D.FOptions |= TOpenOptions.ofReadOnly;
-                    else
-                        D.FOptions &= ~TOpenOptions.ofReadOnly;
                     D.FFilterIndex = (int)Ofn.nFilterIndex;
                 }
                 return Result;
@@ -200,21 +183,31 @@ namespace Elrevia.Vcl
             }
         }
 
-        /// <summary>Writes Text (cut to MaxChars) and a null into a native buffer in the system
-        /// character width.</summary>
-        internal static void WriteText(IntPtr Buffer, string Text, int MaxChars)
+        /// <summary>Text in the system character width (bytes of the default encoding when
+        /// characters are one byte, else UTF-16 units), nulls inside it kept.</summary>
+        internal static byte[] NativeText(string Text)
         {
-            if (Text.Length > MaxChars) Text = Text.Substring(0, MaxChars);
-            if (Marshal.SystemDefaultCharSize == 1)
-            {
-                byte[] b = Encoding.Default.GetBytes(Text + "\0");
-                Marshal.Copy(b, 0, Buffer, b.Length);
-            }
-            else
-            {
-                char[] c = (Text + "\0").ToCharArray();
-                Marshal.Copy(c, 0, Buffer, c.Length);
-            }
+            return Marshal.SystemDefaultCharSize == 1 ? Encoding.Default.GetBytes(Text) : Encoding.Unicode.GetBytes(Text);
+        }
+
+        /// <summary>A native copy of Text and a closing null (null pointer for no text).</summary>
+        internal static IntPtr AllocText(string Text)
+        {
+            if (string.IsNullOrEmpty(Text)) return IntPtr.Zero;
+            IntPtr Result = Marshal.AllocHGlobal(NativeText(Text).Length + Marshal.SystemDefaultCharSize);
+            WriteText(Result, Text, int.MaxValue);
+            return Result;
+        }
+
+        /// <summary>Writes Text (cut to MaxUnits characters of the system width) and a null into
+        /// a native buffer.</summary>
+        internal static void WriteText(IntPtr Buffer, string Text, int MaxUnits)
+        {
+            int Size = Marshal.SystemDefaultCharSize;
+            byte[] b = NativeText(Text);
+            int n = (int)Math.Min(b.Length, (long)MaxUnits * Size);
+            Marshal.Copy(b, 0, Buffer, n);
+            for (int i = 0; i < Size; i++) Marshal.WriteByte(Buffer, n + i, 0);
         }
 
         /// <summary>Metaclass of the common dialogs.</summary>
@@ -283,9 +276,8 @@ namespace Elrevia.Vcl.Units
     /// </summary>
     public static partial class CommDlg
     {
-        const uint OFN_READONLY = 0x1, OFN_OVERWRITEPROMPT = 0x2, OFN_NOCHANGEDIR = 0x8,
-            OFN_ALLOWMULTISELECT = 0x200, OFN_EXTENSIONDIFFERENT = 0x400, OFN_PATHMUSTEXIST = 0x800,
-            OFN_FILEMUSTEXIST = 0x1000, OFN_CREATEPROMPT = 0x2000;
+        const uint OFN_OVERWRITEPROMPT = 0x2, OFN_NOCHANGEDIR = 0x8, OFN_ALLOWMULTISELECT = 0x200,
+            OFN_PATHMUSTEXIST = 0x800, OFN_FILEMUSTEXIST = 0x1000, OFN_CREATEPROMPT = 0x2000;
 
         public static LongBool GetOpenFileName(IntPtr lpofn)
         {
@@ -315,7 +307,6 @@ namespace Elrevia.Vcl.Units
         static string FilterAt(IntPtr p)
         {
             StringBuilder Result = new StringBuilder();
-            int Size = Marshal.SystemDefaultCharSize;
             int Offset = 0;
             while (p != IntPtr.Zero)
             {
@@ -323,7 +314,7 @@ namespace Elrevia.Vcl.Units
                 if (string.IsNullOrEmpty(Part)) break;
                 if (Result.Length > 0) Result.Append('|');
                 Result.Append(Part);
-                Offset += (Part.Length + 1) * Size;
+                Offset += TCommonDialog.NativeText(Part).Length + Marshal.SystemDefaultCharSize;
             }
             return Result.ToString();
         }
@@ -364,18 +355,13 @@ namespace Elrevia.Vcl.Units
             else
                 Text = Dialog.FileName;
             // A buffer too small for the names fails the call, as the system dialog does.
-            if (Text.Length + 1 > Ofn.nMaxFile) return false;
+            if (TCommonDialog.NativeText(Text).Length / Marshal.SystemDefaultCharSize + 1 > Ofn.nMaxFile) return false;
             TCommonDialog.WriteText(Ofn.lpstrFile, Text, (int)Ofn.nMaxFile);
 
             string First = Names.Length > 0 ? Names[0] : Dialog.FileName;
             Ofn.nFileOffset = (ushort)(First.Length - System.IO.Path.GetFileName(First).Length);
             string Ext = System.IO.Path.GetExtension(First);
             Ofn.nFileExtension = (ushort)(Ext.Length > 0 ? First.Length - Ext.Length + 1 : 0);
-            if (Dialog.DefaultExt.Length > 0 && !string.Equals(Ext.TrimStart('.'), Dialog.DefaultExt.TrimStart('.'), StringComparison.OrdinalIgnoreCase))
-                Ofn.Flags |= OFN_EXTENSIONDIFFERENT;
-            else
-                Ofn.Flags &= ~OFN_EXTENSIONDIFFERENT;
-            if (Open != null && Open.ReadOnlyChecked) Ofn.Flags |= OFN_READONLY; else Ofn.Flags &= ~OFN_READONLY;
             Ofn.nFilterIndex = (uint)Dialog.FilterIndex;
             Marshal.StructureToPtr(Ofn, lpofn, false);
             return true;

@@ -20,8 +20,6 @@ namespace Elrevia.Vcl
         internal TCustomImageList FSender;
         internal TNotifyEvent FOnChange;
 
-        public TCustomImageList Sender { get { return FSender; } set { FSender = value; } }
-
         public TNotifyEvent get_OnChange() { return FOnChange; }
         public void set_OnChange(TNotifyEvent Value) { FOnChange = Value; }
 
@@ -46,7 +44,6 @@ namespace Elrevia.Vcl
         internal int FWidth = 16, FHeight = 16;
         internal int FHandle;
         internal WinForms.ImageList FWinImages;
-        internal TNotifyEvent FOnChange;
 
         public TCustomImageList(Component AOwner) : base(AOwner) { }
 
@@ -64,10 +61,6 @@ namespace Elrevia.Vcl
         public int Width { get { return FWidth; } set { SetSize(value, FHeight); } }
         public int Height { get { return FHeight; } set { SetSize(FWidth, value); } }
         public int Count { get { return FImages.Count; } }
-
-        public event TNotifyEvent OnChange { add { FOnChange += value; } remove { FOnChange -= value; } }
-        public TNotifyEvent get_OnChange() { return FOnChange; }
-        public void set_OnChange(TNotifyEvent Value) { FOnChange = Value; }
 
         internal void SetSize(int AWidth, int AHeight)
         {
@@ -205,7 +198,6 @@ namespace Elrevia.Vcl
         {
             if (FWinImages != null) FillWinImages();
             foreach (TChangeLink Link in FClients.ToArray()) Link.Change();
-            if (FOnChange != null) FOnChange(this);
         }
 
         /// <summary>The WinForms image list showing these images (for WinForms controls).</summary>

@@ -115,8 +115,6 @@ namespace Elrevia.Vcl
         public string Caption { get { return FHeader.Text; } set { FHeader.Text = value ?? ""; } }
         public int Width { get { return FHeader.Width; } set { FHeader.Width = value; } }
 
-        protected internal override string GetDisplayName() { return Caption.Length > 0 ? Caption : base.GetDisplayName(); }
-
         public override void Dispose()
         {
             if (FHeader.ListView != null) FHeader.ListView.Columns.Remove(FHeader);

@@ -19,8 +19,7 @@ namespace Elrevia.Vcl
         internal TMenuItem FParent;
         internal TMenu FMenu;
         internal string FCaption = "";
-        internal bool FChecked, FEnabled = true, FVisible = true, FRadioItem, FAutoCheck;
-        internal int FImageIndex = -1;
+        internal bool FChecked, FEnabled = true, FVisible = true;
         internal TBasicAction FAction;
         internal TNotifyEvent FOnClick;
 
@@ -28,30 +27,23 @@ namespace Elrevia.Vcl
 
         public int Count { get { return FItems.Count; } }
         public TMenuItem this[int Index] { get { return FItems[Index]; } }
-        public TMenuItem Parent { get { return FParent; } }
 
         public string Caption { get { return FCaption; } set { FCaption = value ?? ""; } }
         public bool Checked { get { return FChecked; } set { FChecked = value; } }
         public bool Enabled { get { return FEnabled; } set { FEnabled = value; } }
         public bool Visible { get { return FVisible; } set { FVisible = value; } }
-        public bool RadioItem { get { return FRadioItem; } set { FRadioItem = value; } }
-        public bool AutoCheck { get { return FAutoCheck; } set { FAutoCheck = value; } }
-        public int ImageIndex { get { return FImageIndex; } set { FImageIndex = value; } }
         public TBasicAction Action { get { return FAction; } set { FAction = value; } }
 
-        public int MenuIndex { get { return FParent == null ? -1 : FParent.FItems.IndexOf(this); } }
         public bool IsLine() { return FCaption == "-"; }
 
         public event TNotifyEvent OnClick { add { FOnClick += value; } remove { FOnClick -= value; } }
         public TNotifyEvent get_OnClick() { return FOnClick; }
         public void set_OnClick(TNotifyEvent Value) { FOnClick = Value; }
 
-        public void Add(TMenuItem Item) { Insert(FItems.Count, Item); }
-
-        public void Insert(int Index, TMenuItem Item)
+        public void Add(TMenuItem Item)
         {
             if (Item.FParent != null) Item.FParent.Remove(Item);
-            FItems.Insert(Index, Item);
+            FItems.Add(Item);
             Item.FParent = this;
         }
 
@@ -69,7 +61,6 @@ namespace Elrevia.Vcl
         public virtual void Click()
         {
             if (!FEnabled) return;
-            if (FAutoCheck) FChecked = !FChecked;
             if (FOnClick != null) FOnClick(this);
             else if (FAction != null) FAction.Execute();
         }
@@ -149,7 +140,6 @@ namespace Elrevia.Vcl
     {
         internal readonly TMenuItem FItems;
         internal TBiDiMode FBiDiMode;
-        internal TCustomImageList FImages;
 
         public TMenu(Component AOwner) : base(AOwner)
         {
@@ -159,7 +149,6 @@ namespace Elrevia.Vcl
 
         public TMenuItem Items { get { return FItems; } }
         public TBiDiMode BiDiMode { get { return FBiDiMode; } set { FBiDiMode = value; } }
-        public TCustomImageList Images { get { return FImages; } set { FImages = value; } }
 
         public bool IsRightToLeft() { return FBiDiMode != TBiDiMode.bdLeftToRight; }
 
@@ -173,7 +162,6 @@ namespace Elrevia.Vcl
         internal WinForms.ContextMenuStrip FStrip;
         internal Component FPopupComponent;
         internal bool FAutoPopup = true;
-        internal TNotifyEvent FOnPopup;
 
         public TPopupMenu(Component AOwner) : base(AOwner) { }
 
@@ -182,10 +170,6 @@ namespace Elrevia.Vcl
 
         /// <summary>The component whose context menu this is while it pops up.</summary>
         public Component PopupComponent { get { return FPopupComponent; } set { FPopupComponent = value; } }
-
-        public event TNotifyEvent OnPopup { add { FOnPopup += value; } remove { FOnPopup -= value; } }
-        public TNotifyEvent get_OnPopup() { return FOnPopup; }
-        public void set_OnPopup(TNotifyEvent Value) { FOnPopup = Value; }
 
         /// <summary>The WinForms strip, holding the entries as they were at the last popup.</summary>
         public WinForms.ContextMenuStrip Strip
@@ -197,10 +181,9 @@ namespace Elrevia.Vcl
             }
         }
 
-        /// <summary>Rebuilds the strip from the items (after OnPopup has had its say).</summary>
+        /// <summary>Rebuilds the strip from the items.</summary>
         internal void RebuildStrip()
         {
-            if (FOnPopup != null) FOnPopup(this);
             WinForms.ContextMenuStrip s = Strip;
             s.Items.Clear();
             foreach (TMenuItem Item in FItems.FItems)

@@ -1,8 +1,7 @@
 // Stand-in for the missing VCL.NET ComCtrls page control (TCustomTabControl, TPageControl,
 // TTabSheet), handed on to a WinForms TabControl whose TabPages are the sheets' windows. A sheet
 // joins a page control through PageControl (or by being parented to it); the active page is the
-// selected tab, and changing it, by code or by a click on a tab, shows the new sheet (its OnShow),
-// a click also firing the page control's OnChange.
+// selected tab, and changing it, by code or by a click on a tab, shows the new sheet (its OnShow).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,22 +13,11 @@ namespace Elrevia.Vcl
     [TUnitName("Elrevia.Vcl.ComCtrls")]
     public partial class TCustomTabControl : TWinControl
     {
-        internal TNotifyEvent FOnChange;
-
         public TCustomTabControl(Component AOwner) : base(AOwner) { }
 
         protected internal override WinForms.Control CreateWinControl(TCreateParams Params) { return new WinForms.TabControl(); }
 
         internal WinForms.TabControl TabControl { get { return (WinForms.TabControl)WinControl; } }
-
-        protected internal virtual void Change()
-        {
-            if (FOnChange != null) FOnChange(this);
-        }
-
-        public event TNotifyEvent OnChange { add { FOnChange += value; } remove { FOnChange -= value; } }
-        public TNotifyEvent get_OnChange() { return FOnChange; }
-        public void set_OnChange(TNotifyEvent Value) { FOnChange = Value; }
     }
 
     [TUnitName("Elrevia.Vcl.ComCtrls")]
@@ -73,9 +61,7 @@ namespace Elrevia.Vcl
             WinForms.TabPage Tab = TabControl.SelectedTab;
             TTabSheet Page = null;
             foreach (TTabSheet p in FPages) if (p.HandleAllocated() && p.TabPage == Tab) Page = p;
-            if (Page == FActivePage) return;
             ChangeActivePage(Page);
-            Change();
         }
 
         /// <summary>Puts the sheets' tabs that have windows in page order and selects the
@@ -142,7 +128,8 @@ namespace Elrevia.Vcl
 
         internal WinForms.TabPage TabPage { get { return (WinForms.TabPage)WinControl; } }
 
-        /// <summary>The page control this sheet is a page of; setting it also parents the sheet.</summary>
+        /// <summary>The page control this sheet is a page of; setting it also parents the sheet
+        /// (to no control for none).</summary>
         public TPageControl PageControl
         {
             get { return FPageControl; }
@@ -151,11 +138,8 @@ namespace Elrevia.Vcl
                 if (FPageControl == value) return;
                 if (FPageControl != null) FPageControl.RemovePage(this);
                 FPageControl = value;
-                if (value != null)
-                {
-                    Parent = value;
-                    value.InsertPage(this);
-                }
+                Parent = value;
+                if (value != null) value.InsertPage(this);
             }
         }
 

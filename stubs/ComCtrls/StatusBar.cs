@@ -1,7 +1,7 @@
 // Stand-in for the missing VCL.NET ComCtrls status bar (TCustomStatusBar, TStatusBar,
 // TStatusPanels, TStatusPanel), handed on to a WinForms StatusBar: each change of the panels
-// collection (a panel added or removed, its text, width or bevel changed) lays the WinForms
-// panels out again; a simple status bar shows SimpleText instead of panels.
+// collection (a panel added or removed, its text or width changed) lays the WinForms panels out
+// again.
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
@@ -10,19 +10,17 @@ using WinForms = System.Windows.Forms;
 
 namespace Elrevia.Vcl
 {
-    /// <summary>A panel of a status bar: its text, width and bevel.</summary>
+    /// <summary>A panel of a status bar: its text and width.</summary>
     [TUnitName("Elrevia.Vcl.ComCtrls")]
     public partial class TStatusPanel : TCollectionItem
     {
         internal string FText = "";
         internal int FWidth = 50;
-        internal TStatusPanelBevel FBevel = TStatusPanelBevel.pbLowered;
 
         public TStatusPanel(TCollection Collection) : base(Collection) { }
 
         public string Text { get { return FText; } set { FText = value ?? ""; Changed(false); } }
         public int Width { get { return FWidth; } set { FWidth = value; Changed(false); } }
-        public TStatusPanelBevel Bevel { get { return FBevel; } set { FBevel = value; Changed(false); } }
 
         /// <summary>Metaclass of the status panels.</summary>
         [ComVisible(false), CLSCompliant(false)]
@@ -53,8 +51,6 @@ namespace Elrevia.Vcl
     public partial class TCustomStatusBar : TWinControl
     {
         internal readonly TStatusPanels FPanels;
-        internal bool FSimplePanel;
-        internal string FSimpleText = "";
 
         public TCustomStatusBar(Component AOwner) : base(AOwner)
         {
@@ -76,17 +72,12 @@ namespace Elrevia.Vcl
 
         public TStatusPanels Panels { get { return FPanels; } }
 
-        public bool SimplePanel { get { return FSimplePanel; } set { FSimplePanel = value; UpdatePanels(); } }
-        public string SimpleText { get { return FSimpleText; } set { FSimpleText = value ?? ""; UpdatePanels(); } }
-
         /// <summary>Lays the WinForms panels out as the panels now are.</summary>
         internal void UpdatePanels()
         {
             if (!HandleAllocated()) return;
             WinForms.StatusBar Bar = StatusBarControl;
-            Bar.ShowPanels = !FSimplePanel;
-            Bar.Text = FSimplePanel ? FSimpleText : "";
-            if (FSimplePanel) return;
+            Bar.ShowPanels = true;
             Bar.Panels.Clear();
             for (int i = 0; i < FPanels.Count; i++)
             {
@@ -95,8 +86,6 @@ namespace Elrevia.Vcl
                 w.Text = p.Text;
                 w.Width = Math.Max(0, p.Width);
                 w.MinWidth = 0;
-                w.BorderStyle = p.Bevel == TStatusPanelBevel.pbNone ? WinForms.StatusBarPanelBorderStyle.None
-                    : p.Bevel == TStatusPanelBevel.pbRaised ? WinForms.StatusBarPanelBorderStyle.Raised : WinForms.StatusBarPanelBorderStyle.Sunken;
                 Bar.Panels.Add(w);
             }
         }

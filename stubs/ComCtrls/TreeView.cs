@@ -1,9 +1,9 @@
 // Stand-in for the missing VCL.NET ComCtrls tree view (TCustomTreeView, TTreeView, TTreeNodes,
 // TTreeNode), handed on to a WinForms TreeView (the control's window): each TTreeNode owns the
 // TreeNode that shows it (its Tag leads back), and the top nodes join the TreeView whenever it
-// is made. The tree draws its node texts itself (owner-draw text), so each node it
-// paints first goes to OnAdvancedCustomDrawItem with its state; a finished
-// label edit goes to OnEdited, which may change the new text, before the node takes it.
+// is made. The tree draws its node texts itself (owner-draw text), so each node it paints first
+// goes to OnAdvancedCustomDrawItem with its state; a finished label edit goes to OnEdited, which
+// may change the new text, before the node takes it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -58,7 +58,6 @@ namespace Elrevia.Vcl
             }
             return Node;
         }
-
 
         public void Clear()
         {

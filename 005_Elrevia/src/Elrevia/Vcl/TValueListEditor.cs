@@ -424,7 +424,7 @@ namespace Elrevia.Vcl
         {
           i_2 = ARow - FixedRows;
           if (ACol == 0)
-            result = Strings[i_2];
+            result = Strings.get_Names(i_2);
           else
           {
             result = Strings.get_Strings(i_2);
@@ -2522,7 +2522,7 @@ namespace Elrevia.Vcl
     /// delete. The current row steps up before the delete when it is the last grid row and more
     /// than one string exists, so the selection stays inside the shrinking grid.
     /// </summary>
-    protected internal override void DeleteRow(int ARow)
+    public override void DeleteRow(int ARow)
     {
       if (!FDeleting)
       {

@@ -357,7 +357,7 @@ namespace Elrevia.Vcl
         }
 
         /// <summary>Removes a row (moving the rows below it up).</summary>
-        protected internal virtual void DeleteRow(int ARow)
+        public virtual void DeleteRow(int ARow)
         {
             HideEdit();
             FRowHeights.RemoveAt(ARow);
