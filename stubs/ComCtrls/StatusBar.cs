@@ -65,6 +65,7 @@ namespace Elrevia.Vcl
         {
             base.CreateWnd();
             StatusBarControl.Dock = WinForms.DockStyle.None;
+            StatusBarControl.ShowPanels = true;
             UpdatePanels();
         }
 
@@ -77,7 +78,6 @@ namespace Elrevia.Vcl
         {
             if (!HandleAllocated()) return;
             WinForms.StatusBar Bar = StatusBarControl;
-            Bar.ShowPanels = true;
             Bar.Panels.Clear();
             for (int i = 0; i < FPanels.Count; i++)
             {

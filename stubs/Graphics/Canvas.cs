@@ -282,8 +282,12 @@ namespace Elrevia.Vcl
             }
         }
 
+        /// <summary>Lets a canvas move its own DC onto a better surface before it is used.</summary>
+        internal virtual void CheckOwnDC() { }
+
         void RequireHandle()
         {
+            CheckOwnDC();
             if (FHandle == 0)
             {
                 if (FOwnDC != 0) Handle = FOwnDC;
@@ -438,13 +442,30 @@ namespace Elrevia.Vcl
             set { if (FControl != value) { FreeHandle(); Handle = 0; FControl = value; } }
         }
 
+        /// <summary>Where text is measured while the control has no window yet.</summary>
+        static readonly Sd.Bitmap MeasureSurface = new Sd.Bitmap(1, 1);
+        bool FMeasuring;
+
         protected internal override void CreateHandle()
         {
             if (FControl == null) return;
             Sd.Graphics g = FControl.GetDeviceGraphics();
-            if (g == null) return;
+            FMeasuring = g == null;
+            if (g == null) g = Sd.Graphics.FromImage(MeasureSurface);
             FGraphics = g;
             SetOwnHandle(GdiHandles.CreateDC(g));
+        }
+
+        /// <summary>Once the control has a window, the DC made for measuring moves onto it.</summary>
+        internal override void CheckOwnDC()
+        {
+            if (!FMeasuring || FOwnDC == 0 || FHandle != FOwnDC) return;
+            Sd.Graphics g = FControl.GetDeviceGraphics();
+            if (g == null) return;
+            FMeasuring = false;
+            GdiHandles.Get<GdiDC>(FOwnDC).Rebind(g);
+            FGraphics.Dispose();
+            FGraphics = g;
         }
 
         /// <summary>After a paint message lent the canvas another DC the control may have moved
