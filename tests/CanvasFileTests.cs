@@ -26,6 +26,12 @@ namespace Tests
                 Assert.Equal(2, other.GetShapesCount());
                 Assert.IsType<TMyRectangle>(other.GetShapeByName("Rect1"));
                 Assert.IsType<TMyLine>(other.GetShapeByName("Line1"));
+                foreach (var name in new[] { "Rect1", "Line1" })
+                {
+                    TMyShape a = cad.GetShapeByName(name), b = other.GetShapeByName(name);
+                    Assert.Equal(a.ThePoints, b.ThePoints);
+                    Assert.Equal(a.LayerID, b.LayerID);
+                }
             }
             finally { File.Delete(file); }
         }
