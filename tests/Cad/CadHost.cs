@@ -13,13 +13,13 @@ namespace Tests.Cad
         public readonly TForm Form;
         public readonly DrawingCanvas Cad;
 
-        public CadHost(int width = 400, int height = 300)
+        public CadHost()
         {
             Form = new TForm(null, 0);
-            Form.SetBounds(0, 0, width + 40, height + 60);
+            Form.SetBounds(0, 0, 440, 360);
             Cad = new DrawingCanvas(Form);
             Cad.Parent = Form;
-            Cad.SetBounds(0, 0, width, height);
+            Cad.SetBounds(0, 0, 400, 300);             // whole millimetres make it 401 x 299
             Cad.ShapeTool = TDrawTool.SpSelecting;   // as the form's view sets it
             Form.HandleNeeded();
         }
