@@ -289,11 +289,8 @@ namespace Elrevia.Vcl
         /// <summary>The WinForms control this control stands on (made on first use).</summary>
         public Wf.Control WinControl { get { HandleNeeded(); return FHost; } }
 
-        /// <summary>A child's window goes in its parent's, so the parent's window is made first
-        /// (making it makes its children's too).</summary>
         protected internal virtual void CreateHandle()
         {
-            if (FHost == null && FParent != null) FParent.HandleNeeded();
             if (FHost == null) CreateWnd();
         }
 
@@ -550,8 +547,7 @@ namespace Elrevia.Vcl
 
         public override System.Drawing.Graphics GetDeviceGraphics()
         {
-            HandleNeeded();
-            return FHost.CreateGraphics();
+            return FHost == null || !FHost.IsHandleCreated ? null : FHost.CreateGraphics();
         }
 
         /// <summary>Paints the control (and its children without windows) onto DC at X, Y.</summary>
