@@ -16,7 +16,7 @@ namespace Elrevia.Vcl
         internal TBackgroundLayout FBackgroundLayout;
         internal TCustomActionBar FChildActionBar;
         internal TActionClients FContextItems;
-        internal string FCaption = "";
+        internal string FCaption;
         internal TColor FColor;
         internal bool FSmallIcons;
         internal TActionClients FItems;
