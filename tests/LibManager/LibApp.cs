@@ -166,18 +166,19 @@ namespace Tests.LibManagerTests
 
         // ------------------------------------------------------------ the canvas and the list
 
-        /// <summary>A press, a drag and a release on the canvas, as a hand makes them.</summary>
-        public void Drag(int x1, int y1, int x2, int y2)
+        /// <summary>A press, a drag and a release on the canvas, as a hand makes them (keys: 4 for
+        /// Shift held).</summary>
+        public void Drag(int x1, int y1, int x2, int y2, int keys = 0)
         {
             var c = Main.MyCAD1;
-            c.Perform(0x0200, 0, x1 | (y1 << 16));
-            c.Perform(0x0201, 1, x1 | (y1 << 16));
-            c.Perform(0x0200, 1, ((x1 + x2) / 2) | (((y1 + y2) / 2) << 16));
-            c.Perform(0x0200, 1, x2 | (y2 << 16));
-            c.Perform(0x0202, 0, x2 | (y2 << 16));
+            c.Perform(0x0200, keys, x1 | (y1 << 16));
+            c.Perform(0x0201, 1 | keys, x1 | (y1 << 16));
+            c.Perform(0x0200, 1 | keys, ((x1 + x2) / 2) | (((y1 + y2) / 2) << 16));
+            c.Perform(0x0200, 1 | keys, x2 | (y2 << 16));
+            c.Perform(0x0202, keys, x2 | (y2 << 16));
         }
 
-        public void Click(int x, int y) { Drag(x, y, x, y); }
+        public void Click(int x, int y, int keys = 0) { Drag(x, y, x, y, keys); }
 
         /// <summary>Presses a speed button with the mouse.</summary>
         public static void Press(TControl button)
@@ -187,11 +188,12 @@ namespace Tests.LibManagerTests
         }
 
         /// <summary>Draws a rectangle with its tool: a click at each corner.</summary>
-        public void DrawRect(int x1, int y1, int x2, int y2)
+        public CAD.TMyShape DrawRect(int x1, int y1, int x2, int y2)
         {
             Press(Main.sbRectangle);
             Click(x1, y1);
             Click(x2, y2);
+            return Main.MyCAD1.GetShapeByNo(Main.MyCAD1.GetShapesCount() - 1);
         }
 
         /// <summary>Draws a rectangle and saves it as a new shape of a new library in Dir; returns
