@@ -169,6 +169,7 @@ namespace Elrevia.Vcl
             {
                 if (value >= FColCount) throw new EInvalidGridOperation("Fixed column count must be less than column count");
                 FFixedCols = Math.Max(0, value);
+                FLeftCol = FFixedCols;   // the view starts again at the first scrolling column
                 if (FCol < FFixedCols) FCol = FFixedCols;
                 SizeChanged();
             }
@@ -181,6 +182,7 @@ namespace Elrevia.Vcl
             {
                 if (value >= FRowCount) throw new EInvalidGridOperation("Fixed row count must be less than row count");
                 FFixedRows = Math.Max(0, value);
+                FTopRow = FFixedRows;
                 if (FRow < FFixedRows) FRow = FFixedRows;
                 SizeChanged();
             }

@@ -12,6 +12,9 @@ object UserDataForm: TUserDataForm
     Top = 8
     Width = 250
     Height = 244
+    TitleCaptions.Strings = (
+      'Key'
+      'Value')
     OnSelectCell = UserDataEditorSelectCell
   end
   object btnAdd: TButton

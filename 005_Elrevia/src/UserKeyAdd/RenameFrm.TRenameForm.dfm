@@ -32,6 +32,7 @@ object RenameForm: TRenameForm
     Top = 78
     Width = 75
     Height = 25
+    Caption = 'OK'
     Kind = bkOK
   end
   object BitBtn2: TBitBtn
@@ -39,6 +40,7 @@ object RenameForm: TRenameForm
     Top = 78
     Width = 75
     Height = 25
+    Caption = 'Cancel'
     Kind = bkCancel
   end
 end
