@@ -204,5 +204,81 @@ namespace Tests.LibManagerTests
                 Assert.Equal(25, line.ArrowLength);
             });
         }
+
+        /// <summary>A text shape's group: the lines on Enter, alignment and frame at once.</summary>
+        [Fact]
+        public void InspectorEditsATextShape()
+        {
+            LibApp.Run(a =>
+            {
+                var m = a.Main;
+                LibApp.Press(m.sbText);
+                a.WhenModal(f => f.ModalResult = TModalResult.mrCancel);
+                a.Click(100, 100);
+                a.Click(200, 150);
+                var text = Assert.IsType<CAD.TMyText>(m.MyCAD1.GetShapeByNo(0));
+                m.MyCAD1ShapeSelected(null, text);
+                Assert.True(m.gbText.Visible);
+                m.Memo1.Lines.Text = "one\r\ntwo";
+                ushort enter = 13;
+                m.Memo1KeyDown(m.Memo1, ref enter, 0);
+                Assert.Equal(2, text.Lines.Count);
+                m.cbVAlignment.ItemIndex = (int)CAD.TVAlignment.vaBottom;
+                m.cbVAlignment.Change();
+                Assert.Equal(CAD.TVAlignment.vaBottom, text.VAlignment);
+                m.cbIsBorder.Checked = !text.IsBorder;
+                Assert.Equal(m.cbIsBorder.Checked, text.IsBorder);
+            });
+        }
+
+        /// <summary>An image shape's group: a new picture, grey scale.</summary>
+        [Fact]
+        public void InspectorEditsAnImageShape()
+        {
+            LibApp.Run(a =>
+            {
+                var m = a.Main;
+                string small = a.File("small.bmp"), big = a.File("big.bmp");
+                using (var b = new System.Drawing.Bitmap(30, 20)) b.Save(small, System.Drawing.Imaging.ImageFormat.Bmp);
+                using (var b = new System.Drawing.Bitmap(50, 40)) b.Save(big, System.Drawing.Imaging.ImageFormat.Bmp);
+                LibApp.Press(m.sbImage);
+                a.WhenFileDialog(small);
+                a.Click(100, 100);
+                a.Click(200, 150);
+                var image = Assert.IsType<CAD.TMyImage>(m.MyCAD1.GetShapeByNo(0));
+                m.MyCAD1.SelectShapeByCode((int)image.ShapeId);
+                m.MyCAD1ShapeSelected(null, image);
+                Assert.True(m.gbImage.Visible);
+                a.WhenFileDialog(big);
+                LibApp.Press(m.sbLoad);
+                Assert.Equal(50, image.FBitmap.Width);
+                m.cbGrayscale.Checked = true;
+                Assert.True(image.GrayScale);
+            });
+        }
+
+        /// <summary>An arc's group: its mode and style.</summary>
+        [Fact]
+        public void InspectorEditsAnArc()
+        {
+            LibApp.Run(a =>
+            {
+                var m = a.Main;
+                LibApp.Press(m.sbElliArc);
+                a.Click(100, 100);
+                a.Click(200, 100);
+                a.Click(200, 200);
+                var arc = Assert.IsType<CAD.TMyElliArc>(m.MyCAD1.GetShapeByNo(0));
+                m.MyCAD1.SelectShapeByCode((int)arc.ShapeId);
+                m.MyCAD1ShapeSelected(null, arc);
+                Assert.True(m.gbElliArc.Visible);
+                m.cbArcStyle.ItemIndex = (int)CAD.TArcStyle.asSector;
+                m.cbArcStyle.Change();
+                Assert.Equal(CAD.TArcStyle.asSector, arc.ArcStyle);
+                m.cbArcMode.ItemIndex = (int)CAD.TArcMode.amEllipse;
+                m.cbArcMode.Change();
+                Assert.Equal(CAD.TArcMode.amEllipse, arc.ArcMode);
+            });
+        }
     }
 }

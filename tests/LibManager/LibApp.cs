@@ -119,6 +119,9 @@ namespace Tests.LibManagerTests
             answers.Enqueue(o =>
             {
                 Wf.Form f = (Wf.Form)o;
+                // Let the dialog finish filling its file view (its picture thumbnails are made
+                // on another thread that waits for this one) before it is closed.
+                for (int i = 0; i < 10; i++) { Wf.Application.DoEvents(); Thread.Sleep(30); }
                 foreach (Wf.Control c in All(f))
                     if (c.GetType() == typeof(Wf.ComboBox) && ((Wf.ComboBox)c).DropDownStyle == Wf.ComboBoxStyle.DropDown) c.Text = name;
                 foreach (Wf.Control c in All(f))
