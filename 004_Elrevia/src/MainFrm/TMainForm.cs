@@ -14,7 +14,7 @@ namespace MainFrm {
 			public static MainFormFactory Instance;
 			public MainFormFactory() {
 				FInstanceTypeHandle = typeof(TMainForm).TypeHandle;
-				FClassParent = Elrevia.Vcl.TForm.FormClassFactory.bcg;
+				FClassParent = Elrevia.Vcl.TForm.FormClassFactory.Instance;
 			}
 			static MainFormFactory() {
 				Instance = new MainFormFactory();
@@ -24,7 +24,7 @@ namespace MainFrm {
 				object result = new TMainForm(AOwner);
 				return result;
 			}
-			public override object CreateInstanceWithArgs(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue(default(Elrevia.Vcl.WriterFlags))] Elrevia.Vcl.WriterFlags flags) {
+			public override object CreateInstance(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue(default(Elrevia.Vcl.WriterFlags))] Elrevia.Vcl.WriterFlags flags) {
 				object result = new TMainForm(AOwner, Dummy, flags);
 				return result;
 			}
@@ -1232,7 +1232,7 @@ namespace MainFrm {
 			lblLabelValue.Caption = "";
 			OptionsSnapToGrid.Checked = true;
 			OptionsSnapToShape.Checked = false;
-			MyCAD1.SnapPixels = 8;
+			MyCAD1.set_SnapPixels(8);
 			MyCAD1.Brush.Style = TBrushStyle.bsClear;
 			MyCAD1.Font.Name = "Arial";
 			MyCAD1.Font.Size = 12;
@@ -1246,13 +1246,13 @@ namespace MainFrm {
 			// Only tabs built by LoadLibrary own exactly two components. Component 1 is the list
 			// view, so showing one of those tabs makes it and its manager the current
 			// drag-and-drop source.
-			if (Elrevia.Vcl.TComponentHelper.get_ComponentCount((TTabSheet)Sender) == 2) {
+			if (Elrevia.Delphi.TComponentHelper.get_ComponentCount((TTabSheet)Sender) == 2) {
 				for (i = 0; i <= (LibManagers != null ? LibManagers.Length : 0) - 1; i++) {
 					// The match is by substring, so the last manager whose file name contains the
 					// tab caption wins.
 					if (Elrevia.Delphi.Units.System.Pos(((TTabSheet)Sender).Caption, LibManagers[i].LibFileName) > 0) {
 						mLibManager = LibManagers[i];
-						mListView = (TListView)Elrevia.Vcl.TComponentHelper.get_Components((TTabSheet)Sender, 1);
+						mListView = (TListView)Elrevia.Delphi.TComponentHelper.get_Components((TTabSheet)Sender, 1);
 					}
 				}
 			}

@@ -74,7 +74,7 @@ namespace PageSetupFrm
         {
             // The cast to byte keeps only the low 8 bits, so spin values above 255 wrap around.
             // The grid width and height setters below behave the same way.
-            MainFrm.Units.MainFrm.MainForm.MyCAD1.SnapPixels = (byte)seSnapPixel.Value;
+            MainFrm.Units.MainFrm.MainForm.MyCAD1.set_SnapPixels((byte)seSnapPixel.Value);
         }
 
         public void seGridWidthChange(object Sender)
@@ -140,7 +140,7 @@ namespace PageSetupFrm
             clrPageColor.Selected = MainFrm.Units.MainFrm.MainForm.MyCAD1.ColorOfBackground;
             cbPageStyle.ItemIndex = Convert.ToInt32(MainFrm.Units.MainFrm.MainForm.MyCAD1.PageStyle);
             cbPosition.ItemIndex = Convert.ToInt32(MainFrm.Units.MainFrm.MainForm.MyCAD1.BkBitmapMode);
-            seSnapPixel.Value = MainFrm.Units.MainFrm.MainForm.MyCAD1.SnapPixels;
+            seSnapPixel.Value = MainFrm.Units.MainFrm.MainForm.MyCAD1.get_SnapPixels();
             seGridWidth.Value = MainFrm.Units.MainFrm.MainForm.MyCAD1.GridOperation.GridWidth;
             seGridHeight.Value = MainFrm.Units.MainFrm.MainForm.MyCAD1.GridOperation.GridHeight;
             cbUnit.ItemIndex = Convert.ToInt32(MainFrm.Units.MainFrm.MainForm.MyCAD1.TheUNIT);

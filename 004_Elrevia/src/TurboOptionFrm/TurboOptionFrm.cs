@@ -59,7 +59,7 @@ namespace TurboOptionFrm {
         }
         
         [Elrevia.Delphi.TIdentifier("CreateNew")]
-        public TTurboOptionForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.DefaultParameterValue(0)] Elrevia.Vcl.WriterFlags a) : 
+        public TTurboOptionForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.WriterFlags.cmNormal)] Elrevia.Vcl.WriterFlags a) : 
                 base(AOwner, Dummy, a) {
         }
         
@@ -71,7 +71,7 @@ namespace TurboOptionFrm {
             
             public TurboOptionFormFactory() {
                 base.FInstanceTypeHandle = typeof(TTurboOptionForm).TypeHandle;
-                base.FClassParent = Elrevia.Vcl.TForm.FormClassFactory.bcg;
+                base.FClassParent = Elrevia.Vcl.TForm.FormClassFactory.Instance;
             }
             
             /// <summary>
@@ -87,7 +87,7 @@ namespace TurboOptionFrm {
                 return new TurboOptionFrm.TTurboOptionForm(AOwner);
             }
             
-            public override object CreateInstanceWithOptions(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.DefaultParameterValue(0)] Elrevia.Vcl.WriterFlags a) {
+            public override object CreateInstance(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.DefaultParameterValue(Elrevia.Vcl.WriterFlags.cmNormal)] Elrevia.Vcl.WriterFlags a) {
                 return new TurboOptionFrm.TTurboOptionForm(AOwner, Dummy, a);
             }
         }
