@@ -443,6 +443,23 @@ namespace CAD
 
 		public void SaveToJpg(string JpgFileName, int Quality = 80)
 		{
+			var Bmp = new TBitmap();
+			var Jpg = new TJPEGImage();
+			try
+			{
+				Bmp.Width = Width;
+				Bmp.Height = Height;
+				DrawBkBitmap(Bmp, 0, 0, false);
+				DrawAllShape(Bmp.Canvas, Types.Rect(0, 0, Width, Height));
+				Jpg.CompressionQuality = Quality;
+				Jpg.Assign(Bmp);
+				Jpg.SaveToFile(JpgFileName);
+			}
+			finally
+			{
+				Jpg.Free();
+				Bmp.Free();
+			}
 		}
 
 		/// <summary>

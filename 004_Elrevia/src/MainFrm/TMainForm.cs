@@ -536,6 +536,12 @@ namespace MainFrm {
 			FileOpenLib.Dialog.InitialDir = SysUtils.ExtractFilePath(Elrevia.Vcl.Units.Forms.Application.ExeName);
 		}
 		public void FileExportJpegAccept(object Sender) {
+			string fName;
+			TSaveDialog myDlg;
+			myDlg = FileExportJpeg.Dialog;
+			MyCAD1.SaveToJpg(myDlg.FileName);
+			fName = myDlg.FileName;
+			Dialogs.ShowMessage("MyCAD1 has been saved to " + fName);
 		}
 		public void FileExportBitmapAccept(object Sender) {
 			string fName;
