@@ -284,7 +284,12 @@ namespace Elrevia.Vcl
 
         public bool HandleAllocated() { return FHost != null; }
 
-        public void HandleNeeded() { if (FHost == null) CreateHandle(); }
+        /// <summary>Makes the window, the parent's first (a child window needs its parent's).</summary>
+        public void HandleNeeded()
+        {
+            if (FHost == null && FParent != null) FParent.HandleNeeded();
+            if (FHost == null) CreateHandle();
+        }
 
         /// <summary>The WinForms control this control stands on (made on first use).</summary>
         public Wf.Control WinControl { get { HandleNeeded(); return FHost; } }
@@ -547,7 +552,8 @@ namespace Elrevia.Vcl
 
         public override System.Drawing.Graphics GetDeviceGraphics()
         {
-            return FHost == null || !FHost.IsHandleCreated ? null : FHost.CreateGraphics();
+            HandleNeeded();
+            return FHost.CreateGraphics();
         }
 
         /// <summary>Paints the control (and its children without windows) onto DC at X, Y.</summary>
