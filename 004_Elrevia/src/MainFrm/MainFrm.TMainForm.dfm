@@ -241,6 +241,7 @@ object MainForm: TMainForm
   object pcWindows: TPageControl
     Align = alRight
     Width = 250
+    ActivePage = tsInspector
     object tsInspector: TTabSheet
       Caption = 'Inspector'
       object GroupBox1: TGroupBox
@@ -736,6 +737,8 @@ object MainForm: TMainForm
     object MyCAD1: DrawingCanvas
       Left = 0
       Top = 0
+      Width = 794
+      Height = 1123
       LabelXY = lblLabelXY
       LabelValue = lblLabelValue
       OnClick = MyCAD1Click

@@ -362,7 +362,7 @@ namespace Elrevia.Vcl
           if (!CheckDefaults || FControl.get_OnClick() == null)
             FControl.set_OnClick(SenderB.get_OnExecute());
         }
-        if (!CheckDefaults || String.CompareOrdinal(Caption, "") == 0)
+        if (!CheckDefaults || String.IsNullOrEmpty(Caption))
           Caption = SenderB.Caption;
         if (!CheckDefaults || ImageIndex == 0)
           ImageIndex = SenderB.ImageIndex;
