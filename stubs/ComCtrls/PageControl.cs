@@ -98,7 +98,13 @@ namespace Elrevia.Vcl
                     }
                     At++;
                 }
-                if (FActivePage != null && FActivePage.HandleAllocated()) TabControl.SelectedTab = FActivePage.TabPage;
+                if (FActivePage != null && FActivePage.HandleAllocated())
+                {
+                    // The tab control shows a page only when the selection changes, and a tab
+                    // put in at the selected place stays hidden: the selection is made anew.
+                    if (TabControl.SelectedTab == FActivePage.TabPage) TabControl.SelectedIndex = -1;
+                    TabControl.SelectedTab = FActivePage.TabPage;
+                }
             }
             finally { FSelecting = false; }
         }
