@@ -1,0 +1,145 @@
+extern alias IxroLor;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Elrevia.Vcl;
+using IxroLor::MainFrm;
+using Xunit;
+using VclForms = Elrevia.Vcl.Units.Forms;
+using Wf = System.Windows.Forms;
+
+namespace Tests.Editor
+{
+    /// <summary>IxroLor as its Main builds it: the five forms through their metaclasses and
+    /// Application.CreateForm, the main form shown (what Run does first), no message loop. Each
+    /// test body runs on its own STA thread (Main is [STAThread]); modal dialogs are answered from
+    /// a timer of that thread's message loop, as a user would answer them.</summary>
+    sealed class Editor : IDisposable
+    {
+        public readonly TMainForm Main;
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "ixrolor-" + Path.GetRandomFileName());
+        readonly List<object> forms = new List<object>();
+        readonly Queue<Action<TCustomForm>> answers = new Queue<Action<TCustomForm>>();
+        readonly List<string> unexpected = new List<string>();
+        readonly Wf.Timer timer = new Wf.Timer { Interval = 30 };
+
+        /// <summary>Runs body on a new STA thread with a freshly started editor.</summary>
+        public static void Run(Action<Editor> body)
+        {
+            Exception failure = null;
+            var t = new Thread(() =>
+            {
+                try { using (var e = new Editor()) { body(e); e.CheckNoUnexpectedDialog(); } }
+                catch (Exception x) { failure = x; }
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            Assert.True(t.Join(TimeSpan.FromMinutes(2)), "the test body did not finish");
+            if (failure != null) throw new Exception(failure.Message, failure);
+        }
+
+        Editor()
+        {
+            Directory.CreateDirectory(Dir);
+            VclForms.Application.Initialize();
+            VclForms.Application.Title = "Ixrolor 1.0";
+            object f = null;
+            VclForms.Application.CreateForm(TMainForm.MainFormFactory.Instance, ref f);
+            IxroLor::MainFrm.Units.MainFrm.MainForm = (TMainForm)f; forms.Add(f); f = null;
+            VclForms.Application.CreateForm(AboutFrm.TAboutForm.AboutFormFactory.Instance, ref f);
+            AboutFrm.Units.AboutFrm.AboutForm = (AboutFrm.TAboutForm)f; forms.Add(f); f = null;
+            VclForms.Application.CreateForm(IxroLor::PageSetupFrm.TPageSetupForm.PageSetupFormFactory.Instance, ref f);
+            IxroLor::PageSetupFrm.Units.PageSetupFrm.PageSetupForm = (IxroLor::PageSetupFrm.TPageSetupForm)f; forms.Add(f); f = null;
+            VclForms.Application.CreateForm(IxroLor::PrintPreviewFrm.TPrintPreviewForm.PrintPreviewFormFactory.Instance, ref f);
+            IxroLor::PrintPreviewFrm.Units.PrintPreviewFrm.PrintPreviewForm = (IxroLor::PrintPreviewFrm.TPrintPreviewForm)f; forms.Add(f); f = null;
+            VclForms.Application.CreateForm(IxroLor::TurboOptionFrm.TTurboOptionForm.TurboOptionFormFactory.Instance, ref f);
+            IxroLor::TurboOptionFrm.Units.TurboOptionFrm.TurboOptionForm = (IxroLor::TurboOptionFrm.TTurboOptionForm)f; forms.Add(f);
+            Main = IxroLor::MainFrm.Units.MainFrm.MainForm;
+            Main.Visible = true;
+            VclForms.Application.ProcessMessages();
+            timer.Tick += (s, e) => AnswerModal();
+            timer.Start();
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+            for (int i = forms.Count - 1; i >= 0; i--) ((TCustomForm)forms[i]).Free();
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+
+        public string File(string name) { return Path.Combine(Dir, name); }
+
+        /// <summary>The next modal form that shows is handed to answer, which must close it.</summary>
+        public void WhenModal(Action<TCustomForm> answer) { answers.Enqueue(answer); }
+
+        /// <summary>The next message box is answered with the button of that result.</summary>
+        public void Answer(TModalResult result)
+        {
+            WhenModal(f =>
+            {
+                for (int i = 0; i < f.ComponentCount; i++)
+                {
+                    TButton b = Elrevia.Delphi.TComponentHelper.get_Components(f, i) as TButton;
+                    if (b != null && b.ModalResult == result) { ((Wf.Button)b.WinControl).PerformClick(); return; }
+                }
+                f.ModalResult = TModalResult.mrCancel;
+                unexpected.Add("no " + result + " button on: " + MessageOf(f));
+            });
+        }
+
+        /// <summary>The text of a message box.</summary>
+        public static string MessageOf(TCustomForm f)
+        {
+            TMessageForm m = f as TMessageForm;
+            return m != null && m.Message != null ? m.Message.Caption : f.Caption;
+        }
+
+        /// <summary>Messages shown while the test ran (text of each message box answered).</summary>
+        public readonly List<string> Shown = new List<string>();
+
+        void AnswerModal()
+        {
+            foreach (TCustomForm f in ModalForms())
+            {
+                Shown.Add(MessageOf(f));
+                if (answers.Count > 0) answers.Dequeue()(f);
+                else { unexpected.Add("unexpected dialog: " + MessageOf(f)); f.ModalResult = TModalResult.mrCancel; }
+                return;
+            }
+        }
+
+        static IEnumerable<TCustomForm> ModalForms()
+        {
+            for (int i = VclForms.Screen.FormCount - 1; i >= 0; i--)
+            {
+                TCustomForm f = VclForms.Screen.get_Forms(i);
+                if ((f.FormState & TFormState.fsModal) != 0 && f.Showing) yield return f;
+            }
+        }
+
+        void CheckNoUnexpectedDialog()
+        {
+            Assert.Empty(unexpected);
+            Assert.Empty(answers);
+        }
+
+        // ------------------------------------------------------------ mouse on the canvas
+
+        public void Down(int x, int y, int keys = 1) { Main.MyCAD1.Perform(0x0201, keys, x | (y << 16)); }
+        public void MoveTo(int x, int y, int keys = 1) { Main.MyCAD1.Perform(0x0200, keys, x | (y << 16)); }
+        public void Up(int x, int y, int keys = 0) { Main.MyCAD1.Perform(0x0202, keys, x | (y << 16)); }
+
+        /// <summary>A press, a drag and a release, as a hand makes them.</summary>
+        public void Drag(int x1, int y1, int x2, int y2, int keys = 0)
+        {
+            Down(x1, y1, 1 | keys);
+            MoveTo((x1 + x2) / 2, (y1 + y2) / 2, 1 | keys);
+            MoveTo(x2, y2, 1 | keys);
+            Up(x2, y2, keys);
+        }
+
+        public void Click(int x, int y, int keys = 0) { Down(x, y, 1 | keys); Up(x, y, keys); }
+    }
+}
