@@ -248,7 +248,7 @@ object MainForm: TMainForm
         Left = 0
         Top = 0
         Width = 240
-        Height = 120
+        Height = 134
         Caption = 'Pen and brush'
         object lblPenStyle: TLabel
           Left = 8
@@ -302,7 +302,7 @@ object MainForm: TMainForm
         object cbBrushStyle: TComboBox
           Left = 90
           Top = 82
-          Width = 70
+          Width = 140
           Style = csDropDownList
           Items.Strings = (
             'Solid'
@@ -317,21 +317,21 @@ object MainForm: TMainForm
         end
         object lblBrushColor: TLabel
           Left = 8
-          Top = 100
+          Top = 110
           Caption = 'Brush color'
         end
         object clrBrushColor: TColorBox
-          Left = 164
-          Top = 82
-          Width = 70
+          Left = 90
+          Top = 106
+          Width = 140
           OnChange = clrBrushColorChange
         end
       end
       object gbShare: TGroupBox
         Left = 0
-        Top = 120
+        Top = 134
         Width = 240
-        Height = 96
+        Height = 82
         Caption = 'Shape'
         object lblAngle: TLabel
           Left = 8
@@ -357,21 +357,21 @@ object MainForm: TMainForm
         end
         object cbLock: TCheckBox
           Left = 8
-          Top = 44
+          Top = 40
           Width = 80
           Caption = 'Locked'
           OnClick = cbLockClick
         end
         object cbFlipHorizontal: TCheckBox
           Left = 8
-          Top = 68
+          Top = 60
           Width = 110
           Caption = 'Flip horizontal'
           OnClick = cbFlipHorizontalClick
         end
         object cbFlipVertical: TCheckBox
           Left = 120
-          Top = 68
+          Top = 60
           Width = 110
           Caption = 'Flip vertical'
           OnClick = cbFlipVerticalClick
