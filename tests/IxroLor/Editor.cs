@@ -20,7 +20,7 @@ namespace Tests.Editor
         public readonly TMainForm Main;
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "ixrolor-" + Path.GetRandomFileName());
         readonly List<object> forms = new List<object>();
-        readonly Queue<Action<TCustomForm>> answers = new Queue<Action<TCustomForm>>();
+        readonly Queue<Action<object>> answers = new Queue<Action<object>>();
         readonly List<string> unexpected = new List<string>();
         readonly Wf.Timer timer = new Wf.Timer { Interval = 30 };
 
@@ -72,7 +72,27 @@ namespace Tests.Editor
         public string File(string name) { return Path.Combine(Dir, name); }
 
         /// <summary>The next modal form that shows is handed to answer, which must close it.</summary>
-        public void WhenModal(Action<TCustomForm> answer) { answers.Enqueue(answer); }
+        public void WhenModal(Action<TCustomForm> answer) { answers.Enqueue(f => answer((TCustomForm)f)); }
+
+        /// <summary>The next file dialog gets the name typed in and its Open/Save button pressed
+        /// (null: its Cancel button).</summary>
+        public void WhenFileDialog(string name)
+        {
+            answers.Enqueue(o =>
+            {
+                Wf.Form f = (Wf.Form)o;
+                foreach (Wf.Control c in All(f))
+                    if (name != null && c is Wf.ComboBox && ((Wf.ComboBox)c).DropDownStyle == Wf.ComboBoxStyle.DropDown && c.GetType() == typeof(Wf.ComboBox)) c.Text = name;
+                foreach (Wf.Control c in All(f))
+                    if (c is Wf.Button && (name == null ? c.Text == "Cancel" : c.Text == "Open" || c.Text == "Save")) { ((Wf.Button)c).PerformClick(); return; }
+            });
+        }
+
+        static IEnumerable<Wf.Control> All(Wf.Control c)
+        {
+            yield return c;
+            foreach (Wf.Control k in c.Controls) foreach (Wf.Control x in All(k)) yield return x;
+        }
 
         /// <summary>The next message box is answered with the button of that result.</summary>
         public void Answer(TModalResult result)
@@ -108,6 +128,14 @@ namespace Tests.Editor
                 else { unexpected.Add("unexpected dialog: " + MessageOf(f)); f.ModalResult = TModalResult.mrCancel; }
                 return;
             }
+            foreach (Wf.Form f in Wf.Application.OpenForms)
+                if (f.Visible && f.Modal && !(f is VclForm))
+                {
+                    Shown.Add(f.Text);
+                    if (answers.Count > 0) answers.Dequeue()(f);
+                    else { unexpected.Add("unexpected dialog: " + f.Text); f.DialogResult = Wf.DialogResult.Cancel; }
+                    return;
+                }
         }
 
         static IEnumerable<TCustomForm> ModalForms()

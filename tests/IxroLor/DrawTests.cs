@@ -1,0 +1,76 @@
+extern alias IxroLor;
+using System;
+using Elrevia.Vcl;
+using Xunit;
+
+namespace Tests.Editor
+{
+    public class DrawTests
+    {
+        /// <summary>Presses a speed button with the mouse.</summary>
+        internal static void Press(TControl button)
+        {
+            button.Perform(0x0201, 1, 4 | (4 << 16));
+            button.Perform(0x0202, 0, 4 | (4 << 16));
+        }
+
+        [Theory]
+        [InlineData("sbLine", "TMyLine", "100,100 200,150")]
+        [InlineData("sbLinkLine", "TMyLinkLine", "100,100 200,150")]
+        [InlineData("sbRuleLine", "TMyRuleLine", "100,100 200,150")]
+        [InlineData("sbPolyLine", "TMyPolyLine", "100,100 200,150 150,250 150,250")]
+        [InlineData("sbPolygon", "TMyPolygon", "100,100 200,150 150,250 100,100")]
+        [InlineData("sbRectangle", "TMyRectangle", "100,100 200,150")]
+        [InlineData("sbEllipse", "TMyEllipse", "100,100 200,150")]
+        [InlineData("sbElliArc", "TMyElliArc", "100,100 200,100 200,200")]
+        [InlineData("sbPolyBezier", "TMyPolyBezier", "100,100 150,50 200,150 250,100 250,100")]
+        [InlineData("sbLinkPoint", "TMyLineLinkLine", "100,100")]
+        public void EachShapeKindIsDrawnWithTheMouse(string button, string kind, string clicks)
+        {
+            Editor.Run(e =>
+            {
+                var cad = e.Main.MyCAD1;
+                Press((TControl)typeof(IxroLor::MainFrm.TMainForm).GetField(button).GetValue(e.Main));
+                foreach (string p in clicks.Split(' '))
+                {
+                    string[] xy = p.Split(',');
+                    e.Click(int.Parse(xy[0]), int.Parse(xy[1]));
+                }
+                Assert.Equal(1, cad.GetShapesCount());
+                Assert.Equal(kind, cad.GetShapeByNo(0).GetType().Name);
+                Assert.True(e.Main.sbSelecting.Down);
+                Assert.True(cad.Global_Changed);
+            });
+        }
+
+        [Fact]
+        public void TextShapeIsDrawnWithTheMouse()
+        {
+            Editor.Run(e =>
+            {
+                Press(e.Main.sbText);
+                e.WhenModal(f => f.ModalResult = TModalResult.mrCancel);
+                e.Click(100, 100);
+                e.Click(200, 150);
+                Assert.IsType<CAD.TMyText>(e.Main.MyCAD1.GetShapeByNo(0));
+            });
+        }
+
+        /// <summary>A new image shape asks for its picture at once.</summary>
+        [Fact]
+        public void ImageShapeIsDrawnWithTheMouseAndTakesAPicture()
+        {
+            Editor.Run(e =>
+            {
+                string pic = e.File("pic.bmp");
+                using (var b = new System.Drawing.Bitmap(30, 20)) b.Save(pic, System.Drawing.Imaging.ImageFormat.Bmp);
+                Press(e.Main.sbImage);
+                e.WhenFileDialog(pic);
+                e.Click(100, 100);
+                e.Click(200, 150);
+                var image = Assert.IsType<CAD.TMyImage>(e.Main.MyCAD1.GetShapeByNo(0));
+                Assert.Equal(30, image.FBitmap.Width);
+            });
+        }
+    }
+}
