@@ -1069,7 +1069,7 @@ object MainForm: TMainForm
     object FileOpenLib: TFileOpen
       Category = 'File'
       Caption = 'Open &Library...'
-      Dialog.Filter = 'Libraries (*.tlib)|*.tlib'
+      Dialog.Filter = 'Libraries (*.lib)|*.lib|All files (*.*)|*.*'
       BeforeExecute = FileOpenLibBeforeExecute
       OnAccept = FileOpenLibAccept
     end
@@ -1100,6 +1100,7 @@ object MainForm: TMainForm
       Category = 'File'
       Caption = 'Export &DXF...'
       Dialog.Filter = 'DXF files (*.dxf)|*.dxf'
+      OnAccept = FileExportDxfAccept
     end
     object FilePageSetup: TAction
       Category = 'File'

@@ -551,6 +551,13 @@ namespace MainFrm {
 			fName = myDlg.FileName;
 			Dialogs.ShowMessage("MyCAD1 has been saved to " + fName);
 		}
+		public void FileExportDxfAccept(object Sender) {
+			string fName;
+			TSaveDialog myDlg = FileExportDxf.Dialog;
+			MyCAD1.SaveToDxf(myDlg.FileName);
+			fName = myDlg.FileName;
+			Dialogs.ShowMessage("MyCAD1 has been saved to " + fName);
+		}
 		public void FileExportWmfAccept(object Sender) {
 			string fName;
 			TSaveDialog myDlg = FileExportWmf.Dialog;
