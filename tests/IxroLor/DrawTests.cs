@@ -7,13 +7,6 @@ namespace Tests.Editor
 {
     public class DrawTests
     {
-        /// <summary>Presses a speed button with the mouse.</summary>
-        internal static void Press(TControl button)
-        {
-            button.Perform(0x0201, 1, 4 | (4 << 16));
-            button.Perform(0x0202, 0, 4 | (4 << 16));
-        }
-
         [Theory]
         [InlineData("sbLine", "TMyLine", "100,100 200,150")]
         [InlineData("sbLinkLine", "TMyLinkLine", "100,100 200,150")]
@@ -30,7 +23,7 @@ namespace Tests.Editor
             Editor.Run(e =>
             {
                 var cad = e.Main.MyCAD1;
-                Press((TControl)typeof(IxroLor::MainFrm.TMainForm).GetField(button).GetValue(e.Main));
+                Editor.Press((TControl)typeof(IxroLor::MainFrm.TMainForm).GetField(button).GetValue(e.Main));
                 foreach (string p in clicks.Split(' '))
                 {
                     string[] xy = p.Split(',');
@@ -48,7 +41,7 @@ namespace Tests.Editor
         {
             Editor.Run(e =>
             {
-                Press(e.Main.sbText);
+                Editor.Press(e.Main.sbText);
                 e.WhenModal(f => f.ModalResult = TModalResult.mrCancel);
                 e.Click(100, 100);
                 e.Click(200, 150);
@@ -64,7 +57,7 @@ namespace Tests.Editor
             {
                 string pic = e.File("pic.bmp");
                 using (var b = new System.Drawing.Bitmap(30, 20)) b.Save(pic, System.Drawing.Imaging.ImageFormat.Bmp);
-                Press(e.Main.sbImage);
+                Editor.Press(e.Main.sbImage);
                 e.WhenFileDialog(pic);
                 e.Click(100, 100);
                 e.Click(200, 150);

@@ -149,8 +149,8 @@ namespace Tests.Editor
 
         void CheckNoUnexpectedDialog()
         {
-            Assert.Empty(unexpected);
-            Assert.Empty(answers);
+            Assert.True(unexpected.Count == 0, string.Join("; ", unexpected));
+            Assert.True(answers.Count == 0, answers.Count + " answer(s) not asked for");
         }
 
         // ------------------------------------------------------------ mouse on the canvas
@@ -169,5 +169,21 @@ namespace Tests.Editor
         }
 
         public void Click(int x, int y, int keys = 0) { Down(x, y, 1 | keys); Up(x, y, keys); }
+
+        /// <summary>Presses a speed button (or any control) with the mouse.</summary>
+        public static void Press(TControl button)
+        {
+            button.Perform(0x0201, 1, 4 | (4 << 16));
+            button.Perform(0x0202, 0, 4 | (4 << 16));
+        }
+
+        /// <summary>Draws a rectangle with its tool: a click at each corner.</summary>
+        public CAD.TMyShape DrawRect(int x1, int y1, int x2, int y2)
+        {
+            Press(Main.sbRectangle);
+            Click(x1, y1);
+            Click(x2, y2);
+            return Main.MyCAD1.GetShapeByNo(Main.MyCAD1.GetShapesCount() - 1);
+        }
     }
 }
