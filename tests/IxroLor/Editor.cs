@@ -177,6 +177,25 @@ namespace Tests.Editor
             button.Perform(0x0202, 0, 4 | (4 << 16));
         }
 
+        /// <summary>Chooses an item of a combo box as the user does in its list.</summary>
+        public static void Choose(TCustomCombo combo, int index)
+        {
+            combo.ItemIndex = index;
+            combo.Click();
+            combo.Select();
+        }
+
+        /// <summary>Chooses a colour of a colour box as the user does in its list.</summary>
+        public static void Choose(TCustomColorBox box, TColor color)
+        {
+            box.Selected = color;
+            box.Click();
+            box.Select();
+        }
+
+        /// <summary>Types Enter into an edit (or memo).</summary>
+        public static void Enter(TWinControl edit) { edit.Perform(0x0100, 13, 0); }
+
         /// <summary>Draws a rectangle with its tool: a click at each corner.</summary>
         public CAD.TMyShape DrawRect(int x1, int y1, int x2, int y2)
         {

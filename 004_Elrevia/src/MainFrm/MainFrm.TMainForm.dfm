@@ -739,6 +739,7 @@ object MainForm: TMainForm
       Top = 0
       Width = 794
       Height = 1123
+      ShapeTool = SpSelecting
       LabelXY = lblLabelXY
       LabelValue = lblLabelValue
       OnClick = MyCAD1Click
