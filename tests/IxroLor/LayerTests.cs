@@ -1,0 +1,59 @@
+extern alias IxroLor;
+using System.Linq;
+using Elrevia.Vcl;
+using Xunit;
+using VclForms = Elrevia.Vcl.Units.Forms;
+
+namespace Tests.Editor
+{
+    /// <summary>The layer tab: new, choose current, show/hide, rename, delete.</summary>
+    public class LayerTests
+    {
+        static string[] Names(Editor e) { return e.Main.tvLayer.Items.FRoots.Select(n => n.Text).ToArray(); }
+
+        [Fact]
+        public void LayersAreAddedChosenHiddenRenamedAndDeleted()
+        {
+            Editor.Run(e =>
+            {
+                var m = e.Main;
+                var cad = m.MyCAD1;
+                m.WindowsLayer.Execute();
+                Assert.Same(m.tsLayer, m.pcWindows.ActivePage);
+                Editor.Press(m.sbNewLayer);
+                Assert.Equal(new[] { "Layer0", "Layer1" }, Names(e));
+
+                cad.CurrentLayerId = cad.GetLayerIdByNo(1);
+                m.tvLayer.Selected = m.tvLayer.Items.FRoots[0];
+                VclForms.Application.ProcessMessages();        // the tree draws the chosen node
+                Assert.Equal(cad.GetLayerIdByNo(0), cad.CurrentLayerId);
+
+                Editor.Press(m.sbShowHide);
+                Assert.False(cad.IsVisibleLayerByID(cad.GetLayerIdByNo(0)));
+                Assert.Equal(1, m.tvLayer.Items.FRoots[0].ImageIndex);
+
+                string name = "Walls";
+                m.tvLayerEdited(m.tvLayer, m.tvLayer.Items.FRoots[1], ref name);
+                Assert.Equal("Walls", cad.GetLayerNameByID((byte)cad.GetLayerIdByNo(1)));
+
+                m.tvLayer.Selected = m.tvLayer.Items.FRoots[1];
+                Editor.Press(m.sbDeleteLayer);
+                Assert.Equal(1, cad.GetLayersCount());
+            });
+        }
+
+        /// <summary>An empty name typed over a layer's keeps the old name.</summary>
+        [Fact]
+        public void EmptyLayerNameKeepsTheOldOne()
+        {
+            Editor.Run(e =>
+            {
+                var node = e.Main.tvLayer.Items.FRoots[0];
+                string name = "";
+                e.Main.tvLayerEdited(e.Main.tvLayer, node, ref name);
+                Assert.Equal("Layer0", name);
+                Assert.Equal("Layer0", e.Main.MyCAD1.GetLayerNameByID(0));
+            });
+        }
+    }
+}
