@@ -22,7 +22,8 @@ namespace Tests.Editor
         readonly List<object> forms = new List<object>();
         readonly Queue<Action<object>> answers = new Queue<Action<object>>();
         readonly List<string> unexpected = new List<string>();
-        readonly Wf.Timer timer = new Wf.Timer { Interval = 30 };
+        readonly HashSet<object> answering = new HashSet<object>();
+        Wf.Timer timer;
 
         /// <summary>Runs body on a new STA thread with a freshly started editor.</summary>
         public static void Run(Action<Editor> body)
@@ -58,8 +59,17 @@ namespace Tests.Editor
             Main = IxroLor::MainFrm.Units.MainFrm.MainForm;
             Main.Visible = true;
             VclForms.Application.ProcessMessages();
-            timer.Tick += (s, e) => AnswerModal();
-            timer.Start();
+            timer = Watch();
+        }
+
+        /// <summary>A timer that looks for dialogs to answer. A timer does not tick again while
+        /// its tick runs, so each answer gets one of its own for the dialogs it opens.</summary>
+        Wf.Timer Watch()
+        {
+            var t = new Wf.Timer { Interval = 30 };
+            t.Tick += (s, e) => AnswerModal();
+            t.Start();
+            return t;
         }
 
         public void Dispose()
@@ -119,23 +129,27 @@ namespace Tests.Editor
         /// <summary>Messages shown while the test ran (text of each message box answered).</summary>
         public readonly List<string> Shown = new List<string>();
 
+        /// <summary>Answers the newest modal form not answered yet (an answer may open another
+        /// dialog, answered in its turn; a form answered stays so until it has gone).</summary>
         void AnswerModal()
         {
-            foreach (TCustomForm f in ModalForms())
+            answering.RemoveWhere(o => o is TCustomForm ? !((TCustomForm)o).Showing : !((Wf.Form)o).Visible);
+            object dialog = null;
+            foreach (TCustomForm f in ModalForms()) if (!answering.Contains(f)) { dialog = f; break; }
+            if (dialog == null)
+                foreach (Wf.Form f in Wf.Application.OpenForms)
+                    if (f.Visible && f.Modal && !(f is VclForm) && !answering.Contains(f)) { dialog = f; break; }
+            if (dialog == null) return;
+            TCustomForm vcl = dialog as TCustomForm;
+            Shown.Add(vcl != null ? MessageOf(vcl) : ((Wf.Form)dialog).Text);
+            answering.Add(dialog);
+            if (answers.Count > 0)
+                using (Watch()) answers.Dequeue()(dialog);
+            else
             {
-                Shown.Add(MessageOf(f));
-                if (answers.Count > 0) answers.Dequeue()(f);
-                else { unexpected.Add("unexpected dialog: " + MessageOf(f)); f.ModalResult = TModalResult.mrCancel; }
-                return;
+                unexpected.Add("unexpected dialog: " + Shown[Shown.Count - 1]);
+                if (vcl != null) vcl.ModalResult = TModalResult.mrCancel; else ((Wf.Form)dialog).DialogResult = Wf.DialogResult.Cancel;
             }
-            foreach (Wf.Form f in Wf.Application.OpenForms)
-                if (f.Visible && f.Modal && !(f is VclForm))
-                {
-                    Shown.Add(f.Text);
-                    if (answers.Count > 0) answers.Dequeue()(f);
-                    else { unexpected.Add("unexpected dialog: " + f.Text); f.DialogResult = Wf.DialogResult.Cancel; }
-                    return;
-                }
         }
 
         static IEnumerable<TCustomForm> ModalForms()
