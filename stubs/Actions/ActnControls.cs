@@ -107,6 +107,18 @@ namespace Elrevia.Vcl
             }
         }
 
+        /// <summary>While its bar shows the menu of another button, pointing at this one opens
+        /// this one's menu instead (as a click does).</summary>
+        [MessageMethod(45075)]
+        public override void CMMouseEnter(ref TMessage Message)
+        {
+            base.CMMouseEnter(ref Message);
+            TCustomActionMenuBar bar = Menu;
+            if (bar == null || !bar.InMenuLoop || bar.PopupStack == null || bar.PopupStack.Count() < 2 || Equals(bar.PopupStack.Peek().ParentControl, this)) return;
+            GCHandle SelfHandle = GCHandle.Alloc(this, GCHandleType.Weak);
+            Elrevia.Vcl.Units.Windows.PostMessage(Parent.Handle, CM_ITEMCLICKED, 1, (int)(IntPtr)SelfHandle);
+        }
+
         /// <summary>The menu loop runs the chosen item; the button's own click does not.</summary>
         protected internal override void Click() { }
 

@@ -82,11 +82,19 @@ namespace Elrevia.Vcl.Units
             return null;
         }
 
+        /// <summary>The Windows Forms control of a window (null for 0 or a window of no control,
+        /// such as one made by AllocateHWnd, which Windows Forms cannot tell apart).</summary>
+        internal static Wf.Control ControlOfWindow(uint Handle)
+        {
+            if (Handle == 0) return null;
+            try { return Wf.Control.FromHandle(new IntPtr(Handle)); }
+            catch (InvalidCastException) { return null; }
+        }
+
         /// <summary>The control that owns the window Handle (null for 0 or a foreign window).</summary>
         public static TWinControl FindControl(uint Handle)
         {
-            if (Handle == 0) return null;
-            Wf.Control c = Wf.Control.FromHandle(new IntPtr(Handle));
+            Wf.Control c = ControlOfWindow(Handle);
             TWinControl w;
             return c != null && Owners.TryGetValue(c, out w) ? w : null;
         }

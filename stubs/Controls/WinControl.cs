@@ -182,6 +182,25 @@ namespace Elrevia.Vcl
             finally { FAligning = false; }
         }
 
+        /// <summary>AutoSize: the control takes the extent of its visible children, plus what
+        /// lies around its client area (in the directions its alignment leaves free).</summary>
+        protected internal override bool CanAutoSize(ref int NewWidth, ref int NewHeight)
+        {
+            int right = -1, bottom = -1;
+            foreach (TControl c in FControls)
+                if (c.FVisible)
+                {
+                    right = Math.Max(right, c.FLeft + c.FWidth);
+                    bottom = Math.Max(bottom, c.FTop + c.FHeight);
+                }
+            if (right < 0) return true;
+            TRect r = GetClientRect();
+            AdjustClientRect(ref r);
+            if (FAlign != TAlign.alTop && FAlign != TAlign.alBottom && FAlign != TAlign.alClient) NewWidth = right + FWidth - r.Right;
+            if (FAlign != TAlign.alLeft && FAlign != TAlign.alRight && FAlign != TAlign.alClient) NewHeight = bottom + FHeight - r.Bottom;
+            return true;
+        }
+
         protected internal virtual void AdjustClientRect(ref TRect Rect)
         {
             int b = FBorderWidthValue;
@@ -698,6 +717,7 @@ namespace Elrevia.Vcl
             }
             int keys = Keys(Wf.Control.MouseButtons | (Kind == 1 ? Wf.MouseButtons.None : e.Button));
             if (Kind == 1) keys &= ~(e.Button == Wf.MouseButtons.Left ? 1 : e.Button == Wf.MouseButtons.Right ? 2 : 0x10);
+            if (Elrevia.Vcl.Units.Windows.QueueInput(FHandle, msg, keys, Pack(e.X, e.Y))) return;
             Perform(msg, keys, Pack(e.X, e.Y));
         }
 
@@ -706,6 +726,7 @@ namespace Elrevia.Vcl
             TPoint p = Types.Point(e.X, e.Y);
             TControl over = Elrevia.Vcl.Units.Controls.GetCaptureControl() == null ? ControlAtPos(p, false) : null;
             Elrevia.Vcl.Units.Controls.MouseOver(over ?? this);
+            if (Elrevia.Vcl.Units.Windows.QueueInput(FHandle, Messages.WM_MOUSEMOVE, Keys(e.Button | Wf.Control.MouseButtons), Pack(e.X, e.Y))) return;
             Perform(Messages.WM_MOUSEMOVE, Keys(e.Button | Wf.Control.MouseButtons), Pack(e.X, e.Y));
         }
 
@@ -757,6 +778,7 @@ namespace Elrevia.Vcl
 
         void HostKey(Wf.KeyEventArgs e, uint Msg)
         {
+            if (Elrevia.Vcl.Units.Windows.QueueInput(FHandle, Msg, (int)e.KeyCode, 0)) { e.Handled = true; e.SuppressKeyPress = true; return; }
             TMessage m = new TMessage(Msg, (int)e.KeyCode, 0);
             WindowProc(ref m);
             if (m.WParam == 0 || m.Result != 0) { e.Handled = true; e.SuppressKeyPress = true; }
@@ -764,6 +786,7 @@ namespace Elrevia.Vcl
 
         void HostKeyPress(Wf.KeyPressEventArgs e)
         {
+            if (Elrevia.Vcl.Units.Windows.QueueInput(FHandle, Messages.WM_CHAR, e.KeyChar, 0)) { e.Handled = true; return; }
             TMessage m = new TMessage(Messages.WM_CHAR, e.KeyChar, 0);
             WindowProc(ref m);
             if (m.WParam == 0) e.Handled = true;

@@ -10,17 +10,20 @@ namespace Elrevia.Vcl.Units
 {
     public sealed partial class WinUtils
     {
-        /// <summary>A hidden native window whose messages go to a TWndMethod as TMessage.</summary>
-        sealed class UtilityWindow : Wf.NativeWindow
+        /// <summary>A hidden window whose messages go to a TWndMethod as TMessage: WM_TIMER and
+        /// the program's own (WM_USER and up); the window's upkeep stays with Windows Forms. It is
+        /// a control's window, as Windows Forms on Mono destroys only those.</summary>
+        sealed class UtilityWindow : Wf.Control
         {
             readonly TWndMethod Method;
             public UtilityWindow(TWndMethod method)
             {
                 Method = method;
-                CreateHandle(new Wf.CreateParams { Caption = "" });
+                CreateHandle();
             }
             protected override void WndProc(ref Wf.Message m)
             {
+                if (m.Msg != 0x0113 && m.Msg < 0x0400) { base.WndProc(ref m); return; }
                 TMessage msg = new TMessage(m.Msg, m.WParam.ToInt32(), m.LParam.ToInt32());
                 Method(ref msg);
                 m.Result = new IntPtr(msg.Result);
@@ -40,7 +43,7 @@ namespace Elrevia.Vcl.Units
         public static void DeallocateHWnd(uint Wnd)
         {
             UtilityWindow w;
-            if (Utility.TryGetValue(Wnd, out w)) { Utility.Remove(Wnd); w.DestroyHandle(); }
+            if (Utility.TryGetValue(Wnd, out w)) { Utility.Remove(Wnd); w.Dispose(); }
         }
 
         public static int HInstance() { return (int)Marshal.GetHINSTANCE(typeof(WinUtils).Module).ToInt64(); }

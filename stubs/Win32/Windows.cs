@@ -346,7 +346,7 @@ namespace Elrevia.Vcl.Units
 
         // ---------------------------------------------------------------- windows
 
-        static Wf.Control Window(uint hWnd) { return hWnd == 0 ? null : Wf.Control.FromHandle(new IntPtr(hWnd)); }
+        static Wf.Control Window(uint hWnd) { return Controls.ControlOfWindow(hWnd); }
 
         static uint HandleOf(Wf.Control c) { return c == null ? 0 : (uint)c.Handle.ToInt64(); }
 
@@ -365,18 +365,60 @@ namespace Elrevia.Vcl.Units
             return ((Wf.Message)args[0]).Result.ToInt32();
         }
 
-        /// <summary>Queues the message: it is sent when the message loop next runs.</summary>
+        /// <summary>The thread's posted messages not yet taken: a PeekMessage loop takes them in
+        /// order; otherwise the Windows Forms loop sends each on.</summary>
+        [ThreadStatic] static LinkedList<tagMSG> Posted;
+        /// <summary>Above 0 while a loop of the program's own lets the Windows Forms loop run
+        /// (PeekMessage, WaitMessage): messages posted then, and input, wait for that loop.</summary>
+        [ThreadStatic] static int Peeking;
+
+        /// <summary>Queues the message: a loop peeking messages takes it, else it is sent when
+        /// the message loop next runs.</summary>
         internal static LongBool PostMessage([HWND] uint hWnd, uint Msg, int wParam, int lParam)
         {
             Wf.Control c = Window(hWnd);
-            if (c != null && c.IsHandleCreated)
-            {
-                c.BeginInvoke(new Action(() => SendMessage(hWnd, Msg, wParam, lParam)));
-                return true;
-            }
             System.Threading.SynchronizationContext ctx = System.Threading.SynchronizationContext.Current;
-            if (hWnd == 0 || ctx == null || (Wf.NativeWindow.FromHandle(new IntPtr(hWnd)) == null && Controls.FindControl(hWnd) == null)) return false;
-            ctx.Post(s => SendMessage(hWnd, Msg, wParam, lParam), null);
+            bool window = c != null && c.IsHandleCreated;
+            if (!window && (hWnd == 0 || ctx == null || (Wf.NativeWindow.FromHandle(new IntPtr(hWnd)) == null && Controls.FindControl(hWnd) == null))) return false;
+            if (Posted == null) Posted = new LinkedList<tagMSG>();
+            LinkedList<tagMSG> queue = Posted;
+            LinkedListNode<tagMSG> node = queue.AddLast(new tagMSG { hwnd = hWnd, message = Msg, wParam = wParam, lParam = lParam, time = (uint)Environment.TickCount });
+            Action send = null;
+            send = () =>
+            {
+                if (node.List == null) return;
+                if (Peeking > 0) { Later(send); return; }
+                queue.Remove(node);
+                SendMessage(hWnd, Msg, wParam, lParam);
+            };
+            if (window) c.BeginInvoke(send);
+            else ctx.Post(s => send(), null);
+            return true;
+        }
+
+        /// <summary>Runs Action once the loop has run a little (a posted message waiting for a
+        /// peeking loop that may end without it).</summary>
+        static void Later(Action Action)
+        {
+            Wf.Timer t = new Wf.Timer { Interval = 10 };
+            t.Tick += (s, e) => { t.Dispose(); Action(); };
+            t.Start();
+        }
+
+        /// <summary>Input that arrives while a loop peeks messages waits in the queue for that
+        /// loop (as Windows queues it); true when it was queued.</summary>
+        internal static bool QueueInput([HWND] uint hWnd, uint Msg, int wParam, int lParam)
+        {
+            return Peeking > 0 && PostMessage(hWnd, Msg, wParam, lParam);
+        }
+
+        static bool TakePosted(out tagMSG lpMsg, int wRemoveMsg)
+        {
+            lpMsg = default(tagMSG);
+            if (Posted == null || Posted.First == null) return false;
+            lpMsg = Posted.First.Value;
+            lpMsg.pt = Controls.Mouse.CursorPos;
+            if ((wRemoveMsg & 1) != 0) Posted.RemoveFirst();   // PM_REMOVE
             return true;
         }
 
@@ -395,20 +437,29 @@ namespace Elrevia.Vcl.Units
             return SendMessage(hWnd, Msg, wParam, lParam);
         }
 
-        /// <summary>Messages reach Windows Forms windows through its own loop, so there is never
-        /// one waiting here: peeking runs the loop once and reports an empty queue.</summary>
+        /// <summary>Input reaches Windows Forms windows through its own loop; peeking takes a
+        /// posted message, else runs that loop once and takes one posted meanwhile.</summary>
         internal static LongBool PeekMessage(out tagMSG lpMsg, [HWND] int hWnd, int wMsgFilterMin, int wMsgFilterMax, int wRemoveMsg)
         {
-            lpMsg = default(tagMSG);
-            Wf.Application.DoEvents();
-            return false;
+            if (TakePosted(out lpMsg, wRemoveMsg)) return true;
+            Pump();
+            return TakePosted(out lpMsg, wRemoveMsg);
+        }
+
+        /// <summary>Runs the Windows Forms loop once for a loop of the program's own: what it
+        /// posts and the input meanwhile stay queued for that loop.</summary>
+        static void Pump()
+        {
+            Peeking++;
+            try { Wf.Application.DoEvents(); }
+            finally { Peeking--; }
         }
 
         /// <summary>Lets the message loop run, pausing briefly so that polling loops do not spin.</summary>
         internal static LongBool WaitMessage()
         {
             System.Threading.Thread.Sleep(10);
-            Wf.Application.DoEvents();
+            Pump();
             return true;
         }
 

@@ -48,5 +48,34 @@ namespace Tests.Editor
                 Assert.Equal(before * 2, e.Main.MyCAD1.Zoom);
             });
         }
+
+        /// <summary>The main menu bar the action manager built: pressing a menu's button opens
+        /// its items (the captions of their actions); pressing an item runs its action.</summary>
+        [Fact]
+        public void MenuItemRunsItsAction()
+        {
+            Editor.Run(e =>
+            {
+                var bar = e.Main.ActionMainMenuBar1;
+                var zoom = Enumerable.Range(0, bar.ControlCount).Select(i => (TCustomActionControl)bar.get_Controls(i)).Single(c => c.Caption == "&Zoom");
+                string[] items = null;
+                var t = new System.Windows.Forms.Timer { Interval = 50 };
+                t.Tick += (s, a) =>
+                {
+                    if (!bar.InMenuLoop || bar.PopupStack.Count() < 2) return;
+                    t.Stop();
+                    var popup = bar.PopupStack.Peek();
+                    items = Captions(popup);
+                    Editor.Press(popup.get_Controls(System.Array.IndexOf(items, "Zoom &In")));
+                };
+                t.Start();
+                Editor.Press(zoom);
+                for (int i = 0; i < 100 && e.Main.MyCAD1.Zoom == 1; i++) { System.Threading.Thread.Sleep(20); Elrevia.Vcl.Units.Forms.Application.ProcessMessages(); }
+                t.Dispose();
+                Assert.Equal(new[] { "Zoom &In", "Zoom &Out", "&Fit" }, items);
+                Assert.Equal(2, e.Main.MyCAD1.Zoom);
+                Assert.False(bar.InMenuLoop);
+            });
+        }
     }
 }
