@@ -126,7 +126,11 @@ namespace Elrevia.Vcl
 
         public TTextAttributes(TCustomRichEdit AOwner, TAttributeType AttributeType) { FRichEdit = AOwner; FType = AttributeType; }
 
-        Wf.RichTextBox Box { get { return FRichEdit.Box as Wf.RichTextBox; } }
+        // Attributes are set only on a window that exists (a window made later takes the
+        // control's font); reading them makes the window.
+        Wf.RichTextBox Box { get { return FRichEdit.HandleAllocated() ? FRichEdit.Box as Wf.RichTextBox : null; } }
+
+        Sd.Font ReadFont { get { FRichEdit.HandleNeeded(); return CurrentFont; } }
 
         Sd.Font CurrentFont
         {
@@ -156,13 +160,13 @@ namespace Elrevia.Vcl
 
         public string Name
         {
-            get { Sd.Font f = CurrentFont; return f == null ? "" : f.Name; }
+            get { Sd.Font f = ReadFont; return f == null ? "" : f.Name; }
             set { Sd.Font f = CurrentFont; if (f != null) SetFont(new Sd.Font(value, f.Size, f.Style)); }
         }
 
         public int Size
         {
-            get { Sd.Font f = CurrentFont; return f == null ? 0 : (int)Math.Round(f.SizeInPoints); }
+            get { Sd.Font f = ReadFont; return f == null ? 0 : (int)Math.Round(f.SizeInPoints); }
             set { Sd.Font f = CurrentFont; if (f != null && value > 0) SetFont(new Sd.Font(f.FontFamily, value, f.Style)); }
         }
 
@@ -170,7 +174,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                Sd.Font f = CurrentFont;
+                Sd.Font f = ReadFont;
                 TFontStyles s = 0;
                 if (f == null) return s;
                 if (f.Bold) s |= TFontStyles.fsBold;
@@ -196,6 +200,7 @@ namespace Elrevia.Vcl
         {
             get
             {
+                FRichEdit.HandleNeeded();
                 Wf.RichTextBox b = Box;
                 if (b == null) return TColor.clWindowText;
                 Sd.Color c = FType == TAttributeType.atSelected ? b.SelectionColor : b.ForeColor;

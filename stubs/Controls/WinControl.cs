@@ -291,6 +291,9 @@ namespace Elrevia.Vcl
 
         protected internal virtual void CreateHandle()
         {
+            // A child's window sits in its parent's, so the parent's comes first (making it
+            // makes its children's, this one's too).
+            if (FHost == null && FParent != null) FParent.HandleNeeded();
             if (FHost == null) CreateWnd();
         }
 
