@@ -8,27 +8,32 @@ namespace Tests.Framework
     /// the window to show, then runs the answer on it (typing, clicking its buttons).</summary>
     static class Ui
     {
-        /// <summary>Runs show (which opens a modal window) and answers the window with answer.</summary>
+        /// <summary>Runs show (which opens a modal window) and answers the window with answer;
+        /// a window the answer leaves open is closed after a few seconds, failing the test.</summary>
         public static void Answer(Action<Wf.Form> answer, Action show)
         {
             Exception failure = null;
-            bool answered = false;
+            Wf.Form answered = null;
+            int ticks = 0;
             using (var timer = new Wf.Timer { Interval = 50 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    Wf.Form f = Wf.Application.OpenForms.Cast<Wf.Form>().LastOrDefault(x => x.Modal && x.Visible);
-                    if (f == null) return;
-                    timer.Stop();
-                    answered = true;
-                    try { answer(f); }
-                    catch (Exception ex) { failure = ex; f.Close(); }
+                    if (answered != null)
+                    {
+                        if (answered.Visible && ++ticks == 100) { failure = new Exception("the dialog stayed open"); answered.Close(); }
+                        return;
+                    }
+                    answered = Wf.Application.OpenForms.Cast<Wf.Form>().LastOrDefault(x => x.Modal && x.Visible);
+                    if (answered == null) return;
+                    try { answer(answered); }
+                    catch (Exception ex) { failure = ex; answered.Close(); }
                 };
                 timer.Start();
                 show();
             }
             if (failure != null) throw new Exception("answering the dialog failed", failure);
-            if (!answered) throw new Exception("no dialog was shown");
+            if (answered == null) throw new Exception("no dialog was shown");
         }
 
         /// <summary>The window's first control of type T that matches.</summary>
@@ -50,6 +55,14 @@ namespace Tests.Framework
             Wf.Button b = Find<Wf.Button>(root, x => x.Text.Replace("&", "") == caption);
             if (b == null) throw new Exception("no button " + caption);
             b.PerformClick();
+        }
+
+        /// <summary>Presses a key in the window: the key goes down in its focused control.</summary>
+        public static void Press(Wf.Form form, Wf.Keys key)
+        {
+            Wf.Control c = form.ActiveControl ?? form;
+            Wf.Message m = Wf.Message.Create(c.Handle, 0x0100, new IntPtr((int)key), IntPtr.Zero);   // WM_KEYDOWN
+            c.PreProcessMessage(ref m);
         }
     }
 }
