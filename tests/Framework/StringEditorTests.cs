@@ -1,7 +1,6 @@
 using CAD;
-using Elrevia.Vcl;
-using Elrevia.Vcl.Units;
 using StrsEdit;
+using Tests.Cad;
 using Xunit;
 using Wf = System.Windows.Forms;
 
@@ -15,27 +14,13 @@ namespace Tests.Framework
         /// as the drawing ends and the user answers it.</summary>
         static TMyText DrawText(System.Action<Wf.Form> answer)
         {
-            var form = new TForm(null, 0);
-            try
+            using (var host = new CadHost())
             {
-                form.SetBounds(0, 0, 400, 300);
-                var cad = new DrawingCanvas(form);
-                cad.Parent = form;
-                cad.SetBounds(0, 0, 400, 300);
-                form.Show();
-                cad.ShapeTool = TDrawTool.SpText;
-                Ui.Answer(answer, () =>
-                {
-                    foreach (int xy in new[] { (40 << 16) | 20, (90 << 16) | 120 })
-                    {
-                        cad.Perform(Messages.WM_LBUTTONDOWN, 1, xy);
-                        cad.Perform(Messages.WM_LBUTTONUP, 0, xy);
-                    }
-                });
-                Assert.Equal(1, cad.GetShapesCount());
-                return (TMyText)cad.MyShapes[0];
+                host.Cad.ShapeTool = TDrawTool.SpText;
+                Ui.Answer(answer, () => { host.Click(20, 40); host.Click(120, 90); });
+                Assert.Equal(1, host.Cad.GetShapesCount());
+                return (TMyText)host.Cad.MyShapes[0];
             }
-            finally { form.Free(); }
         }
 
         [Fact]
