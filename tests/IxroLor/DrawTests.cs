@@ -36,16 +36,23 @@ namespace Tests.Editor
             });
         }
 
+        /// <summary>A new text shape takes its lines from the string editor.</summary>
         [Fact]
         public void TextShapeIsDrawnWithTheMouse()
         {
             Editor.Run(e =>
             {
                 Editor.Press(e.Main.sbText);
-                e.WhenModal(f => f.ModalResult = TModalResult.mrCancel);
+                e.WhenModal(f =>
+                {
+                    var editor = (StrsEdit.TStringsForm)f;
+                    editor.reStrings.Lines.Text = "Hall\r\nStairs";
+                    ((System.Windows.Forms.Button)editor.btnOK.WinControl).PerformClick();
+                });
                 e.Click(100, 100);
                 e.Click(200, 150);
-                Assert.IsType<CAD.TMyText>(e.Main.MyCAD1.GetShapeByNo(0));
+                var text = Assert.IsType<CAD.TMyText>(e.Main.MyCAD1.GetShapeByNo(0));
+                Assert.Equal("Stairs", text.Lines[1]);
             });
         }
 
