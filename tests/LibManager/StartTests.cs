@@ -30,5 +30,36 @@ namespace Tests.LibManagerTests
                 Assert.Equal("Current Shape:NoNameShape", m.StatusBar1.Panels[2].Text);
             });
         }
+
+        /// <summary>The File menu drops down and its item runs its action: Save library as,
+        /// which only the menu offers.</summary>
+        [Fact]
+        public void MenuItemRunsItsAction()
+        {
+            LibApp.Run(a =>
+            {
+                var bar = a.Main.ActionMainMenuBar1;
+                var file = (TCustomActionControl)bar.get_Controls(0);
+                string copy = a.File("copy.lib");
+                string[] items = null;
+                a.WhenFileDialog(copy);
+                var t = new System.Windows.Forms.Timer { Interval = 50 };
+                t.Tick += (s, e) =>
+                {
+                    if (!bar.InMenuLoop || bar.PopupStack.Count() < 2) return;
+                    t.Stop();
+                    var popup = bar.PopupStack.Peek();
+                    items = Captions(popup);
+                    LibApp.Press(popup.get_Controls(System.Array.IndexOf(items, "Save library &as...")));
+                };
+                t.Start();
+                LibApp.Press(file);
+                for (int i = 0; i < 100 && !System.IO.File.Exists(copy); i++) { System.Threading.Thread.Sleep(20); Elrevia.Vcl.Units.Forms.Application.ProcessMessages(); }
+                t.Dispose();
+                Assert.Equal(new[] { "&New library", "New &shape", "&Open...", "S&ave", "Save library &as..." }, items);
+                Assert.True(System.IO.File.Exists(copy));
+                Assert.False(bar.InMenuLoop);
+            });
+        }
     }
 }
