@@ -24,7 +24,7 @@ namespace Tests.Framework
                         if (answered.Visible && ++ticks == 100) { failure = new Exception("the dialog stayed open"); answered.Close(); }
                         return;
                     }
-                    answered = Wf.Application.OpenForms.Cast<Wf.Form>().LastOrDefault(x => x.Modal && x.Visible);
+                    answered = Wf.Application.OpenForms.Cast<Wf.Form>().LastOrDefault(x => x.Modal && x.Visible && !x.InvokeRequired);
                     if (answered == null) return;
                     try { answer(answered); }
                     catch (Exception ex) { failure = ex; answered.Close(); }
