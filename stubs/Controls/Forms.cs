@@ -223,12 +223,20 @@ namespace Elrevia.Vcl
             FFormState |= TFormState.fsModal;
             Wf.Form f = HostForm;
             PositionWindow();
+            VclForm host = f as VclForm;
             try
             {
-                FVisible = true;
-                TCustomForm owner = Elrevia.Vcl.Units.Forms.Application.MainForm;
-                if (owner != null && owner != this && owner.FHost != null && owner.FHost.Visible) f.ShowDialog(owner.FHost);
-                else f.ShowDialog();
+                // As in the VCL, only a modal result or a close ends the dialog; Mono's loop may
+                // end without either, and the dialog is then shown again.
+                do
+                {
+                    if (host != null) host.CloseAsked = false;
+                    FVisible = true;
+                    TCustomForm owner = Elrevia.Vcl.Units.Forms.Application.MainForm;
+                    if (owner != null && owner != this && owner.FHost != null && owner.FHost.Visible) f.ShowDialog(owner.FHost);
+                    else f.ShowDialog();
+                }
+                while (FModalResult == TModalResult.mrNone && host != null && !host.CloseAsked && !f.IsDisposed);
             }
             finally
             {
@@ -424,7 +432,7 @@ namespace Elrevia.Vcl
         protected override void OnFormClosing(Wf.FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            if (e.Cancel) return;
+            if (e.Cancel || (Modal && !CloseAsked && FForm.ModalResult == TModalResult.mrNone)) return;
             TCloseAction action = FForm.HostClosing(e.CloseReason);
             if (Modal)
             {
@@ -432,6 +440,15 @@ namespace Elrevia.Vcl
                 else if (FForm.ModalResult == TModalResult.mrNone) FForm.FModalResult = TModalResult.mrCancel;
             }
             else if (action != TCloseAction.caFree) e.Cancel = true;
+        }
+
+        /// <summary>Whether the window was asked to close (WM_CLOSE) since it was shown.</summary>
+        internal bool CloseAsked;
+
+        protected override void WndProc(ref Wf.Message m)
+        {
+            if (m.Msg == 0x0010) CloseAsked = true;
+            base.WndProc(ref m);
         }
 
         protected override void OnActivated(EventArgs e) { base.OnActivated(e); FForm.HostActivated(true); }

@@ -556,6 +556,14 @@ namespace Elrevia.Vcl
             PixelOffsetMode pm = G.PixelOffsetMode;
             G.InterpolationMode = InterpolationMode.NearestNeighbor;
             G.PixelOffsetMode = PixelOffsetMode.Half;
+            Sd.Bitmap bmp = img as Sd.Bitmap, stretched = null;
+            if (bmp != null && dest.Width > 0 && dest.Height > 0 && src.Width > 0 && src.Height > 0 && dest.Size != src.Size
+                && new Sd.Rectangle(0, 0, bmp.Width, bmp.Height).Contains(src))
+            {
+                stretched = Stretch(bmp, src, dest.Width, dest.Height);
+                img = stretched;
+                src = new Sd.Rectangle(0, 0, dest.Width, dest.Height);
+            }
             try
             {
                 G.DrawImage(img, dest, src.X, src.Y, src.Width, src.Height, Sd.GraphicsUnit.Pixel, attrs);
@@ -564,8 +572,29 @@ namespace Elrevia.Vcl
             {
                 G.InterpolationMode = im;
                 G.PixelOffsetMode = pm;
+                if (stretched != null) stretched.Dispose();
             }
             Flush();
+        }
+
+        /// <summary>Stretches part of a bitmap pixel by pixel, as StretchBlt does: libgdiplus
+        /// blends a stretched image's edges with what lies outside it, whatever the interpolation
+        /// mode.</summary>
+        static Sd.Bitmap Stretch(Sd.Bitmap img, Sd.Rectangle src, int w, int h)
+        {
+            Sd.Bitmap r = new Sd.Bitmap(w, h, PixelFormat.Format32bppArgb);
+            BitmapData sd = img.LockBits(src, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            BitmapData rd = r.LockBits(new Sd.Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+            int row = sd.Stride / 4;
+            int[] s = new int[row * src.Height], d = new int[w * h];
+            Marshal.Copy(sd.Scan0, s, 0, s.Length);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                    d[y * w + x] = s[y * src.Height / h * row + x * src.Width / w];
+            Marshal.Copy(d, 0, rd.Scan0, d.Length);
+            img.UnlockBits(sd);
+            r.UnlockBits(rd);
+            return r;
         }
 
         internal void SetPixel(int X, int Y, Sd.Color c)

@@ -22,11 +22,22 @@ namespace Tests.Cad
             return h;
         }
 
+        /// <summary>Whether most of the pixels from (x0,y0) to (x1,y1) pass: the trial watermark
+        /// is written at a random place and may cover a few of them.</summary>
+        static bool Mostly(Func<int, int, Sd.Color> pixel, int x0, int y0, int x1, int y1, Func<Sd.Color, bool> test)
+        {
+            int all = 0, passed = 0;
+            for (int x = x0; x <= x1; x++)
+                for (int y = y0; y <= y1; y++, all++)
+                    if (test(pixel(x, y))) passed++;
+            return passed * 4 >= all * 3;
+        }
+
         static void AssertRedInsideWhiteOutside(Func<int, int, Sd.Color> pixel, double scale = 1)
         {
-            Sd.Color inside = pixel((int)(150 * scale), (int)(120 * scale)), outside = pixel((int)(300 * scale), (int)(250 * scale));
-            Assert.True(inside.R > 200 && inside.G < 60 && inside.B < 60, "inside: " + inside);
-            Assert.True(outside.R > 200 && outside.G > 200 && outside.B > 200, "outside: " + outside);
+            int r = (int)(8 * scale), x = (int)(150 * scale), y = (int)(120 * scale), ox = (int)(300 * scale), oy = (int)(250 * scale);
+            Assert.True(Mostly(pixel, x - r, y - r, x + r, y + r, c => c.R > 200 && c.G < 60 && c.B < 60), "inside: " + pixel(x, y));
+            Assert.True(Mostly(pixel, ox - r, oy - r, ox + r, oy + r, c => c.R > 200 && c.G > 200 && c.B > 200), "outside: " + pixel(ox, oy));
         }
 
         static void Export(string ext, Action<DrawingCanvas, string> save, Action<DrawingCanvas, string> check)
@@ -47,6 +58,30 @@ namespace Tests.Cad
         public void BitmapExportHoldsTheShape()
         {
             Export(".bmp", (cad, f) => cad.SaveToBmp(f), (cad, f) => { using (var b = new Sd.Bitmap(f)) AssertRedInsideWhiteOutside(b.GetPixel); });
+        }
+
+        /// <summary>A vertical linear gradient runs from the begin colour at the left to the end
+        /// colour at the right, the same from top to bottom.</summary>
+        [Fact]
+        public void GradientFillRunsFromTheBeginToTheEndColour()
+        {
+            Export(".bmp", (cad, f) =>
+            {
+                TMyShape s = cad.GetShapeByName("R");
+                s.Brush.Style = TBrushStyle.bsClear;          // a solid brush is filled over the gradient
+                s.ColorBegin = (TColor)0x0000FF;
+                s.ColorEnd = (TColor)0xFF0000;
+                s.GradientStyle = TGradientStyle.gsLinearV;
+                cad.SaveToBmp(f);
+            }, (cad, f) =>
+            {
+                using (var b = new Sd.Bitmap(f))
+                {
+                    Assert.True(Mostly(b.GetPixel, 102, 82, 102, 158, c => c.R > 240 && c.G < 15 && c.B < 15), "left: " + b.GetPixel(102, 120));
+                    Assert.True(Mostly(b.GetPixel, 150, 82, 150, 158, c => Math.Abs(c.R - 128) < 15 && c.G < 15 && Math.Abs(c.B - 128) < 15), "middle: " + b.GetPixel(150, 120));
+                    Assert.True(Mostly(b.GetPixel, 198, 82, 198, 158, c => c.R < 15 && c.G < 15 && c.B > 240), "right: " + b.GetPixel(198, 120));
+                }
+            });
         }
 
         [Fact]

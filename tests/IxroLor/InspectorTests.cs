@@ -67,6 +67,7 @@ namespace Tests.Editor
                 m.Line.Execute();
                 m.MyCAD1.SelectShapeByCode(0);
                 Assert.True(m.gbLine.Visible);
+                Assert.False(m.gbRectangle.Visible);
                 var line = (TMyLine)m.MyCAD1.GetSelectedShape();
                 m.edtArrowAngle.Text = "20";
                 Editor.Enter(m.edtArrowAngle);
@@ -159,6 +160,12 @@ namespace Tests.Editor
             {
                 var m = e.Main;
                 var s = e.DrawRect(100, 100, 200, 160);
+                s.ColorEnd = TColor.clBlue;
+                e.Click(500, 500);
+                Assert.False(m.gbRectangle.Visible);
+                e.Click(100, 130);
+                Assert.True(m.gbRectangle.Visible);
+                Assert.Equal(TColor.clBlue, m.clrColorEnd.Selected);
                 Editor.Choose(m.clrColorBegin, TColor.clRed);
                 Editor.Choose(m.clrColorEnd, TColor.clYellow);
                 Editor.Choose(m.cbGradient, (int)TGradientStyle.gsLinearH);

@@ -608,7 +608,7 @@ object MainForm: TMainForm
       end
       object gbRectangle: TGroupBox
         Left = 0
-        Top = 216
+        Top = 446
         Width = 240
         Height = 96
         Caption = 'Gradient'

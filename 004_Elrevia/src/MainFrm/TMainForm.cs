@@ -415,7 +415,7 @@ namespace MainFrm {
 			gbElliArc.Visible = false;
 			gbText.Visible = false;
 			gbImage.Visible = false;
-			gbImage.Visible = false;
+			gbRectangle.Visible = false;
 			// Polygons are excluded here, so the arrow settings appear only for line types that
 			// are not polygons.
 			if (SelectedShape is CAD.TMyLine && !(SelectedShape is CAD.TMyPolygon)) {
@@ -453,6 +453,13 @@ namespace MainFrm {
 				cbGrayscale.Checked = ((CAD.TMyImage)SelectedShape).GrayScale;
 				seBrightness.Value = ((CAD.TMyImage)SelectedShape).Brightness;
 				seContrast.Value = ((CAD.TMyImage)SelectedShape).Contrast;
+			}
+			// Rectangles and the shapes built on them are filled with the gradient, edited below the type box.
+			if (SelectedShape is CAD.TMyRectangle) {
+				gbRectangle.Visible = true;
+				clrColorBegin.Selected = SelectedShape.ColorBegin;
+				clrColorEnd.Selected = SelectedShape.ColorEnd;
+				cbGradient.ItemIndex = System.Convert.ToInt32(SelectedShape.GradientStyle);
 			}
 		}
 		public void sePenWidthChange(object Sender) {
