@@ -923,65 +923,6 @@ namespace CAD
             TObjectHelper.Free(this);
         }
 
-        [return: TAliasType(typeof(ClassReference))]
-        public ClassReference ClassType()
-        {
-            return TObjectHelper.ClassType(this);
-        }
-
-        [TMethod(4u)]
-        public static string ClassName(TLibManagerClass Self)
-        {
-            return TObjectHelper.ClassName((ClassReference)Self);
-        }
-
-        [TMethod(4u)]
-        public static bool ClassNameIs(TLibManagerClass Self, [System.Runtime.InteropServices.In] string Name)
-        {
-            return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-        }
-
-        [TMethod(4u)]
-        [return: TAliasType(typeof(ClassReference))]
-        public static ClassReference ClassParent(TLibManagerClass Self)
-        {
-            return TObjectHelper.ClassParent((ClassReference)Self);
-        }
-
-        [TMethod(4u)]
-        public static global::System.Type ClassInfo(TLibManagerClass Self)
-        {
-            return TObjectHelper.ClassInfo((ClassReference)Self);
-        }
-
-        [TMethod(4u)]
-        public static bool InheritsFrom(TLibManagerClass Self, ClassReference AClass)
-        {
-            return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-        }
-
-        [TMethod(4u)]
-        public static global::System.Reflection.MemberInfo MethodAddress(TLibManagerClass Self, [System.Runtime.InteropServices.In] string AName)
-        {
-            return TObjectHelper.MethodAddress((ClassReference)Self, AName);
-        }
-
-        [TMethod(4u)]
-        public static string MethodName(TLibManagerClass Self, global::System.Reflection.MemberInfo ACode)
-        {
-            return TObjectHelper.MethodName((ClassReference)Self, ACode);
-        }
-
-        public object FieldAddress([System.Runtime.InteropServices.In] string AName)
-        {
-            return TObjectHelper.FieldAddress(this, AName);
-        }
-
-        public void Dispatch(ref object Message)
-        {
-            TObjectHelper.Dispatch(this, ref Message);
-        }
-
         /// <summary>
         /// Runs the CAD unit's static initialization before any TLibManager is used.
         /// </summary>
