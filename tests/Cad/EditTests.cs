@@ -34,6 +34,19 @@ namespace Tests.Cad
             }
         }
 
+        /// <summary>SizeShape moves any handle InWhichHot hands out, the last point's too.</summary>
+        [Fact]
+        public void LastPointIsMovedBySizeShape()
+        {
+            using (var h = new CadHost())
+            {
+                h.Add(TDrawTool.SpLine, "L", P(20, 20), P(100, 60));
+                var l = h.Cad.GetShapeByName("L");
+                h.Cad.SizeShape(l, 1, P(140, 100));
+                Assert.Equal(P(140, 100), l.GetPoint(1));
+            }
+        }
+
         [Fact]
         public void ShapeIsRotatedAboutItsCentre()
         {

@@ -64,6 +64,22 @@ namespace Tests.Cad
             }
         }
 
+        /// <summary>Areas of a 10-inch square and a 10-inch circle (96 ppi).</summary>
+        [Fact]
+        public void AreaIsGivenInTheCanvasUnit()
+        {
+            using (var h = new CadHost())
+            {
+                h.Rect("R", 0, 0, 960, 960);
+                h.Add(TDrawTool.SpEllipse, "E", P(0, 0), P(960, 0), P(960, 960), P(0, 960));
+                h.Cad.TheUNIT = TUnits.dm;
+                Assert.Equal("Area=     6.45dm2", h.Cad.GetShapeByName("R").GetInfo());
+                Assert.Equal("Area=     5.07dm2", h.Cad.GetShapeByName("E").GetInfo());
+                h.Cad.TheUNIT = TUnits.cm;
+                Assert.Equal("Area=   506.71cm2", h.Cad.GetShapeByName("E").GetInfo());
+            }
+        }
+
         [Fact]
         public void ClickInsideSelectsAndClickOutsideMisses()
         {

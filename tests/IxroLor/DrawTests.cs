@@ -36,6 +36,20 @@ namespace Tests.Editor
             });
         }
 
+        /// <summary>While a rectangle is drawn the status bar shows its sides in the unit (mm):
+        /// 480 x 240 pixels at 96 ppi (on the snap grid).</summary>
+        [Fact]
+        public void RectangleSidesShowInTheStatusBar()
+        {
+            Editor.Run(e =>
+            {
+                Editor.Press(e.Main.sbRectangle);
+                e.Click(100, 100);
+                e.MoveTo(580, 340, 0);
+                Assert.Equal("m=   127.00 mm\rn=    63.50mm", e.Main.lblLabelValue.Caption);
+            });
+        }
+
         /// <summary>A new text shape takes its lines from the string editor.</summary>
         [Fact]
         public void TextShapeIsDrawnWithTheMouse()

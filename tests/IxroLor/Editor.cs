@@ -43,6 +43,8 @@ namespace Tests.Editor
         Editor()
         {
             Directory.CreateDirectory(Dir);
+            // A fresh program: not terminated, whatever an earlier test's program did.
+            typeof(TApplication).GetField("FTerminated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(VclForms.Application, false);
             VclForms.Application.Initialize();
             VclForms.Application.Title = "Ixrolor 1.0";
             object f = null;

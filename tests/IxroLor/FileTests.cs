@@ -81,7 +81,8 @@ namespace Tests.Editor
             });
         }
 
-        /// <summary>Closing a changed drawing asks to save it; Cancel keeps the window open.</summary>
+        /// <summary>Closing a changed drawing asks to save it; Cancel keeps the window open and the
+        /// program running.</summary>
         [Fact]
         public void ClosingAChangedDrawingAsksToSaveIt()
         {
@@ -92,6 +93,7 @@ namespace Tests.Editor
                 e.Main.FileExit.Execute();
                 Assert.Contains("has changed, do you want to save it?", e.Shown[0]);
                 Assert.True(e.Main.Showing);
+                Assert.False(Elrevia.Vcl.Units.Forms.Application.Terminated);
             });
         }
 

@@ -45,6 +45,22 @@ namespace Tests.Editor
             });
         }
 
+        /// <summary>Selecting a shape shows its flip state and leaves it as it was.</summary>
+        [Fact]
+        public void SelectingAShapeDoesNotFlipIt()
+        {
+            Editor.Run(e =>
+            {
+                var a = e.DrawRect(100, 100, 200, 160);
+                var b = e.DrawRect(300, 100, 400, 160);
+                e.Click(100, 130);
+                e.Main.cbFlipHorizontal.Checked = true;
+                e.Click(300, 130);
+                Assert.True(a.IsFlipHorz);
+                Assert.False(b.IsFlipHorz);
+            });
+        }
+
         /// <summary>With nothing selected the pen and brush controls set the canvas's defaults
         /// for new shapes.</summary>
         [Fact]

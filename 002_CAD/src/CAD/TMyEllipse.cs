@@ -165,8 +165,8 @@ namespace CAD
         /// <summary>
         /// Area is pi times a times b, where a and b are the unzoomed half-axes, scaled by Ratio
         /// squared. For example, with Ratio 1 at 96 DPI, half-axes of 96 and 48 pixels give pi
-        /// times 0.5 square inches, about 1.57 in inch units. The mm, dm and m cases scale the inch
-        /// result by 25.4 squared, then divide by 100 or by 10000.
+        /// times 0.5 square inches, about 1.57 in inch units. The mm, cm, dm and m cases scale the
+        /// inch result by 25.4 squared, then divide by 1, 100, 10000 or 1000000.
         /// </summary>
         public override string GetInfo()
         {
@@ -188,12 +188,16 @@ namespace CAD
                     s = s + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { UInchw / PixelsPerInch2 * 3.141592653589793238462643383 * w * h * 25.4 * 25.4 }) + "mm2";
                     break;
 
+                case TUnits.cm:
+                    s = s + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { UInchw / PixelsPerInch2 * 3.141592653589793238462643383 * w * h * 25.4 * 25.4 / 100.0 }) + "cm2";
+                    break;
+
                 case TUnits.dm:
-                    s = s + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { UInchw / PixelsPerInch2 * 3.141592653589793238462643383 * w * h * 25.4 * 25.4 / 100.0 }) + "dm2";
+                    s = s + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { UInchw / PixelsPerInch2 * 3.141592653589793238462643383 * w * h * 25.4 * 25.4 / 10000.0 }) + "dm2";
                     break;
 
                 case TUnits.m:
-                    s = s + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { UInchw / PixelsPerInch2 * 3.141592653589793238462643383 * w * h * 25.4 * 25.4 / 10000.0 }) + "m2";
+                    s = s + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { UInchw / PixelsPerInch2 * 3.141592653589793238462643383 * w * h * 25.4 * 25.4 / 1000000.0 }) + "m2";
                     break;
 
                 case TUnits.inch:

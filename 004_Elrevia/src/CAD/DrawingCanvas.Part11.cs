@@ -842,9 +842,9 @@ namespace CAD
 		{
 			if ((AShape == null)) return;
 			if (ASelectedHotId <= -1) return;
-			// Hot ids from 0 up to GetPointsCount()-2 are accepted; anything outside that range is
+			// Hot ids from 0 up to GetPointsCount()-1 are accepted; anything outside that range is
 			// ignored.
-			if (ASelectedHotId >= AShape.GetPointsCount() - 1) return;
+			if (ASelectedHotId > AShape.GetPointsCount() - 1) return;
 			AShape.SelectedHotId = ASelectedHotId;
 			SizeChangeValueforShapes(AShape, AShape.GetPointInZoom(ASelectedHotId), AMovPt);
 			Invalidate();

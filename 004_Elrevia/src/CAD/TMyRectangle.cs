@@ -110,10 +110,10 @@ namespace CAD
             // Scale turns on-screen pixels into drawing pixels: Ratio is applied and zoom is
             // removed.
             double Scale = ((DrawingCanvas)this.Owner).Ratio / ((DrawingCanvas)this.Owner).Zoom;
-            // A pixel length times 2.54 / PixelsPerInch gives a length in centimetres. For
-            // example, 192 px at 96 ppi gives 5.08.
-            double LengthM = CAD.Units.CAD.GetLengthinPixel(FromMyPt, Corner) * 2.54 / Elrevia.Vcl.Units.Forms.Screen.PixelsPerInch;
-            double LengthN = CAD.Units.CAD.GetLengthinPixel(ToMyPt, Corner) * 2.54 / Elrevia.Vcl.Units.Forms.Screen.PixelsPerInch;
+            // A pixel length times 25.4 / PixelsPerInch gives a length in millimetres. For
+            // example, 192 px at 96 ppi gives 50.8.
+            double LengthM = CAD.Units.CAD.GetLengthinPixel(FromMyPt, Corner) * 25.4 / Elrevia.Vcl.Units.Forms.Screen.PixelsPerInch;
+            double LengthN = CAD.Units.CAD.GetLengthinPixel(ToMyPt, Corner) * 25.4 / Elrevia.Vcl.Units.Forms.Screen.PixelsPerInch;
             TUnits Unit = ((DrawingCanvas)this.Owner).TheUNIT;
             switch (Unit)
             {
@@ -171,13 +171,13 @@ namespace CAD
                     }
                 case TUnits.inch:
                     {
-                        result = "m=" + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { Scale * LengthM / 2.54 }) + " in";
+                        result = "m=" + Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { Scale * LengthM / 25.4 }) + " in";
                         result = string.Concat(new string[]
                         {
                             result,
                             "\r",
                             "n=",
-                            Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { Scale * LengthN / 2.54 }),
+                            Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { Scale * LengthN / 25.4 }),
                             "in"
                         });
                         break;
@@ -570,12 +570,12 @@ namespace CAD
                     }
                 case TUnits.dm:
                     {
-                        result += Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { RatioSquare / PpiSquare * ShapeWidth * ShapeHeight * 25.4 * 25.4 / 100.0 }) + "dm2";
+                        result += Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { RatioSquare / PpiSquare * ShapeWidth * ShapeHeight * 25.4 * 25.4 / 10000.0 }) + "dm2";
                         break;
                     }
                 case TUnits.m:
                     {
-                        result += Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { RatioSquare / PpiSquare * ShapeWidth * ShapeHeight * 25.4 * 25.4 / 10000.0 }) + "m2";
+                        result += Elrevia.Vcl.Units.SysUtils.Format("%9.2f", new object[] { RatioSquare / PpiSquare * ShapeWidth * ShapeHeight * 25.4 * 25.4 / 1000000.0 }) + "m2";
                         break;
                     }
                 case TUnits.inch:

@@ -466,12 +466,12 @@ public partial class TMyShape : Component, System.IDisposable, IComponentHelperM
     }
 
     /// <summary>
-    /// Value is not read: each call asks the owner to flip once, then rebuilds the gradient and
-    /// mirrors it to match the current flags.
+    /// Acts only when Value differs from the current flag: asks the owner to flip once, then
+    /// rebuilds the gradient and mirrors it to match the current flags.
     /// </summary>
     internal void SetIsFlipHorz(bool Value)
     {
-        ((DrawingCanvas)Owner).FlipHoriz(this);
+        if (FIsFlipHorz != Value) ((DrawingCanvas)Owner).FlipHoriz(this);
         DrawGradient();
         CAD.Units.CAD.FlipReverseCopyRect(ref GradBmp, FIsFlipHorz, FIsFlipVert);
     }
@@ -481,7 +481,7 @@ public partial class TMyShape : Component, System.IDisposable, IComponentHelperM
     /// </summary>
     internal void SetIsFlipVert(bool Value)
     {
-        ((DrawingCanvas)Owner).FlipVert(this);
+        if (FIsFlipVert != Value) ((DrawingCanvas)Owner).FlipVert(this);
         DrawGradient();
         CAD.Units.CAD.FlipReverseCopyRect(ref GradBmp, FIsFlipHorz, FIsFlipVert);
     }

@@ -590,11 +590,11 @@ namespace MainFrm {
 			}
 		}
 		/// <summary>
-		/// Closing first runs FormCloseQuery. Terminate then ends the application.
+		/// Closing first runs FormCloseQuery; closing the main form ends the application, and a
+		/// Cancel at the save prompt keeps it running.
 		/// </summary>
 		public void FileExitExecute(object Sender) {
 			Close();
-			Elrevia.Vcl.Units.Forms.Application.Terminate();
 		}
 		public void FileOpenBeforeExecute(object Sender) {
 			// The dialog opens in the current file's folder, or in the program folder while the
