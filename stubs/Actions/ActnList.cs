@@ -378,7 +378,6 @@ namespace Elrevia.Vcl
         protected internal virtual bool IsCaptionLinked() { return FAction is TCustomAction; }
         protected internal virtual bool IsCheckedLinked() { return FAction is TCustomAction; }
         protected internal virtual bool IsEnabledLinked() { return FAction is TCustomAction; }
-        protected internal virtual bool IsGroupIndexLinked() { return FAction is TCustomAction; }
         protected internal virtual bool IsHelpContextLinked() { return FAction is TCustomAction; }
         protected internal virtual bool IsHintLinked() { return FAction is TCustomAction; }
         protected internal virtual bool IsImageIndexLinked() { return FAction is TCustomAction; }

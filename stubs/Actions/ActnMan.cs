@@ -202,6 +202,12 @@ namespace Elrevia.Vcl
     /// <summary>The controls a tool bar hid because they did not fit, last hidden on top.</summary>
     public partial class HiddenItemStack : TStack { }
 
+    /// <summary>TActionClientItem's HelpContext property (the first-commit class holds its accessors).</summary>
+    public static class TActionClientItemHelper
+    {
+        extension(TActionClientItem Self) { public THelpContext HelpContext { get { return Self.get_HelpContext(); } } }
+    }
+
     /// <summary>Marks TShadowWindow's CreateShadow constructor apart from Create.</summary>
     public enum ResultKind : byte { }
 }

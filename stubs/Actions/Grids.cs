@@ -309,7 +309,6 @@ namespace Elrevia.Vcl
         }
 
         public int TopRow { get { return FTopRow; } set { if (value != FTopRow) { FTopRow = value; TopLeftChanged(); } } }
-        public int LeftCol { get { return FLeftCol; } set { if (value != FLeftCol) { FLeftCol = value; TopLeftChanged(); } } }
 
         protected internal virtual void TopLeftChanged()
         {
@@ -359,22 +358,13 @@ namespace Elrevia.Vcl
         }
 
         /// <summary>Removes a row (moving the rows below it up).</summary>
-        public virtual void DeleteRow(int ARow)
+        protected internal virtual void DeleteRow(int ARow)
         {
             HideEdit();
             FRowHeights.RemoveAt(ARow);
             FRowCount--;
             if (FRow >= FRowCount) FRow = FRowCount - 1;
             SizeChanged();
-        }
-
-        /// <summary>Moves a row from one place to another.</summary>
-        public void MoveRow(int FromIndex, int ToIndex)
-        {
-            int h = FRowHeights[FromIndex];
-            FRowHeights.RemoveAt(FromIndex);
-            FRowHeights.Insert(ToIndex, h);
-            RowMoved(FromIndex, ToIndex);
         }
 
         protected internal virtual void RowMoved(int FromIndex, int ToIndex) { Invalidate(); }

@@ -42,7 +42,6 @@ namespace Elrevia.Vcl
             else if (FOnCancel != null) FOnCancel(this);
         }
 
-        public bool ExecuteResult { get { return FExecuteResult; } }
         public event TNotifyEvent OnAccept { add { FOnAccept = value; } remove { if (FOnAccept == value) FOnAccept = null; } }
         public event TNotifyEvent OnCancel { add { FOnCancel = value; } remove { if (FOnCancel == value) FOnCancel = null; } }
         public event TNotifyEvent BeforeExecute { add { FBeforeExecute = value; } remove { if (FBeforeExecute == value) FBeforeExecute = null; } }

@@ -1,7 +1,7 @@
 // Stand-in for the missing Delphi Classes/Contnrs unit containers (Elrevia.Vcl.TCollection,
 // TCollectionItem, TList, TObjectList, TOrderedList, TStack). Collections are created through their
 // metaclass TCollection.CollectionClass.CreateInstance(owner, itemClass) and items through
-// TCollectionItem.CollectionItemClass.CreateItem(collection) (maps/framework.md §4); an item
+// TCollectionItem.CollectionItemClass.CreateItem(collection); an item
 // joins its collection in its constructor and leaves it when disposed, as in Delphi.
 // Written from the callers (the action manager's bars, clients and items, the combo box ex).
 using System;

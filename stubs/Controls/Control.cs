@@ -294,8 +294,6 @@ namespace Elrevia.Vcl
             Perform(Messages.CM_TEXTCHANGED, 0, 0);
         }
 
-        public int GetTextLen() { return GetText().Length; }
-
         public TColor Color { get { return FColor; } set { SetColor(value); } }
         public bool stored_Color() { return !FParentColor; }
         public bool stored_Font() { return !FParentFont; }
@@ -775,7 +773,6 @@ namespace Elrevia.Vcl
             get { return FHostDockSite != null && GetFloatingDockSiteClass().InstanceType.IsInstanceOfType(FHostDockSite); }
         }
 
-        public TWinControl.nn FloatingDockSiteClass { get { return GetFloatingDockSiteClass(); } }
         protected internal virtual TWinControl.nn GetFloatingDockSiteClass() { return TForm.FormClassFactory.Instance; }
 
         /// <summary>Moves the control into NewDockSite at ARect (in the site's client coordinates).</summary>

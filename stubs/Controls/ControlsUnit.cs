@@ -391,7 +391,6 @@ namespace Elrevia.Vcl
         public TList AlignList;
         public int ControlIndex;
         public TAlign Align;
-        public int Scratch;
     }
 
     /// <summary>A zone of a dock tree (the layout of docked controls).</summary>
@@ -399,7 +398,6 @@ namespace Elrevia.Vcl
     public partial class TDockZone
     {
         public TControl ChildControl;
-        public TDockZone ParentZone;
     }
 
     public enum TAlign : byte { alNone, alTop, alBottom, alLeft, alRight, alClient, alCustom }
@@ -427,7 +425,6 @@ namespace Elrevia.Vcl
 
         public bool IsDragging { get { return Elrevia.Vcl.Units.Controls.IsDragging; } }
         public int DragThreshold { get { return FDragThreshold; } set { FDragThreshold = value; } }
-        public bool DragImmediate { get { return FDragThreshold == 0; } }
     }
 
     /// <summary>Size limits of a control (0: none).</summary>

@@ -204,8 +204,6 @@ namespace Elrevia.Vcl
             FCursor = TCursor.crHSplit;
         }
 
-        public int MinSize { get { return FMinSize; } set { FMinSize = value; } }
-
         bool Vertical { get { return FAlign == TAlign.alLeft || FAlign == TAlign.alRight; } }
 
         /// <summary>The aligned neighbour the splitter sizes: the control on its near side.</summary>
@@ -578,7 +576,6 @@ namespace Elrevia.Vcl
     {
         internal TColorBoxStyle FColorStyle = TColorBoxStyle.cbStandardColors | TColorBoxStyle.cbExtendedColors | TColorBoxStyle.cbSystemColors;
         internal TColor FSelected = TColor.clBlack;
-        internal TColor FDefaultColorColor = TColor.clBlack, FNoneColorColor = TColor.clBlack;
 
         static readonly string[] Standard = { "clBlack", "clMaroon", "clGreen", "clOlive", "clNavy", "clPurple", "clTeal", "clGray",
             "clSilver", "clRed", "clLime", "clYellow", "clBlue", "clFuchsia", "clAqua", "clWhite" };
@@ -598,9 +595,6 @@ namespace Elrevia.Vcl
             get { return FColorStyle; }
             set { FColorStyle = value; TColor s = Selected; PopulateList(); Selected = s; }
         }
-
-        public TColor DefaultColorColor { get { return FDefaultColorColor; } set { FDefaultColorColor = value; } }
-        public TColor NoneColorColor { get { return FNoneColorColor; } set { FNoneColorColor = value; } }
 
         /// <summary>Fills the list from Style: standard, extended and system colours, none, default.</summary>
         void PopulateList()
@@ -646,9 +640,6 @@ namespace Elrevia.Vcl
                 Invalidate();
             }
         }
-
-        public TColor get_Colors(int Index) { return (TColor)FItems.get_Objects(Index); }
-        public string get_ColorNames(int Index) { return FItems[Index]; }
 
         protected internal override Wf.Control CreateWinControl(TCreateParams Params)
         {

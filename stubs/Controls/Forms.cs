@@ -35,7 +35,6 @@ namespace Elrevia.Vcl
         internal TFormBorderStyle FBorderStyle = TFormBorderStyle.bsSizeable;
         internal TBorderIcons FBorderIcons = TBorderIcons.biSystemMenu | TBorderIcons.biMinimize | TBorderIcons.biMaximize;
         internal TWindowState FWindowState;
-        internal TFormStyle FFormStyle;
         internal TCanvas FCanvas;
         internal bool FClosing;
 
@@ -96,7 +95,6 @@ namespace Elrevia.Vcl
             f.MaximizeBox = (FBorderIcons & TBorderIcons.biMaximize) != 0 && FBorderStyle == TFormBorderStyle.bsSizeable;
             f.MinimizeBox = (FBorderIcons & TBorderIcons.biMinimize) != 0 && FBorderStyle != TFormBorderStyle.bsDialog;
             f.ControlBox = (FBorderIcons & TBorderIcons.biSystemMenu) != 0;
-            f.TopMost = FFormStyle == TFormStyle.fsStayOnTop;
             base.PlaceHost();
             if (FClientW >= 0)
             {
@@ -362,7 +360,6 @@ namespace Elrevia.Vcl
 
         public TFormBorderStyle BorderStyle { get { return FBorderStyle; } set { FBorderStyle = value; PlaceHost(); } }
         public TBorderIcons BorderIcons { get { return FBorderIcons; } set { FBorderIcons = value; PlaceHost(); } }
-        public TFormStyle FormStyle { get { return FFormStyle; } set { FFormStyle = value; PlaceHost(); } }
 
         public TWindowState WindowState { get { return FWindowState; } set { FWindowState = value; ApplyWindowState(); } }
 
@@ -497,7 +494,6 @@ namespace Elrevia.Vcl
         public int FormCount { get { return FForms.Count; } }
         public TCustomForm get_Forms(int Index) { return FForms[Index]; }
         public int CustomFormCount { get { return FForms.Count; } }
-        public TCustomForm get_CustomForms(int Index) { return FForms[Index]; }
         public TCustomForm this[int Index] { get { return FForms[Index]; } }
 
         public TCustomForm ActiveForm { get { return FActiveForm; } }
@@ -533,7 +529,6 @@ namespace Elrevia.Vcl
             }
         }
 
-        public int MonitorCount { get { return Wf.Screen.AllScreens.Length; } }
         public TMonitor get_Monitors(int Index) { return new TMonitor(Wf.Screen.AllScreens[Index]); }
 
         public TMonitor MonitorFromPoint(TPoint Point, TMonitorDefaultTo MonitorDefault)
@@ -556,7 +551,6 @@ namespace Elrevia.Vcl
         string FTitle = "";
         string FHint = "";
         bool FShowHint = true, FHintShortCuts = true;
-        int FHintPause = 500;
         Wf.ToolTip FHintWindow;
         Wf.ApplicationContext FContext;
         TIdleEvent FOnIdle;
@@ -654,7 +648,6 @@ namespace Elrevia.Vcl
 
         public bool ShowHint { get { return FShowHint; } set { FShowHint = value; if (!value) CancelHint(); } }
         public bool HintShortCuts { get { return FHintShortCuts; } set { FHintShortCuts = value; } }
-        public int HintPause { get { return FHintPause; } set { FHintPause = value; } }
 
         /// <summary>The current hint text (status bars show it through OnHint).</summary>
         public string Hint

@@ -30,7 +30,6 @@ namespace Elrevia.Vcl
         internal TAlignment FAlignment;
         internal TTextLayout FLayout;
         internal bool FWordWrap, FTransparent, FShowAccelChar = true;
-        internal TWinControl FFocusControl;
 
         public TCustomLabel(Component AOwner) : base(AOwner)
         {
@@ -42,8 +41,6 @@ namespace Elrevia.Vcl
         public TAlignment Alignment { get { return FAlignment; } set { FAlignment = value; Invalidate(); } }
         public TTextLayout Layout { get { return FLayout; } set { FLayout = value; Invalidate(); } }
         public bool WordWrap { get { return FWordWrap; } set { FWordWrap = value; AdjustBounds(); Invalidate(); } }
-        public bool ShowAccelChar { get { return FShowAccelChar; } set { FShowAccelChar = value; AdjustBounds(); Invalidate(); } }
-        public TWinControl FocusControl { get { return FFocusControl; } set { FFocusControl = value; } }
 
         public bool Transparent
         {
@@ -136,8 +133,6 @@ namespace Elrevia.Vcl
         {
             FTabStop = true;
         }
-
-        protected internal bool ClicksDisabled { get { return FClicksDisabled; } set { FClicksDisabled = value; } }
     }
 
     [TUnitName("Elrevia.Vcl.StdCtrls")]
@@ -261,7 +256,6 @@ namespace Elrevia.Vcl
         }
 
         public bool Checked { get { return FState == TCheckBoxState.cbChecked; } set { State = value ? TCheckBoxState.cbChecked : TCheckBoxState.cbUnchecked; } }
-        public bool AllowGrayed { get { return FAllowGrayed; } set { FAllowGrayed = value; if (FHost != null) ((Wf.CheckBox)FHost).ThreeState = value; } }
 
         /// <summary>Setting the state clicks the box (OnClick), except while it is read from its view.</summary>
         public TCheckBoxState State
@@ -313,7 +307,7 @@ namespace Elrevia.Vcl
     public partial class TCustomEdit : TWinControl
     {
         internal int FMaxLength;
-        internal bool FReadOnly, FHideSelection = true, FModified, FAutoSelect = true;
+        internal bool FReadOnly, FHideSelection = true, FModified;
         internal TBorderStyle FBorderStyle = TBorderStyle.bsSingle;
         internal TEditCharCase FCharCase;
         internal char FPasswordChar;
@@ -417,8 +411,6 @@ namespace Elrevia.Vcl
         }
 
         public bool HideSelection { get { return FHideSelection; } set { FHideSelection = value; Wf.TextBoxBase b = FHost as Wf.TextBoxBase; if (b != null) b.HideSelection = value; } }
-        public bool AutoSelect { get { return FAutoSelect; } set { FAutoSelect = value; } }
-        public TEditCharCase CharCase { get { return FCharCase; } set { FCharCase = value; RecreateWnd(); } }
         public char PasswordChar { get { return FPasswordChar; } set { FPasswordChar = value; RecreateWnd(); } }
         public TBorderStyle BorderStyle { get { return FBorderStyle; } set { FBorderStyle = value; RecreateWnd(); } }
 
@@ -440,10 +432,6 @@ namespace Elrevia.Vcl
 
         public virtual void Clear() { Text = ""; }
         public void SelectAll() { Perform(177u, 0, -1); }
-        public void ClearSelection() { Perform(194u, 0, (object)""); }
-        public void CopyToClipboard() { Wf.TextBoxBase b = Box; if (b != null) b.Copy(); }
-        public void CutToClipboard() { Wf.TextBoxBase b = Box; if (b != null) b.Cut(); }
-        public void PasteFromClipboard() { Wf.TextBoxBase b = Box; if (b != null) b.Paste(); }
         public void Undo() { Wf.TextBoxBase b = Box; if (b != null) b.Undo(); }
 
         /// <summary>The edit window's answers to the edit messages (EM_*, and the rich edit ones).</summary>

@@ -128,12 +128,6 @@ namespace Elrevia.Vcl
             Message = m;
         }
 
-        public bool ContainsControl(TControl Control)
-        {
-            for (TControl c = Control; c != null; c = c.FParent) if (c == this) return true;
-            return false;
-        }
-
         /// <summary>The visible child (with or without window) at Pos, topmost first.</summary>
         public TControl ControlAtPos(TPoint Pos, bool AllowDisabled, bool AllowWinControls = false, bool AllLevels = false)
         {
@@ -274,7 +268,6 @@ namespace Elrevia.Vcl
         // ---------------------------------------------------------------- docking
 
         internal bool FDockSite;
-        public bool DockSite { get { return FDockSite; } set { FDockSite = value; } }
 
         /// <summary>Where a dragged Client may dock: InfluenceRect is the site's screen rectangle.</summary>
         protected internal virtual void GetSiteInfo(TControl Client, ref TRect InfluenceRect, TPoint MousePos, ref bool CanDock)

@@ -376,11 +376,6 @@ namespace Elrevia.Delphi
         public static void set_Tag(Component Self, int Value) { StateOf(Self).Tag = Value; }
         public static int get_ComponentCount(Component Self) { return StateOf(Self).Components.Count; }
         public static Component get_Components(Component Self, int Index) { return StateOf(Self).Components[Index]; }
-        public static int get_ComponentIndex(Component Self)
-        {
-            Component o = StateOf(Self).Owner;
-            return o == null ? -1 : StateOf(o).Components.IndexOf(Self);
-        }
 
         public static void InsertComponent(Component Self, Component AComponent)
         {

@@ -12,8 +12,12 @@ using System.Threading;
 
 namespace Elrevia.Delphi.Units
 {
+    /// <summary>The System unit's ExceptObject function. The unit below holds the slot under the same
+    /// name, which a call does not see: callers both call ExceptObject() and assign ExceptObject.</summary>
+    public class SystemFunctions { public static object ExceptObject() { return System.CurrentException; } }
+
     /// <summary>The Delphi System unit.</summary>
-    public static partial class System
+    public partial class System : SystemFunctions
     {
         static readonly Thread FMainThread = Thread.CurrentThread;
 
@@ -31,7 +35,7 @@ namespace Elrevia.Delphi.Units
         public static object CurrentException;
         public static object brc { get { return CurrentException; } set { CurrentException = value; } }
         public static object ExceptionObject { get { return CurrentException; } set { CurrentException = value; } }
-        public static object ExceptObject() { return CurrentException; }
+        public static new object ExceptObject { get { return CurrentException; } set { CurrentException = value; } }
 
         public static Thread MainThread() { return FMainThread; }
 

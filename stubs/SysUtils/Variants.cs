@@ -1,6 +1,7 @@
-// Stand-in for the missing Delphi Variants unit (Elrevia.Vcl.Units.Variants) and the variant
-// helper (Elrevia.Delphi.VariantHelper). A Variant is a boxed .NET value (object) here, as the
-// callers type it. Written from the callers (the value list editor, the action clients).
+// Stand-in for the missing Delphi Variants unit (Elrevia.Vcl.Units.Variants), the variant
+// helper (Elrevia.Delphi.VariantHelper) and Variant = Integer. A Variant is a boxed .NET value
+// (object) here, as the callers type it. Written from the callers (the value list editor, the
+// action clients and menus).
 using System;
 using System.Globalization;
 
@@ -29,5 +30,15 @@ namespace Elrevia.Delphi
     public static partial class VariantHelper
     {
         public static object op_Implicit(sbyte Value) { return Value; }
+    }
+
+    /// <summary>Delphi's Variant = Integer: true when the variant holds that integer.</summary>
+    public static class VariantOperators
+    {
+        extension(object)
+        {
+            public static bool operator ==(object V, int I) { return Equals(V, I); }
+            public static bool operator !=(object V, int I) { return !Equals(V, I); }
+        }
     }
 }

@@ -616,7 +616,7 @@ namespace Elrevia.Vcl
             FExpandTimer.Enabled = false;
             if (RootMenu.PopupStack.Peek().Expandable)
             {
-                if ((Equals(FExpandTimer.Tag, 1)))
+                if ((FExpandTimer.Tag == 1))
                 {
                     TCustomMenuExpandBtn ExpandBtn = ((TCustomActionPopupMenu)FPopupStack.Peek()).ExpandBtn;
                     ExpandBtn.Flat = false;
@@ -918,7 +918,7 @@ namespace Elrevia.Vcl
                                             {
                                                 if ((Forms.KeyboardStateToShiftState() == 0) && (FPopupStack.Peek().Selected != null))
                                                 {
-                                                    int HelpContext = (int)FPopupStack.Peek().Selected.get_HelpContext();
+                                                    int HelpContext = (int)FPopupStack.Peek().Selected.HelpContext;
                                                     if (HelpContext == 0)
                                                     {
                                                         HelpContext = (int)Forms.Screen.ActiveForm.HelpContext;

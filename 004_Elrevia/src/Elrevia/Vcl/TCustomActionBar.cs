@@ -1332,7 +1332,7 @@ namespace Elrevia.Vcl {
     protected internal override void VisibleChanging() {
       base.VisibleChanging();
       if (!AllowHiding) {
-        throw ExceptionHelper.CreateFmt(typeof(Exception), Elrevia.Delphi.Units.System.LoadResourceString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCannotHideActionBand"), new Object[] {Name});
+        throw ExceptionHelper.CreateFmt(typeof(Exception), Elrevia.Delphi.Units.System.SourceGateway(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCannotHideActionBand"), new Object[] {Name});
       }
     }
     

@@ -4,15 +4,15 @@ using Elrevia.Delphi;
 namespace Elrevia.Vcl
 { 
    /// <summary>
-   /// GetOriginalType must return the same nested type named in the TAlias attribute, vs.
+   /// GetOriginalType must return the same nested type named in the TAlias attribute, ActionBarsFactory.
    /// </summary>
    [TClassRef(typeof(TActionBars))]
-   [TAlias(typeof(TActionBars.vs))]
+   [TAlias(typeof(TActionBars.ActionBarsFactory))]
    public class TActionBarsClass : TAliasTypeBase
    {
       public Type GetOriginalType()
       {
-         Type typeOfT = typeof(TActionBars.vs);
+         Type typeOfT = typeof(TActionBars.ActionBarsFactory);
          return typeOfT;
       }
    }

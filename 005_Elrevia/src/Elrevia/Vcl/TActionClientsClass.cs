@@ -4,15 +4,15 @@ using Elrevia.Delphi;
 namespace Elrevia.Vcl
 { 
    /// <summary>
-   /// The alias points at nested type vo, which GetOriginalType also returns.
+   /// The alias points at nested type ActionClientsClassRef, which GetOriginalType also returns.
    /// </summary>
-   [TAlias(typeof(TActionClients.vo))]
+   [TAlias(typeof(TActionClients.ActionClientsClassRef))]
    [TClassRef(typeof(TActionClients))]
    public class TActionClientsClass : TAliasTypeBase
    {
       public Type GetOriginalType()
       {
-         Type typeOfT = typeof(TActionClients.vo);
+         Type typeOfT = typeof(TActionClients.ActionClientsClassRef);
          return typeOfT;
       }
    }

@@ -4,15 +4,15 @@ using Elrevia.Delphi;
 namespace Elrevia.Vcl
 { 
    /// <summary>
-   /// Keep GetOriginalType returning vl, the type named in the TAlias attribute.
+   /// Keep GetOriginalType returning ActionBarClass, the type named in the TAlias attribute.
    /// </summary>
    [TClassRef(typeof(TCustomActionBar))]
-   [TAlias(typeof(TCustomActionBar.vl))]
+   [TAlias(typeof(TCustomActionBar.ActionBarClass))]
    public class TCustomActionBarClass : TAliasTypeBase
    {
       public Type GetOriginalType()
       {
-         Type typeOfT = typeof(TCustomActionBar.vl);
+         Type typeOfT = typeof(TCustomActionBar.ActionBarClass);
          return typeOfT;
       }
    }

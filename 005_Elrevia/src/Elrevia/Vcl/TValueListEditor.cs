@@ -343,7 +343,7 @@ namespace Elrevia.Vcl
       {
         // The stored exception is unwrapped when it is a RuntimeWrappedException, so Delphi code
         // sees the object that was actually thrown.
-        DelphiSystem.CurrentException = E_2 is RuntimeWrappedException ? (E_2 as RuntimeWrappedException).WrappedException : E_2;
+        DelphiSystem.ExceptObject = E_2 is RuntimeWrappedException ? (E_2 as RuntimeWrappedException).WrappedException : E_2;
         SetFocus();
         throw;
       }
@@ -2522,7 +2522,7 @@ namespace Elrevia.Vcl
     /// delete. The current row steps up before the delete when it is the last grid row and more
     /// than one string exists, so the selection stays inside the shrinking grid.
     /// </summary>
-    public override void DeleteRow(int ARow)
+    protected internal override void DeleteRow(int ARow)
     {
       if (!FDeleting)
       {
