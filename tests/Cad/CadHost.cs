@@ -45,28 +45,6 @@ namespace Tests.Cad
 
         static int Pack(int x, int y) { return (x & 0xFFFF) | (y << 16); }
 
-        /// <summary>Runs a job that shows a message box and presses its OK button once the box
-        /// is up, as a user would; returns the message it showed (null when none showed).</summary>
-        public static string PressOkOnMessage(Action job)
-        {
-            string shown = null;
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                for (int i = 0; i < Forms.Screen.FormCount; i++)
-                {
-                    var box = Forms.Screen.get_Forms(i) as TMessageForm;
-                    if (box == null || !box.Visible) continue;
-                    shown = box.Message.Caption;
-                    box.ModalResult = TModalResult.mrOk;
-                }
-            };
-            timer.Start();
-            try { job(); }
-            finally { timer.Dispose(); }
-            return shown;
-        }
-
         public static string TempFile(string ext) { return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ext); }
 
         public void Dispose() { Form.Free(); }

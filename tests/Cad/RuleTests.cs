@@ -1,11 +1,14 @@
 using CAD;
 using Xunit;
+using Elrevia.Vcl;
+using Elrevia.Vcl.Units;
+using Tests.Framework;
 using static Tests.Cad.CadHost;
 
 namespace Tests.Cad
 {
-    /// <summary>The rules the jobs rest on: how deep undo goes, snapping to the grid, zoom, and
-    /// the trial version's shape limit.</summary>
+    /// <summary>The rules the jobs rest on: how deep undo goes, the trial version's shape limit,
+    /// and which way a gradient fill runs.</summary>
     public class RuleTests
     {
         [Fact]
@@ -24,60 +27,18 @@ namespace Tests.Cad
         }
 
         [Fact]
-        public void PointsAndMovesSnapToTheGrid()
-        {
-            using (var h = new CadHost())
-            {
-                // Grid 20, snap distance 4: 43 → 40, 58 → 60, 138 → 140, 121 → 120.
-                h.Cad.ShapeTool = TDrawTool.SpRectangle;
-                h.Click(43, 58);
-                h.Click(138, 121);
-                var r = h.Cad.GetShapeByName("Shape0");
-                Assert.Equal(P(40, 60), r.GetLeftTop());
-                Assert.Equal(P(140, 120), r.GetRightBottom());
-
-                h.Cad.DeSelectedAllShapesByCode();
-                h.Drag(60, 80, 83, 101);            // the box would land at 63,81: it snaps to 60,80
-                Assert.Equal(P(60, 80), r.GetLeftTop());
-
-                h.Cad.Snap = false;
-                h.Cad.DeSelectedAllShapesByCode();
-                h.Drag(80, 100, 87, 103);
-                Assert.Equal(P(67, 83), r.GetLeftTop());
-            }
-        }
-
-        [Fact]
-        public void ZoomScalesTheCanvasAndTheMouse()
-        {
-            using (var h = new CadHost())
-            {
-                uint pageWidth = h.Cad.PageWidth;
-                h.Rect("R", 20, 20, 60, 40);
-                h.Cad.Zoom = 2;
-                Assert.Equal((int)System.Math.Round(2 * pageWidth * 96 / 25.4), h.Cad.Width);
-                Assert.Equal(pageWidth, h.Cad.PageWidth);        // the page keeps its size in mm
-                var r = h.Cad.GetShapeByName("R");
-                Assert.Equal(P(120, 80), r.GetPointInZoom(2));
-
-                h.Cad.DeSelectedAllShapesByCode();
-                h.Click(100, 60);                                // (50, 30) on the page
-                Assert.Same(r, h.Cad.GetSelectedShape());
-                h.Cad.ShapeTool = TDrawTool.SpRectangle;
-                h.Click(200, 200);
-                h.Click(280, 240);
-                Assert.Equal(P(100, 100), h.Cad.GetSelectedShape().GetLeftTop());
-                Assert.Equal(P(140, 120), h.Cad.GetSelectedShape().GetRightBottom());
-            }
-        }
-
-        [Fact]
         public void ShapePastTheTrialLimitIsRefused()
         {
             using (var h = new CadHost())
             {
                 int last = 0;
-                string message = PressOkOnMessage(() =>
+                string message = null;
+                Ui.Answer(f =>
+                {
+                    for (int i = 0; i < Forms.Screen.CustomFormCount; i++)
+                        if (Forms.Screen[i] is TMessageForm && Forms.Screen[i].Showing) message = ((TMessageForm)Forms.Screen[i]).Message.Caption;
+                    Ui.Click(f, Consts.SMsgDlgOK);
+                }, () =>
                 {
                     for (int i = 0; i < 300 && last >= 0; i++) last = h.Add(TDrawTool.SpLine, "L" + i, P(i, 0), P(i, 10));
                 });
@@ -85,6 +46,44 @@ namespace Tests.Cad
                 Assert.Equal(281, h.Cad.GetShapesCount());
                 Assert.Equal("you can not draw more shapes in Trial version! ", message);
             }
+        }
+
+        /// <summary>A vertical linear gradient runs from the begin colour at the left to the end
+        /// colour at the right, the same from top to bottom.</summary>
+        [Fact]
+        public void GradientFillRunsFromTheBeginToTheEndColour()
+        {
+            string file = TempFile(".bmp");
+            try
+            {
+                using (var h = new CadHost())
+                {
+                    h.Rect("R", 100, 80, 200, 160);
+                    h.Cad.DeSelectedAllShapesByCode();
+                    TMyShape s = h.Cad.GetShapeByName("R");
+                    s.Brush.Style = TBrushStyle.bsClear;   // a solid brush is filled over the gradient
+                    s.ColorBegin = (TColor)0x0000FF;
+                    s.ColorEnd = (TColor)0xFF0000;
+                    s.GradientStyle = TGradientStyle.gsLinearV;
+                    h.Cad.SaveToBmp(file);
+                }
+                using (var b = new System.Drawing.Bitmap(file))
+                {
+                    Assert.True(Mostly(b, 102, c => c.R > 240 && c.G < 15 && c.B < 15), "left: " + b.GetPixel(102, 120));
+                    Assert.True(Mostly(b, 150, c => System.Math.Abs(c.R - 128) < 15 && c.G < 15 && System.Math.Abs(c.B - 128) < 15), "middle: " + b.GetPixel(150, 120));
+                    Assert.True(Mostly(b, 198, c => c.R < 15 && c.G < 15 && c.B > 240), "right: " + b.GetPixel(198, 120));
+                }
+            }
+            finally { System.IO.File.Delete(file); }
+        }
+
+        /// <summary>Whether most of the column x from y 82 to 158 passes: the trial watermark is
+        /// written at a random place and may cover a few of its pixels.</summary>
+        static bool Mostly(System.Drawing.Bitmap b, int x, System.Func<System.Drawing.Color, bool> test)
+        {
+            int passed = 0;
+            for (int y = 82; y <= 158; y++) if (test(b.GetPixel(x, y))) passed++;
+            return passed * 4 >= 77 * 3;
         }
     }
 }

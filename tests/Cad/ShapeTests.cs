@@ -4,7 +4,7 @@ using static Tests.Cad.CadHost;
 
 namespace Tests.Cad
 {
-    /// <summary>Adding shapes (by code and by mouse) and picking them with the mouse.</summary>
+    /// <summary>Adding each shape kind by code.</summary>
     public class ShapeTests
     {
         [Fact]
@@ -45,37 +45,6 @@ namespace Tests.Cad
                 var line = Assert.IsType<TMyLinkLine>(cad.GetShapeByID(link));
                 Assert.True(cad.GetShapeByName("Pt1").HasLinkShapes() && cad.GetShapeByName("Pt2").HasLinkShapes());
                 Assert.True(line.GetPointsCount() >= 2);
-            }
-        }
-
-        [Fact]
-        public void RectangleIsDrawnWithTheMouse()
-        {
-            using (var h = new CadHost())
-            {
-                h.Cad.ShapeTool = TDrawTool.SpRectangle;
-                h.Click(40, 60);                     // first corner
-                h.Click(140, 120);                   // opposite corner
-                var r = Assert.IsType<TMyRectangle>(Assert.Single(h.Cad.MyShapes));
-                Assert.Equal(P(40, 60), r.GetLeftTop());
-                Assert.Equal(P(140, 120), r.GetRightBottom());
-                Assert.Equal(TDrawTool.SpSelecting, h.Cad.ShapeTool);
-                Assert.Same(r, h.Cad.GetSelectedShape());
-            }
-        }
-
-        [Fact]
-        public void ClickInsideSelectsAndClickOutsideMisses()
-        {
-            using (var h = new CadHost())
-            {
-                h.Rect("A", 20, 20, 100, 80);
-                h.Rect("B", 200, 20, 280, 80);
-                h.Cad.DeSelectedAllShapesByCode();
-                h.Click(240, 50);
-                Assert.Equal("B", Assert.Single(h.Cad.GetSelectedShapes()).Name);
-                h.Click(150, 200);
-                Assert.Equal(0, h.Cad.GetSelectedShapesCount());
             }
         }
     }

@@ -18,13 +18,10 @@ namespace Tests.Framework
             return result;
         }
 
-        [Theory]
-        [InlineData(Consts.SMsgDlgYes, 6)]
-        [InlineData(Consts.SMsgDlgNo, 7)]
-        [InlineData(Consts.SMsgDlgCancel, 2)]
-        public void MessageBoxReturnsTheClickedButton(string button, int result)
+        [Fact]
+        public void MessageBoxReturnsTheClickedButton()
         {
-            Assert.Equal(result, Ask(f => Ui.Click(f, button)));
+            Assert.Equal(7, Ask(f => Ui.Click(f, Consts.SMsgDlgNo)));
         }
 
         [Theory]

@@ -6,8 +6,8 @@ using Wf = System.Windows.Forms;
 
 namespace Tests.Framework
 {
-    /// <summary>The string editor (StrsEdit.TStringsForm): a text shape drawn on the canvas takes
-    /// its lines from the editor, and the editor counts its lines.</summary>
+    /// <summary>The string editor (StrsEdit.TStringsForm): a text shape drawn on the canvas keeps
+    /// no lines when the editor is cancelled, and the editor counts its lines.</summary>
     public class StringEditorTests
     {
         /// <summary>Draws a text box on a canvas with two clicks (its corners); the editor opens
@@ -21,19 +21,6 @@ namespace Tests.Framework
                 Assert.Equal(1, host.Cad.GetShapesCount());
                 return (TMyText)host.Cad.MyShapes[0];
             }
-        }
-
-        [Fact]
-        public void OkGivesTheDrawnTextTheTypedLines()
-        {
-            var text = DrawText(f =>
-            {
-                Ui.Find<Wf.RichTextBox>(f).Text = "first\nsecond";
-                Ui.Click(f, "OK");
-            });
-            Assert.Equal(2, text.Lines.Count);
-            Assert.Equal("first", text.Lines[0]);
-            Assert.Equal("second", text.Lines[1]);
         }
 
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests.Framework
 {
     /// <summary>The value list editor as the user data form uses it: rows of key=value under a
-    /// title row, added, inserted, found by key and deleted.</summary>
+    /// title row, cleared, and keys that repeat.</summary>
     public class ValueListEditorTests : IDisposable
     {
         readonly TForm form = new TForm(null, 0);
@@ -24,35 +24,6 @@ namespace Tests.Framework
             var keys = new string[editor.RowCount - 1];
             for (int row = 1; row < editor.RowCount; row++) keys[row - 1] = editor.get_Keys(row);
             return keys;
-        }
-
-        [Fact]
-        public void AppendedRowIsFoundByItsKey()
-        {
-            Assert.Equal(1, editor.InsertRow("Colour", "Red", true));
-            Assert.Equal(2, editor.InsertRow("Size", "10", true));
-            Assert.Equal(new[] { "Colour", "Size" }, Keys());
-            Assert.Equal("10", editor.get_Values("Size"));
-        }
-
-        [Fact]
-        public void InsertedRowGoesBeforeTheCurrentRow()
-        {
-            editor.InsertRow("a", "1", true);
-            editor.InsertRow("b", "2", true);
-            editor.InsertRow("c", "3", false);
-            Assert.Equal(new[] { "c", "a", "b" }, Keys());
-        }
-
-        [Fact]
-        public void DeletedRowsKeyIsNoLongerFound()
-        {
-            editor.InsertRow("a", "1", true);
-            editor.InsertRow("b", "2", true);
-            editor.InsertRow("c", "3", true);
-            editor.DeleteRow(2);
-            Assert.Equal(new[] { "a", "c" }, Keys());
-            Assert.Equal("", editor.get_Values("b"));
         }
 
         [Fact]

@@ -8,47 +8,9 @@ using Xunit;
 
 namespace Tests.LibManagerTests
 {
-    /// <summary>Turbo options, the about box and the help pages.</summary>
+    /// <summary>The about box and the help pages (turbo options: IxroLor's DialogTests, the same form).</summary>
     public class DialogTests
     {
-        [Fact]
-        public void UndoStepsAreSetInTurboOptions()
-        {
-            LibApp.Run(a =>
-            {
-                a.WhenModal(f =>
-                {
-                    var t = (TTurboOptionForm)f;
-                    t.cbUndoFeature.Checked = true;
-                    Assert.True(t.seUndoStep.Enabled);
-                    t.seUndoStep.Value = 3;
-                    ((System.Windows.Forms.Button)t.bbOK.WinControl).PerformClick();
-                });
-                a.Main.OptionsTurboOption.Execute();
-                Assert.Equal(3, a.Main.MyCAD1.UndoRedoSize);
-            });
-        }
-
-        /// <summary>Without a limit the box shows unchecked and the step editor disabled; OK
-        /// keeps no limit.</summary>
-        [Fact]
-        public void TurboOptionsWithoutALimitKeepNone()
-        {
-            LibApp.Run(a =>
-            {
-                a.Main.MyCAD1.UndoRedoSize = 0;
-                a.WhenModal(f =>
-                {
-                    var t = (TTurboOptionForm)f;
-                    Assert.False(t.cbUndoFeature.Checked);
-                    Assert.False(t.seUndoStep.Enabled);
-                    ((System.Windows.Forms.Button)t.bbOK.WinControl).PerformClick();
-                });
-                a.Main.OptionsTurboOption.Execute();
-                Assert.Equal(0, a.Main.MyCAD1.UndoRedoSize);
-            });
-        }
-
         [Fact]
         public void AboutBoxIsShownAndClosedByAClick()
         {
