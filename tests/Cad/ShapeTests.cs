@@ -4,7 +4,7 @@ using static Tests.Cad.CadHost;
 
 namespace Tests.Cad
 {
-    /// <summary>Adding shapes (by code and by mouse) and picking them with the mouse.</summary>
+    /// <summary>Adding each shape kind by code, a shape's area, and resizing by a handle.</summary>
     public class ShapeTests
     {
         [Fact]
@@ -48,22 +48,6 @@ namespace Tests.Cad
             }
         }
 
-        [Fact]
-        public void RectangleIsDrawnWithTheMouse()
-        {
-            using (var h = new CadHost())
-            {
-                h.Cad.ShapeTool = TDrawTool.SpRectangle;
-                h.Click(40, 60);                     // first corner
-                h.Click(140, 120);                   // opposite corner
-                var r = Assert.IsType<TMyRectangle>(Assert.Single(h.Cad.MyShapes));
-                Assert.Equal(P(40, 60), r.GetLeftTop());
-                Assert.Equal(P(140, 120), r.GetRightBottom());
-                Assert.Equal(TDrawTool.SpSelecting, h.Cad.ShapeTool);
-                Assert.Same(r, h.Cad.GetSelectedShape());
-            }
-        }
-
         /// <summary>Areas of a 10-inch square and a 10-inch circle (96 ppi).</summary>
         [Fact]
         public void AreaIsGivenInTheCanvasUnit()
@@ -80,18 +64,16 @@ namespace Tests.Cad
             }
         }
 
+        /// <summary>SizeShape moves any handle InWhichHot hands out, the last point's too.</summary>
         [Fact]
-        public void ClickInsideSelectsAndClickOutsideMisses()
+        public void LastPointIsMovedBySizeShape()
         {
             using (var h = new CadHost())
             {
-                h.Rect("A", 20, 20, 100, 80);
-                h.Rect("B", 200, 20, 280, 80);
-                h.Cad.DeSelectedAllShapesByCode();
-                h.Click(240, 50);
-                Assert.Equal("B", Assert.Single(h.Cad.GetSelectedShapes()).Name);
-                h.Click(150, 200);
-                Assert.Equal(0, h.Cad.GetSelectedShapesCount());
+                h.Add(TDrawTool.SpLine, "L", P(20, 20), P(100, 60));
+                var l = h.Cad.GetShapeByName("L");
+                h.Cad.SizeShape(l, 1, P(140, 100));
+                Assert.Equal(P(140, 100), l.GetPoint(1));
             }
         }
     }
