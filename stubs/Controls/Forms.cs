@@ -491,8 +491,6 @@ namespace Elrevia.Vcl
         public int Height { get { return Wf.Screen.PrimaryScreen.Bounds.Height; } }
         public int PixelsPerInch { get { return 96; } }
 
-        public int FormCount { get { return FForms.Count; } }
-        public TCustomForm get_Forms(int Index) { return FForms[Index]; }
         public int CustomFormCount { get { return FForms.Count; } }
         public TCustomForm this[int Index] { get { return FForms[Index]; } }
 
