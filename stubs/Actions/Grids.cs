@@ -228,6 +228,15 @@ namespace Elrevia.Vcl
 
         protected internal virtual void ColWidthsChanged() { SizeChanged(); }
 
+        /// <summary>VCL's grid sets its scroll range as it comes to show; columns wider than the grid
+        /// bring up a scroll bar, and the smaller client area is a WM_SIZE (Resize). The stand-in has
+        /// no scroll bars: the grid hears the Resize as it shows.</summary>
+        protected internal override void CreateWnd()
+        {
+            base.CreateWnd();
+            FHost.VisibleChanged += (s, e) => { if (Showing) Resize(); };
+        }
+
         void SizeChanged()
         {
             ScrollInView();
@@ -333,6 +342,8 @@ namespace Elrevia.Vcl
                 if (FCol < FLeftCol) FLeftCol = FCol;
                 while (FLeftCol < FCol && ColLeft(FCol) + FColWidths[FCol] > ClientWidth) FLeftCol++;
             }
+            // No column is kept scrolled out while the columns after it leave room for it (VCL's scroll range).
+            while (FLeftCol > FFixedCols && ColLeft(FColCount - 1) + FColWidths[FColCount - 1] + FColWidths[FLeftCol - 1] + FGridLineWidth <= ClientWidth) FLeftCol--;
             if (top != FTopRow || left != FLeftCol) TopLeftChanged();
         }
 

@@ -211,7 +211,7 @@ namespace Tests.LibManagerTests
         }
 
         /// <summary>Writes a library holding one 100 x 60 rectangle under each name (user data
-        /// key "k" = the name).</summary>
+        /// keys "k" = the name and "n" = its length).</summary>
         public static void MakeLibrary(string file, params string[] names)
         {
             var lib = new CAD.TLibManager();
@@ -222,6 +222,7 @@ namespace Tests.LibManagerTests
                 cad.AddShapeByCode(cad, CAD.TDrawTool.SpRectangle, "R", p, 0, "");
                 var data = new CAD.TUserData();
                 data.AddKeyandValue("k", name);
+                data.AddKeyandValue("n", name.Length.ToString());
                 lib.AppendNewShape(name, cad.MyShapes, data, 100, 60);
             }
             lib.SavetoFile(file);

@@ -106,6 +106,20 @@ namespace Tests.LibManagerTests
             });
         }
 
+        /// <summary>Keys loaded with a picked shape before the editor first shows stay in view.</summary>
+        [Fact]
+        public void KeysOfAPickedShapeShowBesideTheirValues()
+        {
+            LibApp.Run(a =>
+            {
+                LibApp.MakeLibrary(a.File("lib.lib"), "A");
+                a.Open(a.File("lib.lib"));
+                a.Pick("A");
+                var grid = Shown(a).UserDataEditor;
+                Assert.True(grid.CellRect(0, 2).Right > 0, "the key column is scrolled out");
+            });
+        }
+
         [Fact]
         public void CloseHidesTheEditor()
         {
