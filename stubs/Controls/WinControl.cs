@@ -985,7 +985,23 @@ namespace Elrevia.Vcl
 
         protected override bool IsInputKey(Wf.Keys keyData) { return true; }
         protected override void OnPaintBackground(Wf.PaintEventArgs e) { e.Graphics.Clear(BackColor); }
-        protected override void OnMouseDown(Wf.MouseEventArgs e) { if (CanFocus && !Focused) Focus(); base.OnMouseDown(e); }
+        protected override void OnMouseDown(Wf.MouseEventArgs e) { if (CanFocus && !Focused) Focus(); FPressing = false; base.OnMouseDown(e); }
+
+        bool FPressing;
+        Wf.Message? FRelease;
+
+        /// <summary>Windows hands a press to the control before the focus change it brings; here the
+        /// window takes the focus first, and what that runs (a tree's label edit ends and runs the
+        /// loop) could hand on the release before the press: that release waits for the press.</summary>
+        protected override void WndProc(ref Wf.Message m)
+        {
+            if (FPressing && m.Msg == 0x0202) { FRelease = m; return; }
+            bool press = m.Msg == 0x0201;
+            if (press) FPressing = true;
+            try { base.WndProc(ref m); }
+            finally { if (press) FPressing = false; }
+            if (press && FRelease != null) { Wf.Message r = FRelease.Value; FRelease = null; base.WndProc(ref r); }
+        }
     }
 
     [TUnitName("Elrevia.Vcl.Controls")]

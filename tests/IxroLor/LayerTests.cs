@@ -1,8 +1,11 @@
 extern alias IxroLor;
+using System;
 using System.Linq;
+using System.Reflection;
 using Elrevia.Vcl;
 using Xunit;
 using VclForms = Elrevia.Vcl.Units.Forms;
+using Wf = System.Windows.Forms;
 
 namespace Tests.Editor
 {
@@ -39,6 +42,32 @@ namespace Tests.Editor
                 m.tvLayer.Selected = m.tvLayer.Items.FRoots[1];
                 Editor.Press(m.sbDeleteLayer);
                 Assert.Equal(1, cad.GetLayersCount());
+            });
+        }
+
+        /// <summary>A click on the chosen new layer opens its name for editing; a quick click on a
+        /// tool then (its release already waiting) still chooses the tool, and the shape goes on
+        /// that layer.</summary>
+        [Fact]
+        public void ToolClickedWhileALayerNameIsEditedDrawsOnThatLayer()
+        {
+            Editor.Run(e =>
+            {
+                var m = e.Main;
+                m.WindowsLayer.Execute();
+                Editor.Press(m.sbNewLayer);
+                m.tvLayer.Items.FRoots[1].FNode.BeginEdit();
+                Wf.Control panel = m.sbRectangle.Parent.WinControl;
+                var wndProc = typeof(Wf.Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+                int at = (m.sbRectangle.Left + 4) | ((m.sbRectangle.Top + 4) << 16);
+                Action<int, int> send = (msg, keys) => wndProc.Invoke(panel, new object[] { Wf.Message.Create(panel.Handle, msg, (IntPtr)keys, (IntPtr)at) });
+                panel.BeginInvoke(new Action(() => send(0x0202, 0)));
+                send(0x0201, 1);
+                VclForms.Application.ProcessMessages();
+                e.Click(50, 50);
+                e.Click(150, 120);
+                Assert.Equal(1, m.MyCAD1.GetShapesCount());
+                Assert.Equal(m.MyCAD1.GetLayerIdByNo(1), (int)m.MyCAD1.GetShapeByNo(0).LayerID);
             });
         }
 
