@@ -229,6 +229,20 @@ namespace Elrevia.Vcl
     public partial class TCustomActionMainMenuBar : TCustomActionMenuBar
     {
         public TCustomActionMainMenuBar(Component AOwner) : base(AOwner) { }
+
+        /// <summary>As with a Windows menu, a button pressed over no menu item (elsewhere in the
+        /// window, say) closes the menus and goes no further.</summary>
+        protected internal override void ProcessMouseMsg(ref tagMSG Msg)
+        {
+            switch (Msg.message)
+            {
+                case Elrevia.Vcl.Units.Messages.WM_LBUTTONDOWN: case Elrevia.Vcl.Units.Messages.WM_LBUTTONDBLCLK: case Elrevia.Vcl.Units.Messages.WM_RBUTTONDOWN:
+                case Elrevia.Vcl.Units.Messages.WM_RBUTTONDBLCLK: case Elrevia.Vcl.Units.Messages.WM_MBUTTONDOWN:
+                    if (GetMouseHoverItem(Msg) == null) { CloseMenu(); return; }
+                    break;
+            }
+            base.ProcessMouseMsg(ref Msg);
+        }
     }
 
     /// <summary>The main menu bar a form places.</summary>

@@ -807,11 +807,11 @@ namespace Elrevia.Vcl
 
         public TBasicAction Action
         {
-            get { return FActionLink == null ? null : FActionLink.Action; }
+            get { return GetAction(); }
             set { SetAction(value); }
         }
 
-        protected internal virtual TBasicAction GetAction() { return Action; }
+        protected internal virtual TBasicAction GetAction() { return FActionLink == null ? null : FActionLink.Action; }
 
         protected internal virtual void SetAction(TBasicAction Value)
         {

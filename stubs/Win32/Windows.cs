@@ -713,14 +713,15 @@ namespace Elrevia.Vcl.Units
             return old;
         }
 
-        /// <summary>The innermost visible window under a screen point.</summary>
+        /// <summary>The innermost visible window under a screen point (a topmost window, such as a
+        /// drop-down menu, over the others).</summary>
         [return: HWND]
         internal static uint WindowFromPoint(TPoint Point)
         {
             Sd.Point p = new Sd.Point(Point.X, Point.Y);
             Wf.Control hit = null;
             foreach (Wf.Form f in Wf.Application.OpenForms)
-                if (f.Visible && f.Bounds.Contains(p) && (hit == null || f == Wf.Form.ActiveForm)) hit = f;
+                if (f.Visible && f.Bounds.Contains(p) && (hit == null || f == Wf.Form.ActiveForm || f.TopMost)) hit = f;
             while (hit != null)
             {
                 Wf.Control child = hit.GetChildAtPoint(hit.PointToClient(p), Wf.GetChildAtPointSkip.Invisible);

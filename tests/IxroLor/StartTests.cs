@@ -77,5 +77,67 @@ namespace Tests.Editor
                 Assert.False(bar.InMenuLoop);
             });
         }
+
+        /// <summary>Runs during the menu loop of the main menu's menu caption: onOpen gets the
+        /// menu dropped down (and must end the loop in the end).</summary>
+        static void WithMenu(Editor e, string caption, System.Action<TCustomActionMenuBar> onOpen)
+        {
+            var bar = e.Main.ActionMainMenuBar1;
+            var t = new System.Windows.Forms.Timer { Interval = 50 };
+            t.Tick += (s, a) => { if (bar.InMenuLoop && bar.PopupStack.Count() >= 2) onOpen(bar.PopupStack.Peek()); };
+            t.Start();
+            Editor.Press(Enumerable.Range(0, bar.ControlCount).Select(i => (TCustomActionControl)bar.get_Controls(i)).Single(c => c.Caption == caption));
+            for (int i = 0; i < 100 && (i == 0 || bar.InMenuLoop); i++) { System.Threading.Thread.Sleep(20); Elrevia.Vcl.Units.Forms.Application.ProcessMessages(); }
+            t.Dispose();
+        }
+
+        /// <summary>The item of a checked action shows a check mark: Options > Snap to grid, on
+        /// from the start, painted on a bitmap has dark (menu text) pixels in its glyph column.</summary>
+        [Fact]
+        public void CheckedActionsMenuItemShowsItsCheck()
+        {
+            Editor.Run(e =>
+            {
+                int dark = -1;
+                WithMenu(e, "&Options", popup =>
+                {
+                    var item = popup.get_Controls(System.Array.IndexOf(Captions(popup), "Snap to G&rid"));
+                    var b = new TBitmap { Width = item.Width, Height = item.Height };
+                    item.Perform(0x000F, (int)b.Canvas.Handle, 0);     // WM_PAINT on the bitmap's DC
+                    dark = Enumerable.Range(0, 25 * item.Height).Count(i => { int c = (int)b.Canvas[i % 25, i / 25]; return (c & 255) + (c >> 8 & 255) + (c >> 16 & 255) < 200; });
+                    popup.RootMenu.CloseMenu();
+                });
+                Assert.True(e.Main.OptionsSnapToGrid.Checked);
+                Assert.True(dark > 0, "no check mark");
+            });
+        }
+
+        /// <summary>A click outside a dropped-down menu closes it and goes no further: the
+        /// rectangle under the click is not selected.</summary>
+        [Fact]
+        public void ClickOutsideADroppedMenuClosesIt()
+        {
+            Editor.Run(e =>
+            {
+                var cad = e.Main.MyCAD1;
+                e.DrawRect(100, 100, 200, 160);
+                e.Click(500, 500);
+                int ticks = 0;
+                WithMenu(e, "&Options", popup =>
+                {
+                    if (ticks++ == 0)
+                    {
+                        // The mouse goes to the rectangle's edge and is pressed: the press waits in
+                        // the queue for the menu loop, as the stand-in queues input while it runs.
+                        TPoint p = cad.ClientToScreen(new TPoint(100, 140)), q = cad.Parent.ScreenToClient(p);
+                        System.Windows.Forms.Cursor.Position = new System.Drawing.Point(p.X, p.Y);
+                        Elrevia.Vcl.Units.Windows.PostMessage(cad.Parent.Handle, 0x0201, 1, q.X | (q.Y << 16));
+                    }
+                    else if (ticks == 20) popup.RootMenu.CloseMenu();
+                });
+                Assert.True(ticks < 20, "the menu stayed open");
+                Assert.Equal(0, cad.GetSelectedShapesCount());
+            });
+        }
     }
 }
