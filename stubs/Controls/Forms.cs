@@ -3,7 +3,8 @@
 // Show, ShowModal as a WinForms modal dialog returning ModalResult, Close with OnCloseQuery and
 // OnClose, Release), TApplication (Initialize, CreateForm: the first form created is the main form;
 // Run: the WinForms message loop on the main form, closing it ends Run; Terminate,
-// ProcessMessages, hints), TScreen, TMonitor and the unit's globals (Application, Screen).
+// ProcessMessages, HandleException: an exception that escapes a handler a message loop runs is
+// shown and the program goes on; hints), TScreen, TMonitor and the unit's globals (Application, Screen).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -632,17 +633,23 @@ namespace Elrevia.Vcl
 
         public void ProcessMessages() { Wf.Application.DoEvents(); }
 
-        [ThreadStatic] static Exception FLastException;
-
+        /// <summary>As the VCL's window procedures do, an exception that escapes a handler run by
+        /// a message loop (the main one or a modal form's) goes to HandleException, and the
+        /// program goes on.</summary>
         public TApplication()
         {
-            AppDomain.CurrentDomain.FirstChanceException += (s, e) => FLastException = e.Exception;
+            Wf.Application.ThreadException += (s, e) =>
+            {
+                Elrevia.Delphi.Units.System.ExceptionObject = e.Exception;
+                HandleException(this);
+                Elrevia.Delphi.Units.System.ExceptionObject = null;
+            };
         }
 
-        /// <summary>Shows the exception being handled (the last one raised on this thread).</summary>
+        /// <summary>Shows the exception being handled (ExceptObject).</summary>
         public void HandleException(object Sender)
         {
-            Exception e = FLastException;
+            Exception e = Elrevia.Delphi.Units.System.ExceptObject() as Exception;
             Wf.MessageBox.Show(e != null ? e.Message : "Exception in " + (Sender == null ? "?" : Sender.GetType().Name), FTitle,
                 Wf.MessageBoxButtons.OK, Wf.MessageBoxIcon.Error);
         }

@@ -174,7 +174,9 @@ namespace Elrevia.Delphi
             if (pt.IsByRef) pt = pt.GetElementType();
             object arg = pt.IsInstanceOfType(message) ? message : MessageRecords.Convert(message, pt);
             object[] args = { arg };
-            m.Invoke(target, args);
+            // The handler's exception goes on as itself, not wrapped by the reflection call.
+            try { m.Invoke(target, args); }
+            catch (TargetInvocationException e) { global::System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             message = args[0].GetType() == message.GetType() ? args[0] : MessageRecords.Convert(args[0], message.GetType());
             return true;
         }

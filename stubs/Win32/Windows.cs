@@ -389,7 +389,9 @@ namespace Elrevia.Vcl.Units
                 if (node.List == null) return;
                 if (Peeking > 0) { Later(send); return; }
                 queue.Remove(node);
-                SendMessage(hWnd, Msg, wParam, lParam);
+                // As the window procedure does, the handler's exception goes to the application.
+                try { SendMessage(hWnd, Msg, wParam, lParam); }
+                catch (Exception e) { Wf.Application.OnThreadException(e); }
             };
             if (window) c.BeginInvoke(send);
             else ctx.Post(s => send(), null);

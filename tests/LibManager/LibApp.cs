@@ -129,6 +129,10 @@ namespace Tests.LibManagerTests
             });
         }
 
+        /// <summary>The next message box of the system (not a VCL form) is answered with OK, once
+        /// seen has run.</summary>
+        public void WhenMessageBox(Action seen) { answers.Enqueue(o => { seen(); ((Wf.Form)o).DialogResult = Wf.DialogResult.OK; }); }
+
         static IEnumerable<Wf.Control> All(Wf.Control c)
         {
             yield return c;

@@ -184,6 +184,33 @@ namespace Tests.LibManagerTests
             });
         }
 
+        /// <summary>An error in a handler the message loop runs (Open from the File menu, on an X8
+        /// library cut short) is shown as VCL's Application.HandleException shows it, and the
+        /// program goes on.</summary>
+        [Fact]
+        public void AnErrorWhileOpeningIsShownAndTheProgramGoesOn()
+        {
+            LibApp.Run(a =>
+            {
+                string file = a.File("short.lib");
+                File.WriteAllBytes(file, Encoding.ASCII.GetBytes("TCADLIBX.8\x05\x00"));
+                object error = null;
+                a.WhenFileDialog(file);
+                a.Answer(TModalResult.mrOk);
+                a.WhenMessageBox(() => error = Elrevia.Delphi.Units.System.ExceptObject());
+                var bar = a.Main.ActionMainMenuBar1;
+                var t = new System.Windows.Forms.Timer { Interval = 50 };
+                t.Tick += (s, e) => { if (bar.InMenuLoop && bar.PopupStack.Count() >= 2) { t.Stop(); LibApp.Press(bar.PopupStack.Peek().get_Controls(2)); } };
+                t.Start();
+                LibApp.Press(bar.get_Controls(0));                         // &File, then &Open...
+                for (int i = 0; i < 100 && error == null; i++) { System.Threading.Thread.Sleep(20); Elrevia.Vcl.Units.Forms.Application.ProcessMessages(); }
+                t.Dispose();
+                Assert.Equal("Try updating...", a.Shown[1]);
+                Assert.IsType<EReadError>(error);
+                Assert.True(a.Main.Showing);
+            });
+        }
+
         [Fact]
         public void AFileThatIsNotALibraryIsRefused()
         {

@@ -234,7 +234,8 @@ namespace CAD.Units
             MyCanvas.Font.Handle = Windows.CreateFontIndirect(ref LogFont);
             // Mode 1 is TRANSPARENT, so text is drawn without filling its background box.
             Windows.SetBkMode(MyCanvas.Handle, 1);
-            Windows.TextOut(MyCanvas.Handle, Left, Top, AText, AText.Length);
+            // A nil string (an info never set) is the empty string, as in Delphi.
+            Windows.TextOut(MyCanvas.Handle, Left, Top, AText, AText?.Length ?? 0);
         }
 
         /// <summary>
