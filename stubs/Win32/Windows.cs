@@ -389,7 +389,9 @@ namespace Elrevia.Vcl.Units
                 if (node.List == null) return;
                 if (Peeking > 0) { Later(send); return; }
                 queue.Remove(node);
-                SendMessage(hWnd, Msg, wParam, lParam);
+                // As the window procedure does, the handler's exception goes to the application.
+                try { SendMessage(hWnd, Msg, wParam, lParam); }
+                catch (Exception e) { Wf.Application.OnThreadException(e); }
             };
             if (window) c.BeginInvoke(send);
             else ctx.Post(s => send(), null);
@@ -713,14 +715,15 @@ namespace Elrevia.Vcl.Units
             return old;
         }
 
-        /// <summary>The innermost visible window under a screen point.</summary>
+        /// <summary>The innermost visible window under a screen point (a topmost window, such as a
+        /// drop-down menu, over the others).</summary>
         [return: HWND]
         internal static uint WindowFromPoint(TPoint Point)
         {
             Sd.Point p = new Sd.Point(Point.X, Point.Y);
             Wf.Control hit = null;
             foreach (Wf.Form f in Wf.Application.OpenForms)
-                if (f.Visible && f.Bounds.Contains(p) && (hit == null || f == Wf.Form.ActiveForm)) hit = f;
+                if (f.Visible && f.Bounds.Contains(p) && (hit == null || f == Wf.Form.ActiveForm || f.TopMost)) hit = f;
             while (hit != null)
             {
                 Wf.Control child = hit.GetChildAtPoint(hit.PointToClient(p), Wf.GetChildAtPointSkip.Invisible);
