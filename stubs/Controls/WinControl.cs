@@ -366,7 +366,8 @@ namespace Elrevia.Vcl
         {
             Wf.Control h = FHost;
             Elrevia.Vcl.Units.Controls.Register(h, this);
-            h.Paint += (s, e) => HostPaint(e.Graphics);
+            h.Paint += (s, e) => HostPaint(h, e);
+            h.Invalidated += (s, e) => { if (!FShowing && FDirty != null) FDirty.Union(e.InvalidRect); };
             h.MouseDown += (s, e) => HostMouse(e, e.Clicks > 1 ? 2 : 0);
             h.MouseUp += (s, e) => HostMouse(e, 1);
             h.MouseMove += (s, e) => HostMouseMove(e);
@@ -567,9 +568,11 @@ namespace Elrevia.Vcl
 
         public override void Repaint() { Invalidate(); Update(); }
 
+        /// <summary>Graphics over the window's image: what is drawn on it outside a paint
+        /// message is shown on the window.</summary>
         public override System.Drawing.Graphics GetDeviceGraphics()
         {
-            return FHost == null || !FHost.IsHandleCreated ? null : FHost.CreateGraphics();
+            return FHost == null || !FHost.IsHandleCreated ? null : GdiHandles.OnWindowImage(Image(FHost), ShowImage);
         }
 
         /// <summary>Paints the control (and its children without windows) onto DC at X, Y.</summary>
@@ -601,11 +604,53 @@ namespace Elrevia.Vcl
         public bool DoubleBuffered { get { return FDoubleBuffered; } set { FDoubleBuffered = value; } }
         public bool ParentBackground { get { return FParentBackground; } set { FParentBackground = value; } }
 
-        void HostPaint(Sd.Graphics g)
+        // The window keeps its image, as a window on a composited desktop does (and a dialog's
+        // saved bits): the VCL drawing of its paint messages and of its DCs outside them, clear
+        // where the VCL drew nothing so that the WinForms control's own painting shows there. Only
+        // what was invalidated is painted again by WM_PAINT; a part uncovered (a dialog closed
+        // over it) or drawn outside a paint message is shown from the image.
+        Sd.Bitmap FImage;
+        Sd.Region FDirty;
+        bool FShowing;
+
+        /// <summary>The image at the window's client size; a new one is all to be painted.</summary>
+        Sd.Bitmap Image(Wf.Control h)
         {
-            uint dc = GdiHandles.CreateDC(g);
-            try { Perform(Messages.WM_PAINT, (int)dc, 0); }
-            finally { GdiHandles.DeleteDC(dc); }
+            Sd.Size s = h.ClientSize;
+            s = new Sd.Size(Math.Max(1, s.Width), Math.Max(1, s.Height));
+            if (FImage == null || FImage.Size != s)
+            {
+                FImage = new Sd.Bitmap(s.Width, s.Height, Sd.Imaging.PixelFormat.Format32bppArgb);
+                FDirty = new Sd.Region();
+            }
+            return FImage;
+        }
+
+        void ShowImage()
+        {
+            FShowing = true;
+            try { if (FHost != null) FHost.Invalidate(); }
+            finally { FShowing = false; }
+        }
+
+        void HostPaint(Wf.Control h, Wf.PaintEventArgs e)
+        {
+            Sd.Bitmap image = Image(h);
+            using (Sd.Region todo = FDirty.Clone())
+            using (Sd.Graphics g = GdiHandles.OnWindowImage(image, null))
+            {
+                todo.Intersect(e.ClipRectangle);
+                FDirty.Exclude(e.ClipRectangle);
+                if (!todo.IsEmpty(g))
+                {
+                    g.Clip = todo;
+                    g.Clear(Sd.Color.Transparent);
+                    uint dc = GdiHandles.CreateDC(g);
+                    try { Perform(Messages.WM_PAINT, (int)dc, 0); }
+                    finally { GdiHandles.DeleteDC(dc); }
+                }
+            }
+            e.Graphics.DrawImage(image, e.ClipRectangle, e.ClipRectangle, Sd.GraphicsUnit.Pixel);
         }
 
         [MessageMethod(0x000F)]

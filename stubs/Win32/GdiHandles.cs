@@ -69,6 +69,24 @@ namespace Elrevia.Vcl
 
         internal static uint CreateBitmapDC(Sd.Bitmap b) { return Add(new GdiDC(Sd.Graphics.FromImage(b), b) { OwnsGraphics = true }); }
 
+        /// <summary>The graphics over a window's image (see TWinControl.WindowGraphics): a DC made
+        /// on one draws on the image and, outside a paint message, shows what it drew on the window.</summary>
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Sd.Graphics, Tuple<Sd.Bitmap, Action>> Windows =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<Sd.Graphics, Tuple<Sd.Bitmap, Action>>();
+
+        internal static Sd.Graphics OnWindowImage(Sd.Bitmap Image, Action Show)
+        {
+            Sd.Graphics g = Sd.Graphics.FromImage(Image);
+            Windows.Add(g, Tuple.Create(Image, Show));
+            return g;
+        }
+
+        internal static Tuple<Sd.Bitmap, Action> WindowImageOf(Sd.Graphics g)
+        {
+            Tuple<Sd.Bitmap, Action> w;
+            return Windows.TryGetValue(g, out w) ? w : Tuple.Create<Sd.Bitmap, Action>(null, null);
+        }
+
         public static void DeleteDC(uint dc)
         {
             GdiDC d = Get<GdiDC>(dc);
@@ -236,8 +254,8 @@ namespace Elrevia.Vcl
 
     /// <summary>A device context: a Graphics plus the GDI state selected into it (pen, brush, font,
     /// background mode and colour, text colour, raster operation, clip, current position and the
-    /// path bracket). When it draws on a bitmap it knows, raster operations other than copy are
-    /// done on the bitmap's pixels.</summary>
+    /// path bracket). When it draws on a bitmap it knows (a bitmap's or a window's image),
+    /// raster operations other than copy are done on the bitmap's pixels.</summary>
     internal sealed class GdiDC : IDisposable
     {
         internal const int TRANSPARENT = 1, OPAQUE = 2;
@@ -245,6 +263,7 @@ namespace Elrevia.Vcl
 
         internal Sd.Graphics G;
         internal Sd.Bitmap Target;
+        internal Action Show;
         internal bool OwnsGraphics;
         internal Sd.Region BaseClip;
         internal uint Pen, Brush, Font;
@@ -264,20 +283,22 @@ namespace Elrevia.Vcl
 
         internal GdiDC(Sd.Graphics g, Sd.Bitmap target)
         {
-            G = g;
-            Target = target;
-            BaseClip = g.Clip;
-            G.SmoothingMode = SmoothingMode.None;
+            Rebind(g);
+            if (target != null) Target = target;
             Pen = GdiHandles.StockPen;
             Brush = GdiHandles.StockBrush;
             Font = GdiHandles.StockFont;
         }
 
         /// <summary>Moves the DC onto other graphics of the same surface (the selected objects
-        /// and modes stay; the clip becomes the new graphics' clip).</summary>
+        /// and modes stay; the clip becomes the new graphics' clip). On a window's image it draws
+        /// on the image.</summary>
         internal void Rebind(Sd.Graphics g)
         {
             G = g;
+            Tuple<Sd.Bitmap, Action> w = GdiHandles.WindowImageOf(g);
+            Target = w.Item1;
+            Show = w.Item2;
             BaseClip = g.Clip;
             G.SmoothingMode = SmoothingMode.None;
         }
@@ -603,6 +624,7 @@ namespace Elrevia.Vcl
             {
                 if (X >= 0 && Y >= 0 && X < Target.Width && Y < Target.Height && G.IsVisible(X, Y))
                     Target.SetPixel(X, Y, c);
+                Flush();
                 return;
             }
             using (Sd.SolidBrush b = new Sd.SolidBrush(c)) G.FillRectangle(b, X, Y, 1, 1);
@@ -611,8 +633,10 @@ namespace Elrevia.Vcl
 
         internal Sd.Color GetPixel(int X, int Y)
         {
-            if (Target != null && X >= 0 && Y >= 0 && X < Target.Width && Y < Target.Height)
-                return Target.GetPixel(X, Y);
+            Sd.Point[] p = { new Sd.Point(X, Y) };
+            using (Matrix m = G.Transform) m.TransformPoints(p);
+            if (Target != null && p[0].X >= 0 && p[0].Y >= 0 && p[0].X < Target.Width && p[0].Y < Target.Height)
+                return Target.GetPixel(p[0].X, p[0].Y);
             return Sd.Color.White;
         }
 
@@ -623,14 +647,17 @@ namespace Elrevia.Vcl
             G.Clip = r;
         }
 
-        void Flush()
+        /// <summary>What was drawn goes out: on a window's image outside a paint message it is
+        /// shown on the window.</summary>
+        internal void Flush()
         {
-            if (Target == null) G.Flush();
+            if (Show != null) Show();
+            else if (Target == null) G.Flush();
         }
 
         /// <summary>Fills and/or strokes a figure with the selected brush and pen, through the
-        /// raster operation: copy draws directly; XOR, NOTXOR and NOT combine with the bitmap's
-        /// pixels when the DC draws on a known bitmap, and on a window they assume a white
+        /// raster operation: copy draws directly; XOR, NOTXOR and NOT combine with the pixels of
+        /// the bitmap or window image the DC draws on; on other graphics they assume a white
         /// background (the pixels underneath cannot be read back).</summary>
         internal void Paint(GraphicsPath fig, bool fill, bool stroke)
         {
@@ -685,6 +712,7 @@ namespace Elrevia.Vcl
                 }
                 Combine(mask, area);
             }
+            Flush();
         }
 
         void Combine(Sd.Bitmap mask, Sd.Rectangle area)

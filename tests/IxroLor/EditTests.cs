@@ -1,4 +1,6 @@
 extern alias IxroLor;
+using System;
+using System.Linq;
 using Elrevia.Vcl;
 using Xunit;
 
@@ -51,6 +53,26 @@ namespace Tests.Editor
                 e.Click(140, 170);
                 e.Drag(280, 240, 200, 300);                      // rotate by a handle
                 Assert.NotEqual(0, s.Angle);
+            });
+        }
+
+        /// <summary>The rubber band shows on the canvas while the mouse moves; where it was, the
+        /// canvas is as before once the mouse has moved on (drawn again with the XOR pen).</summary>
+        [Fact]
+        public void RubberBandLeavesNoTrail()
+        {
+            Editor.Run(e =>
+            {
+                var cad = e.Main.MyCAD1;
+                cad.Repaint();
+                Func<string> edge = () => string.Join(",", Enumerable.Range(110, 30).Select(y => (int)cad.Canvas[199, y]));
+                string before = edge();
+                e.Down(100, 100);
+                e.MoveTo(200, 150);
+                Assert.NotEqual(before, edge());
+                e.MoveTo(250, 250);
+                Assert.Equal(before, edge());
+                e.Up(250, 250);
             });
         }
 
