@@ -717,35 +717,30 @@ namespace Elrevia.Vcl
 
         void Combine(Sd.Bitmap mask, Sd.Rectangle area)
         {
-            // The whole target is locked (libgdiplus writes a locked part back only when it
-            // starts at the origin) and the mask's rows are combined into their place in it.
+            // Only the pixels the figure covers are read and written in the target (locking a
+            // part of it is no use: libgdiplus writes a locked part back only when it starts at
+            // the origin, and locking all of it for each figure is slow).
             BitmapData md = mask.LockBits(new Sd.Rectangle(0, 0, area.Width, area.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-            BitmapData td = Target.LockBits(new Sd.Rectangle(0, 0, Target.Width, Target.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
             try
             {
                 int[] m = new int[area.Width];
-                int[] t = new int[area.Width];
                 for (int y = 0; y < area.Height; y++)
                 {
-                    IntPtr mrow = md.Scan0 + y * md.Stride, trow = td.Scan0 + (area.Y + y) * td.Stride + area.X * 4;
-                    Marshal.Copy(mrow, m, 0, area.Width);
-                    Marshal.Copy(trow, t, 0, area.Width);
+                    Marshal.Copy(md.Scan0 + y * md.Stride, m, 0, area.Width);
                     for (int x = 0; x < area.Width; x++)
                     {
                         if ((m[x] & unchecked((int)0xFF000000)) == 0) continue;
-                        int rgb;
-                        if (Rop2 == R2_XORPEN) rgb = (t[x] ^ m[x]) & 0xFFFFFF;
-                        else if (Rop2 == R2_NOTXORPEN) rgb = ~(t[x] ^ m[x]) & 0xFFFFFF;
-                        else rgb = ~t[x] & 0xFFFFFF;
-                        t[x] = unchecked((int)0xFF000000) | rgb;
+                        int t = Target.GetPixel(area.X + x, area.Y + y).ToArgb(), rgb;
+                        if (Rop2 == R2_XORPEN) rgb = (t ^ m[x]) & 0xFFFFFF;
+                        else if (Rop2 == R2_NOTXORPEN) rgb = ~(t ^ m[x]) & 0xFFFFFF;
+                        else rgb = ~t & 0xFFFFFF;
+                        Target.SetPixel(area.X + x, area.Y + y, Sd.Color.FromArgb(unchecked((int)0xFF000000) | rgb));
                     }
-                    Marshal.Copy(t, 0, trow, area.Width);
                 }
             }
             finally
             {
                 mask.UnlockBits(md);
-                Target.UnlockBits(td);
             }
         }
 

@@ -1,6 +1,7 @@
 extern alias IxroLor;
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Elrevia.Vcl;
 using IxroLor::PageSetupFrm;
@@ -139,6 +140,28 @@ namespace Tests.Editor
                 });
                 e.Main.HelpAbout.Execute();
                 Assert.False(AboutFrm.Units.AboutFrm.AboutForm.Showing);
+            });
+        }
+
+        /// <summary>What the About box covered shows again, as it was, once the box closes: here
+        /// the top of an arc whose three points lie outside the box.</summary>
+        [Fact]
+        public void CanvasUnderTheAboutBoxShowsAgainWhenItCloses()
+        {
+            Editor.Run(e =>
+            {
+                var cad = e.Main.MyCAD1;
+                Editor.Press(e.Main.sbElliArc);
+                foreach (int x in new[] { 500, 580, 420 }) e.Click(x, 400);   // centre, start, end: a half circle up to y 320
+                e.WhenModal(f => Editor.Press(AboutFrm.Units.AboutFrm.AboutForm.Image1));
+                e.Main.HelpAbout.Execute();                     // the box covers (350,200)-(670,380)
+                for (int i = 0; i < 25; i++) { Wf.Application.DoEvents(); Thread.Sleep(20); }
+                TPoint top = cad.ClientToScreen(new TPoint(510, 317));
+                using (var b = new System.Drawing.Bitmap(1, 7))
+                {
+                    using (var g = System.Drawing.Graphics.FromImage(b)) g.CopyFromScreen(top.X, top.Y, 0, 0, b.Size);
+                    Assert.Contains(Enumerable.Range(0, 7), y => b.GetPixel(0, y).R < 128);
+                }
             });
         }
 
