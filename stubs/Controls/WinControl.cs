@@ -6,8 +6,9 @@
 // WM_LBUTTONDOWN, WM_KEYDOWN, WM_SIZE, WM_SETFOCUS, ...) sent through the control's WindowProc;
 // mouse messages over a child without a window (a TGraphicControl) go to that child, and the
 // children without windows are painted inside the parent's WM_PAINT on a device context moved to
-// and clipped by each child. Children are laid out by Align (alTop, alBottom, alLeft, alRight,
-// alClient, in that order).
+// and clipped by each child. The window keeps its painted image: WM_PAINT paints only what was
+// invalidated, and the window's DCs draw on the image. Children are laid out by Align (alTop,
+// alBottom, alLeft, alRight, alClient, in that order).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

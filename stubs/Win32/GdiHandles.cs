@@ -69,7 +69,7 @@ namespace Elrevia.Vcl
 
         internal static uint CreateBitmapDC(Sd.Bitmap b) { return Add(new GdiDC(Sd.Graphics.FromImage(b), b) { OwnsGraphics = true }); }
 
-        /// <summary>The graphics over a window's image (see TWinControl.WindowGraphics): a DC made
+        /// <summary>The graphics over a window's image (TWinControl.GetDeviceGraphics): a DC made
         /// on one draws on the image and, outside a paint message, shows what it drew on the window.</summary>
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Sd.Graphics, Tuple<Sd.Bitmap, Action>> Windows =
             new System.Runtime.CompilerServices.ConditionalWeakTable<Sd.Graphics, Tuple<Sd.Bitmap, Action>>();
@@ -649,7 +649,7 @@ namespace Elrevia.Vcl
 
         /// <summary>What was drawn goes out: on a window's image outside a paint message it is
         /// shown on the window.</summary>
-        internal void Flush()
+        void Flush()
         {
             if (Show != null) Show();
             else if (Target == null) G.Flush();
