@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Elrevia.Delphi;
 using Elrevia.Vcl;
@@ -194,6 +195,29 @@ namespace Tests.Framework
         {
             Assert.True(unexpected.Count == 0, string.Join("; ", unexpected));
             Assert.True(answers.Count == 0, answers.Count + " answer(s) not asked for");
+        }
+
+        // ------------------------------------------------------------ the main menu
+
+        protected abstract TCustomActionMenuBar MainMenuBar { get; }
+
+        /// <summary>The captions of a bar's items.</summary>
+        public static string[] Captions(TCustomActionBar bar)
+        {
+            return Enumerable.Range(0, bar.ControlCount).Select(i => ((TCustomActionControl)bar.get_Controls(i)).Caption).ToArray();
+        }
+
+        /// <summary>Presses the main menu's caption button; while its menu is dropped down, onOpen
+        /// gets it at each tick until it returns true; then lets the menu loop run and waits (two seconds at most) until done.</summary>
+        public void WithMenu(string caption, Func<TCustomActionMenuBar, bool> onOpen, Func<bool> done)
+        {
+            var bar = MainMenuBar;
+            var t = new Wf.Timer { Interval = 50 };
+            t.Tick += (s, e) => { if (bar.InMenuLoop && bar.PopupStack.Count() >= 2 && onOpen(bar.PopupStack.Peek())) t.Stop(); };
+            t.Start();
+            Press(bar.get_Controls(Array.IndexOf(Captions(bar), caption)));
+            for (int i = 0; i < 100 && (i == 0 || !done()); i++) { Thread.Sleep(20); VclForms.Application.ProcessMessages(); }
+            t.Dispose();
         }
 
         // ------------------------------------------------------------ mouse on the canvas

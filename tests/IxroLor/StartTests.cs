@@ -7,11 +7,6 @@ namespace Tests.Editor
 {
     public class StartTests
     {
-        static string[] Captions(TCustomActionBar bar)
-        {
-            return Enumerable.Range(0, bar.ControlCount).Select(i => ((TCustomActionControl)bar.get_Controls(i)).Caption).ToArray();
-        }
-
         [Fact]
         public void MainWindowShowsMenusToolBarCanvasAndTabs()
         {
@@ -20,8 +15,8 @@ namespace Tests.Editor
                 var m = e.Main;
                 Assert.True(m.Showing);
                 Assert.Equal("Ixrolor 1.0", m.Caption);
-                Assert.Equal(new[] { "&File", "&Edit", "&Select", "&Draw", "&Align", "&Options", "&Zoom", "&Windows", "&Help" }, Captions(m.ActionMainMenuBar1));
-                Assert.Contains("&New", Captions(m.ActionToolBar1));
+                Assert.Equal(new[] { "&File", "&Edit", "&Select", "&Draw", "&Align", "&Options", "&Zoom", "&Windows", "&Help" }, Editor.Captions(m.ActionMainMenuBar1));
+                Assert.Contains("&New", Editor.Captions(m.ActionToolBar1));
                 Assert.True(m.ActionToolBar1.get_Controls(0).Width > 20);
                 Assert.True(m.MyCAD1.Visible && m.MyCAD1.Width > 0 && m.MyCAD1.Parent == m.ScrollBox1);
                 Assert.Same(m.tsInspector, m.pcWindows.ActivePage);
@@ -57,38 +52,17 @@ namespace Tests.Editor
             Editor.Run(e =>
             {
                 var bar = e.Main.ActionMainMenuBar1;
-                var zoom = Enumerable.Range(0, bar.ControlCount).Select(i => (TCustomActionControl)bar.get_Controls(i)).Single(c => c.Caption == "&Zoom");
                 string[] items = null;
-                var t = new System.Windows.Forms.Timer { Interval = 50 };
-                t.Tick += (s, a) =>
+                e.WithMenu("&Zoom", popup =>
                 {
-                    if (!bar.InMenuLoop || bar.PopupStack.Count() < 2) return;
-                    t.Stop();
-                    var popup = bar.PopupStack.Peek();
-                    items = Captions(popup);
+                    items = Editor.Captions(popup);
                     Editor.Press(popup.get_Controls(System.Array.IndexOf(items, "Zoom &In")));
-                };
-                t.Start();
-                Editor.Press(zoom);
-                for (int i = 0; i < 100 && e.Main.MyCAD1.Zoom == 1; i++) { System.Threading.Thread.Sleep(20); Elrevia.Vcl.Units.Forms.Application.ProcessMessages(); }
-                t.Dispose();
+                    return true;
+                }, () => e.Main.MyCAD1.Zoom != 1);
                 Assert.Equal(new[] { "Zoom &In", "Zoom &Out", "&Fit" }, items);
                 Assert.Equal(2, e.Main.MyCAD1.Zoom);
                 Assert.False(bar.InMenuLoop);
             });
-        }
-
-        /// <summary>Runs during the menu loop of the main menu's menu caption: onOpen gets the
-        /// menu dropped down (and must end the loop in the end).</summary>
-        static void WithMenu(Editor e, string caption, System.Action<TCustomActionMenuBar> onOpen)
-        {
-            var bar = e.Main.ActionMainMenuBar1;
-            var t = new System.Windows.Forms.Timer { Interval = 50 };
-            t.Tick += (s, a) => { if (bar.InMenuLoop && bar.PopupStack.Count() >= 2) onOpen(bar.PopupStack.Peek()); };
-            t.Start();
-            Editor.Press(Enumerable.Range(0, bar.ControlCount).Select(i => (TCustomActionControl)bar.get_Controls(i)).Single(c => c.Caption == caption));
-            for (int i = 0; i < 100 && (i == 0 || bar.InMenuLoop); i++) { System.Threading.Thread.Sleep(20); Elrevia.Vcl.Units.Forms.Application.ProcessMessages(); }
-            t.Dispose();
         }
 
         /// <summary>The item of a checked action shows a check mark: Options > Snap to grid, on
@@ -99,14 +73,15 @@ namespace Tests.Editor
             Editor.Run(e =>
             {
                 int dark = -1;
-                WithMenu(e, "&Options", popup =>
+                e.WithMenu("&Options", popup =>
                 {
-                    var item = popup.get_Controls(System.Array.IndexOf(Captions(popup), "Snap to G&rid"));
+                    var item = popup.get_Controls(System.Array.IndexOf(Editor.Captions(popup), "Snap to G&rid"));
                     var b = new TBitmap { Width = item.Width, Height = item.Height };
                     item.Perform(0x000F, (int)b.Canvas.Handle, 0);     // WM_PAINT on the bitmap's DC
                     dark = Enumerable.Range(0, 25 * item.Height).Count(i => { int c = (int)b.Canvas[i % 25, i / 25]; return (c & 255) + (c >> 8 & 255) + (c >> 16 & 255) < 200; });
                     popup.RootMenu.CloseMenu();
-                });
+                    return true;
+                }, () => !e.Main.ActionMainMenuBar1.InMenuLoop);
                 Assert.True(e.Main.OptionsSnapToGrid.Checked);
                 Assert.True(dark > 0, "no check mark");
             });
@@ -123,7 +98,7 @@ namespace Tests.Editor
                 e.DrawRect(100, 100, 200, 160);
                 e.Click(500, 500);
                 int ticks = 0;
-                WithMenu(e, "&Options", popup =>
+                e.WithMenu("&Options", popup =>
                 {
                     if (ticks++ == 0)
                     {
@@ -133,8 +108,9 @@ namespace Tests.Editor
                         System.Windows.Forms.Cursor.Position = new System.Drawing.Point(p.X, p.Y);
                         Elrevia.Vcl.Units.Windows.PostMessage(cad.Parent.Handle, 0x0201, 1, q.X | (q.Y << 16));
                     }
-                    else if (ticks == 20) popup.RootMenu.CloseMenu();
-                });
+                    else if (ticks == 20) { popup.RootMenu.CloseMenu(); return true; }
+                    return false;
+                }, () => !e.Main.ActionMainMenuBar1.InMenuLoop);
                 Assert.True(ticks < 20, "the menu stayed open");
                 Assert.Equal(0, cad.GetSelectedShapesCount());
             });

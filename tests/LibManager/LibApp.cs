@@ -27,6 +27,7 @@ namespace Tests.LibManagerTests
             Show(Main);
         }
 
+        protected override TCustomActionMenuBar MainMenuBar { get { return Main.ActionMainMenuBar1; } }
         protected override CAD.DrawingCanvas Canvas { get { return Main.MyCAD1; } }
         protected override TControl RectangleButton { get { return Main.sbRectangle; } }
 

@@ -198,13 +198,7 @@ namespace Tests.LibManagerTests
                 a.WhenFileDialog(file);
                 a.Answer(TModalResult.mrOk);
                 a.WhenMessageBox(() => error = Elrevia.Delphi.Units.System.ExceptObject());
-                var bar = a.Main.ActionMainMenuBar1;
-                var t = new System.Windows.Forms.Timer { Interval = 50 };
-                t.Tick += (s, e) => { if (bar.InMenuLoop && bar.PopupStack.Count() >= 2) { t.Stop(); LibApp.Press(bar.PopupStack.Peek().get_Controls(2)); } };
-                t.Start();
-                LibApp.Press(bar.get_Controls(0));                         // &File, then &Open...
-                for (int i = 0; i < 100 && error == null; i++) { System.Threading.Thread.Sleep(20); Elrevia.Vcl.Units.Forms.Application.ProcessMessages(); }
-                t.Dispose();
+                a.WithMenu("&File", popup => { LibApp.Press(popup.get_Controls(2)); return true; }, () => error != null);   // &Open...
                 Assert.Equal("Try updating...", a.Shown[1]);
                 Assert.IsType<EReadError>(error);
                 Assert.True(a.Main.Showing);
