@@ -79,6 +79,8 @@ namespace Elrevia.Vcl
         public TCustomTreeView(Component AOwner) : base(AOwner)
         {
             FTreeNodes = new TTreeNodes(this);
+            FColor = TColor.clWindow;
+            FParentColor = false;
         }
 
         protected internal override WinForms.Control CreateWinControl(TCreateParams Params) { return new WinForms.TreeView(); }
@@ -156,6 +158,7 @@ namespace Elrevia.Vcl
             if (FOnEdited != null) FOnEdited(this, (TTreeNode)e.Node.Tag, ref S);
             e.CancelEdit = true;
             e.Node.Text = S;
+            TreeViewControl.Invalidate();   // a shorter name leaves the old highlight's end behind
         }
 
         void DrawNode(object Sender, WinForms.DrawTreeNodeEventArgs e)
@@ -174,6 +177,10 @@ namespace Elrevia.Vcl
                 if (FOnAdvancedCustomDrawItem != null)
                     FOnAdvancedCustomDrawItem(this, Node, State, TCustomDrawStage.cdPrePaint, ref PaintImages, ref DefaultDraw);
             }
+            // The default drawing gives a selected node only its text colour: the highlight (a
+            // button-face box while the tree has no focus) goes behind it first, as in VCL.
+            if (DefaultDraw && (e.State & WinForms.TreeNodeStates.Selected) != 0)
+                e.Graphics.FillRectangle(((WinForms.Control)Sender).Focused ? System.Drawing.SystemBrushes.Highlight : System.Drawing.SystemBrushes.Control, e.Bounds);
             e.DrawDefault = DefaultDraw;
         }
 

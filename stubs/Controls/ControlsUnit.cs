@@ -277,7 +277,8 @@ namespace Elrevia.Vcl.Units
         public static void CancelDrag() { DragDone(false); }
 
         /// <summary>A mouse message for the dragged control: moves drive the drag, the left button
-        /// coming up drops (or, before the drag started, cancels and goes on as usual).</summary>
+        /// coming up drops where the drag last moved to, not at the release's point (Mono gives a
+        /// release left of the window y = -1), or, before the drag started, cancels and goes on as usual.</summary>
         internal static bool DragMouseMessage(TControl Control, TMessage Message)
         {
             TPoint screen = Control.ClientToScreen(Types.Point((short)Message.LParam, (short)(Message.LParam >> 16)));
@@ -288,7 +289,6 @@ namespace Elrevia.Vcl.Units
                     return FDragStarted;
                 case Messages.WM_LBUTTONUP:
                     if (!FDragStarted) { DragDone(false); return false; }
-                    FDragPos = screen;
                     DragDone(true);
                     return true;
                 case Messages.WM_RBUTTONDOWN:

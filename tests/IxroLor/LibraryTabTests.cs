@@ -1,7 +1,7 @@
 extern alias IxroLor;
 using Elrevia.Vcl;
 using Xunit;
-using VclControls = Elrevia.Vcl.Units.Controls;
+using Messages = Elrevia.Vcl.Units.Messages;
 
 namespace Tests.Editor
 {
@@ -38,11 +38,17 @@ namespace Tests.Editor
                 var list = m.mListView;
                 Assert.Equal("Sign", list.Items[0].Caption);
 
+                // The icon pressed, the mouse dragged onto the canvas and released there, as the
+                // host delivers it to the list view: Mono packs a release left of the list view
+                // without masking x, so its y reads -1. The shape is centred where the drag went.
                 list.Items[0].Selected = true;
-                list.BeginDrag(true);
-                VclControls.DragTo(m.MyCAD1.ClientToScreen(Elrevia.Vcl.Units.Types.Point(200, 150)));
-                VclControls.DragDone(true);
-                Assert.IsType<CAD.TMyCombine>(m.MyCAD1.GetShapeByNo(0));
+                list.Perform(Messages.WM_LBUTTONDOWN, 1, 20 | (20 << 16));
+                var drop = list.ScreenToClient(m.MyCAD1.ClientToScreen(Elrevia.Vcl.Units.Types.Point(200, 150)));
+                list.Perform(Messages.WM_MOUSEMOVE, 1, (drop.X + 40 & 0xFFFF) | (drop.Y + 40 << 16));
+                list.Perform(Messages.WM_MOUSEMOVE, 1, (drop.X & 0xFFFF) | (drop.Y << 16));
+                list.Perform(Messages.WM_LBUTTONUP, 0, drop.X | (drop.Y << 16));
+                var shape = Assert.IsType<CAD.TMyCombine>(m.MyCAD1.GetShapeByNo(0));
+                Assert.Equal(new[] { 200f, 150f }, new[] { (shape.ThePoints[0].X + shape.ThePoints[2].X) / 2, (shape.ThePoints[0].Y + shape.ThePoints[2].Y) / 2 });
 
                 m.miClose.Click();
                 Assert.Null(m.pcLibrary.ActivePage);
