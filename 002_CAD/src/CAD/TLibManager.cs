@@ -506,12 +506,13 @@ namespace CAD
                     dest = 10;
                 TUserData mUserDataRecords = new TUserData();
 
-                // Reading with conversion puts link-point records into theLinkPoints instead of
-                // myShapes, and only myShapes is inserted again.
-                if (GetCmbShape(thisCmbShapeName, ref theLinkPoints, ref mUserDataRecords, ref myShapes, ref Width, ref Height, true))
+                // Reading without conversion keeps link-point records in myShapes, so they are
+                // inserted again with the rest.
+                if (GetCmbShape(thisCmbShapeName, ref theLinkPoints, ref mUserDataRecords, ref myShapes, ref Width, ref Height, false))
                 {
                     DeleteShape(thisCmbShapeName);
                     InsertNewShape(dest, thisCmbShapeName, myShapes, mUserDataRecords, Width, Height);
+                    result = true;
                 }
                 mUserDataRecords.Free();
             }
@@ -754,6 +755,7 @@ namespace CAD
             {
                 this.DeleteShape(CmbShapeName);
                 this.InsertNewShape(Position, CmbShapeName, mMyShapes, mUserDataRecords, BaseWidth, BaseHeight);
+                result = true;
 
             }
             return result;
@@ -1033,13 +1035,13 @@ namespace CAD
             for (b = 0; b < Records; b++)
             {
                 Key = mUserDataRecords.GetKeyByNo(b);
-                Len = Key == null ? 0 : Key.Length;
+                Len = Key == null ? 0 : System.Math.Min(Key.Length, 255);
                 Count = Count + Len;
                 LibStream.WriteBuffer(Len, 4);
                 Count += 4;
                 WriteStrBuffer(LibStream, mUserDataRecords.GetKeyByNo(b), (byte)Len);
                 Value = mUserDataRecords.GetValueByKey(mUserDataRecords.GetKeyByNo(b));
-                Len = Value == null ? 0 : Value.Length;
+                Len = Value == null ? 0 : System.Math.Min(Value.Length, 255);
                 Count = Count + Len;
                 LibStream.WriteBuffer(Len, 4);
                 Count += 4;
