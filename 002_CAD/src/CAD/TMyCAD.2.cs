@@ -396,10 +396,9 @@ namespace CAD
                 {
                     if (FGridOperation.GridType == TGridType.gDot)
                     {
-                        // Dots start at the bitmap origin without the hMod and vMod shift that the
-                        // line grid uses.
-                        for (i = 0; i <= ((TGraphic)ABitmap).Width; i = (i + hVar))
-                            for (j = 0; j <= ((TGraphic)ABitmap).Height; j = (j + vVar))
+                        // Dots use the same hMod and vMod shift as the line grid.
+                        for (i = -hMod; i <= ((TGraphic)ABitmap).Width; i = (i + hVar))
+                            for (j = -vMod; j <= ((TGraphic)ABitmap).Height; j = (j + vVar))
                             {
                                 ABitmap.Canvas.Pen.Color = FGridOperation.GridColor;
                                 ABitmap.Canvas.Pen.Style = TPenStyle.psSolid;
