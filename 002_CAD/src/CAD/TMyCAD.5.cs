@@ -361,30 +361,29 @@ namespace CAD
             {
                 if (FSnap)
                 {
-                    // The remainder is taken against the rounded quotient, so it can be negative
-                    // near the upper grid line. With the grid on, such a value is always below
-                    // FSnapPixels and snaps to the rounded line.
-                    if (x - (long)Math.Round((double)x / (double)gridObj.GridWidth) * gridObj.GridWidth < FSnapPixels)
+                    // The remainder is taken against the floored quotient, so it lies between 0
+                    // and the grid step.
+                    if (x - (long)Math.Floor((double)x / (double)gridObj.GridWidth) * gridObj.GridWidth < FSnapPixels)
                     {
-                        x = Convert.ToInt32(Convert.ToInt32((double)x / (double)gridObj.GridWidth) * gridObj.GridWidth);
+                        x = Convert.ToInt32(Math.Floor((double)x / (double)gridObj.GridWidth) * gridObj.GridWidth);
                         snapped = true;
                     }
-                    else if (x - (long)Math.Round((double)x / (double)gridObj.GridWidth) * gridObj.GridWidth > (long)gridObj.GridWidth - FSnapPixels)
+                    else if (x - (long)Math.Floor((double)x / (double)gridObj.GridWidth) * gridObj.GridWidth > (long)gridObj.GridWidth - FSnapPixels)
                     {
                         // Reached only when the remainder is within FSnapPixels of the next line.
-                        // Adding 1.0 before converting moves x up to that line.
-                        x = Convert.ToInt32(Convert.ToInt32((double)x / (double)gridObj.GridWidth + 1.0) * gridObj.GridWidth);
+                        // Adding 1.0 to the floored quotient moves x up to that line.
+                        x = Convert.ToInt32((Math.Floor((double)x / (double)gridObj.GridWidth) + 1.0) * gridObj.GridWidth);
                         snapped = true;
                     }
 
-                    if (y - (long)Math.Round((double)y / (double)gridObj.GridHeight) * gridObj.GridHeight < FSnapPixels)
+                    if (y - (long)Math.Floor((double)y / (double)gridObj.GridHeight) * gridObj.GridHeight < FSnapPixels)
                     {
-                        y = Convert.ToInt32(Convert.ToInt32((double)y / (double)gridObj.GridHeight) * gridObj.GridHeight);
+                        y = Convert.ToInt32(Math.Floor((double)y / (double)gridObj.GridHeight) * gridObj.GridHeight);
                         snapped = true;
                     }
-                    else if (y - (long)Math.Round((double)y / (double)gridObj.GridHeight) * gridObj.GridHeight > (long)gridObj.GridHeight - FSnapPixels)
+                    else if (y - (long)Math.Floor((double)y / (double)gridObj.GridHeight) * gridObj.GridHeight > (long)gridObj.GridHeight - FSnapPixels)
                     {
-                        y = (int)Math.Round((double)((Convert.ToInt32((double)y / (double)gridObj.GridHeight) + 1) * gridObj.GridHeight));
+                        y = Convert.ToInt32((Math.Floor((double)y / (double)gridObj.GridHeight) + 1.0) * gridObj.GridHeight);
                         snapped = true;
                     }
                 }
@@ -779,7 +778,7 @@ namespace CAD
             // The point count rules are: a line or rule needs 2 points, a polyline or polygon at
             // least 2, a rectangle, link line, ellipse or text 4, an arc 3, and a Bezier 3n+1. For
             // example, 7 points make two segments.
-            int pointCount = -1;
+            int pointCount = 0;
             int pointsLength = (ThePoints != null) ? ThePoints.Length : 0;
             switch (ShapeStyle)
             {
@@ -810,8 +809,8 @@ namespace CAD
 
                     break;
                 case TDrawTool.SpImage:
-                    break;
                 case TDrawTool.SpMove:
+                    pointCount = -1;
                     break;
                 case TDrawTool.SpPolyBezier:
                     if (pointsLength % 3 != 1)
@@ -829,6 +828,12 @@ namespace CAD
                     break;
             }
 
+            if (pointCount == -1)
+            {
+                return -1;
+            }
+
+            pointCount = -1;
             switch (ShapeStyle)
             {
                 case TDrawTool.SpLine:
