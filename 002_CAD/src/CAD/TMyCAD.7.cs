@@ -483,10 +483,10 @@ namespace CAD
                                     FOnShapeMouseRotating(oshape, GetPointByMode(msOrgPt), GetPointByMode(msMovPt));
                                 TMyPoint rp;
                                 // A child shape turns about the centre of its root parent, so a
-                                // group rotates as one piece. The root is looked up through the
-                                // owner cast to TMyCAD.
+                                // group rotates as one piece. The root is looked up through this
+                                // control.
                                 if (oshape.HasParentShape())
-                                    rp = ((TMyCAD)TComponentHelper.get_Owner(this)).GetRootParentShape(oshape).GetCenterPointInZoom();
+                                    rp = this.GetRootParentShape(oshape).GetCenterPointInZoom();
                                 else
                                     rp = oshape.GetCenterPointInZoom();
                                 // The angle is always measured from the press point, not the
