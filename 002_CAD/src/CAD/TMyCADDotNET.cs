@@ -275,7 +275,7 @@ namespace CAD
 						{
                             // A child rotates about the center of its root parent, so the whole
                             // group turns around one point.
-                            MyPoint = ((TMyCAD)this.Owner).GetRootParentShape(WorkingShape).GetCenterPoint();
+                            MyPoint = this.GetRootParentShape(WorkingShape).GetCenterPoint();
 						}
 
 						else
