@@ -26,12 +26,12 @@ namespace CAD
                 Value.PixelFormat = TPixelFormat.pf24bit;
             }
             FBitmap.Assign(Value);
-            ThePoints[1].X = (float)((double)ThePoints[0].X + (double)Value.Width);
+            ThePoints[1].X = (float)((double)ThePoints[0].X + (double)FBitmap.Width);
             ThePoints[1].Y = ThePoints[0].Y;
-            ThePoints[2].X = (float)((double)ThePoints[0].X + (double)Value.Width);
-            ThePoints[2].Y = (float)((double)ThePoints[0].Y + (double)Value.Height);
+            ThePoints[2].X = (float)((double)ThePoints[0].X + (double)FBitmap.Width);
+            ThePoints[2].Y = (float)((double)ThePoints[0].Y + (double)FBitmap.Height);
             ThePoints[3].X = ThePoints[0].X;
-            ThePoints[3].Y = (float)((double)ThePoints[0].Y + (double)Value.Height);
+            ThePoints[3].Y = (float)((double)ThePoints[0].Y + (double)FBitmap.Height);
         }
 
         internal void SetBorder(bool Value)
