@@ -86,25 +86,25 @@ namespace CAD
                 TUnits unit = ((TMyCAD)(Owner)).TheUNIT;
                 if (unit == TUnits.mm)
                 {
-                    str = "m=" + SysUtils.Format("%9.2f", new object[] { (a * (b)) }) + " mm" + "\r" + "n=" + SysUtils.Format("%9.2f", new object[] { (a * (d)) }) + "mm";
+                    str = "m=" + SysUtils.Format("%9.2f", new object[] { (a * (b) * 10) }) + " mm" + "\r" + "n=" + SysUtils.Format("%9.2f", new object[] { (a * (d) * 10) }) + "mm";
                 }
                 else
                 {
                     if (unit == TUnits.cm)
                     {
-                        str = "m=" + SysUtils.Format("%9.2f", new object[] { ((a * b) / 10) }) + " mm" + "\r" + "n=" + SysUtils.Format("%9.2f", new object[] { ((a * d) / 10) }) + "mm";
+                        str = "m=" + SysUtils.Format("%9.2f", new object[] { (a * b) }) + " cm" + "\r" + "n=" + SysUtils.Format("%9.2f", new object[] { (a * d) }) + "cm";
                     }
                     else
                     {
                         if (unit == TUnits.dm)
                         {
-                            str = "m=" + SysUtils.Format("%9.2f", new object[] { ((a * b) / 100) }) + " mm" + "\r" + "n=" + SysUtils.Format("%9.2f", new object[] { ((a * d) / 100) }) + "mm";
+                            str = "m=" + SysUtils.Format("%9.2f", new object[] { ((a * b) / 10) }) + " dm" + "\r" + "n=" + SysUtils.Format("%9.2f", new object[] { ((a * d) / 10) }) + "dm";
                         }
                         else
                         {
                             if (unit == TUnits.m)
                             {
-                                str = "m=" + SysUtils.Format("%9.2f", new object[] { ((a * b) / 1000) }) + " mm" + "\r" + "n=" + SysUtils.Format("%9.2f", new object[] { ((a * d) / 1000) }) + "mm";
+                                str = "m=" + SysUtils.Format("%9.2f", new object[] { ((a * b) / 100) }) + " m" + "\r" + "n=" + SysUtils.Format("%9.2f", new object[] { ((a * d) / 100) }) + "m";
                             }
                             else
                             {
@@ -502,7 +502,11 @@ namespace CAD
                 }
                 else
                 {
-                    if (unit == TUnits.dm)
+                    if (unit == TUnits.cm)
+                    {
+                        result = "Area=" + SysUtils.Format("%9.2f", new object[] { (Ratio2 / PixPerInch2 * (X) * (Y) * 25.4 * 25.4 / 100) }) + "cm2";
+                    }
+                    else if (unit == TUnits.dm)
                     {
                         result = "Area=" + SysUtils.Format("%9.2f", new object[] { (Ratio2 / PixPerInch2 * (X) * (Y) * 25.4 * 25.4 / 100) }) + "dm2";
                     }
