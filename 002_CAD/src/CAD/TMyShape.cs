@@ -162,17 +162,23 @@ namespace CAD
 
 		internal void SetIsFlipHorz(bool Value)
 		{
-			((TMyCAD)(Owner)).FlipHoriz(this);
-			DrawGradient();
-			FlipReverseCopyRect(ref GradBmp, FIsFlipHorz, FIsFlipVert);
+			if (FIsFlipHorz != Value)
+			{
+				((TMyCAD)(Owner)).FlipHoriz(this);
+				DrawGradient();
+				FlipReverseCopyRect(ref GradBmp, FIsFlipHorz, FIsFlipVert);
+			}
 		}
 
 
 		internal void SetIsFlipVert(bool Value)
 		{
-			((TMyCAD)(Owner)).FlipVert(this);
-			DrawGradient();
-			FlipReverseCopyRect(ref GradBmp, FIsFlipHorz, FIsFlipVert);
+			if (FIsFlipVert != Value)
+			{
+				((TMyCAD)(Owner)).FlipVert(this);
+				DrawGradient();
+				FlipReverseCopyRect(ref GradBmp, FIsFlipHorz, FIsFlipVert);
+			}
 		}
 
 
