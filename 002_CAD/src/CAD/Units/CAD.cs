@@ -1133,7 +1133,7 @@ namespace CAD.Units
             if (PointInQuadrantX(FromP, CP) > 0 &&
                 PointInQuadrantY(FromP, CP) < 0)
             {
-                result_Renamed = Math.PI + result_Renamed;
+                result_Renamed = Math.PI - Math.Abs(result_Renamed);
             }
 
             if (PointInQuadrantX(FromP, CP) > 0 &&
