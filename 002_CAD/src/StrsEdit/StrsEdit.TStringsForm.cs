@@ -4,7 +4,7 @@ using Elrevia.Vcl;
 
 namespace StrsEdit
 {
-	public class TStringsForm : TForm
+	public partial class TStringsForm : TForm
 	{
 	}
 }
