@@ -392,6 +392,7 @@ namespace CAD
 				StrsEdit.TStringsForm AStringsForm = new StrsEdit.TStringsForm(null);
 				try
 				{
+					AStringsForm.reStrings.Lines.Assign(((TMyText)AShape).Lines);
 					if (AStringsForm.ShowModal() == Elrevia.Vcl.Units.Controls.mrOk)
 					{
 						((TMyText)AShape).Lines.Assign(AStringsForm.reStrings.Lines);
