@@ -540,13 +540,13 @@ namespace CAD
                             tempShape2 = FindCombineAtPoint(this, CAD.Units.CAD.MyPtToPt(tempPoint), 10);
                             // The probe hit a shape other than the one at the leg target. The code
                             // records the corner reached so far, asks for a detour point around
-                            // that shape, and drops the current leg. It then pushes fresh legs
+                            // that shape, and drops the legs still pending. It then pushes fresh legs
                             // from the detour to EndPoint, with the detour leg on top.
                             if (tempShape1 != null && !tempShape1.Equals(tempShape2)) //交差了
                             {
                                 AddLinkLinePoint(ref text, CAD.Units.CAD.MyPoint(lastX_Coord, lastY_Coord));
                                 dap = GetLinkPointAroundShape(this, tempShape1, CAD.Units.CAD.MyPoint(lastX_Coord, lastY_Coord), tempPoint, tempdap.Dir);
-                                PopGlobalDirection(ref text, ref tempdap);
+                                text.GlobalDirections = new TDirAndPoint[0];
                                 CAD.Units.CAD.GetReferDir(dap.Apoint, EndPoint, ref ad, dap.Dir);
                                 for (i = (ad != null ? ad.Length : 0) - 1; i >= 0; i--)
                                 {
