@@ -572,8 +572,8 @@ namespace CAD
             {
                 // The remainder is taken against the nearest grid line, not the lower one. With
                 // GridWidth 10 and FSnapPixels 3, x=21 gives 21-20=1 < 3, so x becomes 20. x=28
-                // gives 28-30=-2 < 3, so it rounds to 30.
-                if (x - checked((long)Math.Round((double)x / (double)(uint)tGridObject.GridWidth)) * (long)(uint)tGridObject.GridWidth < (long)this.FSnapPixels)
+                // gives |28-30|=2 < 3, so it rounds to 30.
+                if (Math.Abs(x - checked((long)Math.Round((double)x / (double)(uint)tGridObject.GridWidth)) * (long)(uint)tGridObject.GridWidth) < (long)this.FSnapPixels)
                 {
                     x = Convert.ToInt32(Convert.ToInt32((double)x / (double)(uint)tGridObject.GridWidth) * tGridObject.GridWidth);
                     result = true;
@@ -588,7 +588,7 @@ namespace CAD
                         result = true;
                     }
                 }
-                if (y - checked((long)Math.Round((double)y / (double)(uint)tGridObject.GridHeight)) * (long)(uint)tGridObject.GridHeight < (long)this.FSnapPixels)
+                if (Math.Abs(y - checked((long)Math.Round((double)y / (double)(uint)tGridObject.GridHeight)) * (long)(uint)tGridObject.GridHeight) < (long)this.FSnapPixels)
                 {
                     y = Convert.ToInt32(Convert.ToInt32((double)y / (double)(uint)tGridObject.GridHeight) * tGridObject.GridHeight);
                     result = true;
