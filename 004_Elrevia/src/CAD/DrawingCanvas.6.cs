@@ -273,7 +273,7 @@ namespace CAD
                 case TDrawTool.SpLine:
                 case TDrawTool.SpRuleLine: if (((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1 != 2)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
                         else
                         {
@@ -283,7 +283,7 @@ namespace CAD
                 case TDrawTool.SpPolyLine:
                 case TDrawTool.SpPolygon: if (((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1 < 2)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
                         else
                         {
@@ -295,24 +295,24 @@ namespace CAD
                 case TDrawTool.SpEllipse:
                 case TDrawTool.SpText: if (((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1 != 4)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
                         else
                         {
                         }
 
                         break;
-                case TDrawTool.SpFreeHand: break;
-                case TDrawTool.SpGraphicsPen: break;
+                case TDrawTool.SpFreeHand: return -1;
+                case TDrawTool.SpGraphicsPen: return -1;
                 case TDrawTool.SpPolyBezier: if ((((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1) % 3 != 1)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
 
                         break;
                 case TDrawTool.SpElliArc: if (((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1 != 3)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
                         else
                         {
