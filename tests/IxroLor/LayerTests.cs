@@ -45,6 +45,26 @@ namespace Tests.Editor
             });
         }
 
+        /// <summary>A layer that holds a locked shape stays, also when its last shape is not
+        /// locked.</summary>
+        [Fact]
+        public void LayerWithALockedShapeIsNotDeleted()
+        {
+            Editor.Run(e =>
+            {
+                var m = e.Main;
+                m.WindowsLayer.Execute();
+                Editor.Press(m.sbNewLayer);
+                var locked = e.DrawRect(100, 100, 200, 160);
+                m.EditLock.Execute();
+                e.DrawRect(300, 100, 400, 160);
+                m.tvLayer.Selected = m.tvLayer.Items.FRoots[1];
+                Editor.Press(m.sbDeleteLayer);
+                Assert.Equal(2, m.MyCAD1.GetLayersCount());
+                Assert.Equal(m.MyCAD1.GetLayerIdByNo(1), (int)locked.LayerID);
+            });
+        }
+
         /// <summary>A click on the chosen new layer opens its name for editing; a quick click on a
         /// tool then (its release already waiting) still chooses the tool, and the shape goes on
         /// that layer.</summary>

@@ -372,7 +372,7 @@ namespace CAD
 					int num8 = num6 + 1;
 					do
 					{
-						flag = this.DeleteShapeById(array[num7], true);
+						flag &= this.DeleteShapeById(array[num7], true);
 						num7++;
 					}
 					while (num7 != num8);
