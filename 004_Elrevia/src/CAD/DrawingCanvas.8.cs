@@ -325,7 +325,7 @@ namespace CAD
 				if (bMouseDown) {
 					// While a button is held the cursor is clipped to the control, so a drag
 					// cannot end outside it with a stale preview left on screen.
-					SetCursorClipArea( Types.Rect(ClientOrigin.X, ClientOrigin.Y, Width, Height), 0, 0, false);
+					SetCursorClipArea( Types.Rect(ClientOrigin.X, ClientOrigin.Y, ClientOrigin.X + Width, ClientOrigin.Y + Height), 0, 0, false);
 					switch (FActionTool) {
 						case TActionTools.dtSelecting :
 						case TActionTools.dtRotateSelecting :
@@ -403,7 +403,7 @@ namespace CAD
 							if (CF.HasParentShape()) {
 								// A child shape turns around the centre of its root parent, not
 								// its own centre, so the whole group turns about one pivot.
-								TmpMypt = ((DrawingCanvas) TComponentHelper.get_Owner(this)).GetRootParentShape( CF).GetCenterPointInZoom();
+								TmpMypt = GetRootParentShape( CF).GetCenterPointInZoom();
 							}
 							else {
 								TmpMypt = CF.GetCenterPointInZoom();
