@@ -118,6 +118,23 @@ namespace Tests.Editor
             });
         }
 
+        /// <summary>One undo takes back a paste, the next one the drawing.</summary>
+        [Fact]
+        public void OneUndoTakesBackAPaste()
+        {
+            Editor.Run(e =>
+            {
+                var m = e.Main;
+                e.DrawRect(100, 100, 200, 160);
+                m.EditCopy.Execute();
+                m.EditPaste.Execute();
+                m.EditUndo.Execute();
+                Assert.Equal(1, m.MyCAD1.GetShapesCount());
+                m.EditUndo.Execute();
+                Assert.Equal(0, m.MyCAD1.GetShapesCount());
+            });
+        }
+
         [Fact]
         public void ShapesAreGroupedAndUngrouped()
         {

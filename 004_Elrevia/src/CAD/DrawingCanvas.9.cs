@@ -224,7 +224,7 @@ namespace CAD
                             {
                                 // A child shape turns around its root parent's center, so the
                                 // whole group rotates about one point.
-                                p = (((DrawingCanvas) this.Owner).GetRootParentShape(this.WorkingShape)).GetCenterPoint();
+                                p = (this.GetRootParentShape(this.WorkingShape)).GetCenterPoint();
                             }
                             else
                             {
@@ -522,7 +522,10 @@ namespace CAD
                 {
                     FOnShapeAdded(ref shape, GetShapesCount());
                 }
-                this.PushtoUndoRedoShapeList(new TMyShape[1] {shape}, "ACT_ADD");
+                if (shape.HasParentShape())
+                {
+                    this.PushtoUndoRedoShapeList(new TMyShape[1] {shape}, "ACT_ADD");
+                }
                 this.AddWorkingShapes(shape);
                 this.AddWorkingShapes(shape);
                 // Only top-level shapes are collected for the combined undo step at the end. Child
