@@ -27,8 +27,7 @@ namespace CAD
 
         /// <summary>
         /// If the file cannot be loaded, FLibFileName is reset to empty and the exception is
-        /// swallowed. Note that mcad is created only after the load succeeds, so it stays null on
-        /// failure.
+        /// swallowed. mcad is still created on failure, so the object remains usable and disposable.
         /// </summary>
         public TLibManager(string FileName)
         {
@@ -39,11 +38,13 @@ namespace CAD
                 LibStream.LoadFromFile(FileName);
                 FLibFileName = FileName;
                 mcad = new DrawingCanvas(null);
-                WriteLibTag(ref CharCount, ref NowPosition);
+                ReadLibTag(ref CharCount, ref NowPosition);
             }
             catch (Exception)
             {
                 FLibFileName = "";
+                if (mcad == null)
+                    mcad = new DrawingCanvas(null);
             }
         }
 
@@ -436,8 +437,8 @@ namespace CAD
                 if (CompareStr(referCmbShapeName, "") == 0)
                     NewPosition = 10;
                 TUserData Temp__prop = new TUserData();
-                // Link points are converted while reading, so only drawable shapes are reinserted.
-                if (GetCmbShape(thisCmbShapeName, ref mLinkPoints, ref Temp__prop, ref mMyShapes, ref mWidth, ref mHeight, true))
+                // Link points are kept as shapes while reading, so they are reinserted with the rest.
+                if (GetCmbShape(thisCmbShapeName, ref mLinkPoints, ref Temp__prop, ref mMyShapes, ref mWidth, ref mHeight, false))
                 {
                     DeleteShape(thisCmbShapeName);
                     InsertNewShape(NewPosition, thisCmbShapeName, mMyShapes, Temp__prop, mWidth, mHeight);
