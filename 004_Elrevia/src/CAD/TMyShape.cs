@@ -887,11 +887,11 @@ public partial class TMyShape : Component, System.IDisposable, IComponentHelperM
                 if (AOwner.mcHotLinkId != i)
                 {
                     DrawHotLinkSquare(AOwner.Canvas, GetLinkPointInZoom(i));
-                    AOwner.mcHotLinkShape = this;
                     if (AOwner.mcHotLinkId > -1 && AOwner.mcHotLinkShape != null)
                     {
-                        DrawHotLinkSquare(AOwner.Canvas, AOwner.mcHotLinkShape.GetLinkPoint(AOwner.mcHotLinkId));
+                        DrawHotLinkSquare(AOwner.Canvas, AOwner.mcHotLinkShape.GetLinkPointInZoom(AOwner.mcHotLinkId));
                     }
+                    AOwner.mcHotLinkShape = this;
                     AOwner.mcHotLinkId = i;
                 }
                 // Returns on the first hit, so when link points overlap, the lowest index wins.
@@ -1763,8 +1763,10 @@ public partial class TMyShape : Component, System.IDisposable, IComponentHelperM
         // both at the values they had before loading.
         if (string.CompareOrdinal(((DrawingCanvas)Owner).DiskFileVersion, "XP.2") == 0)
         {
-            AStream.ReadBuffer(ref TextOutPoint.X, 10);
-            AStream.ReadBuffer(ref TextOutPoint.Y, 10);
+            AStream.ReadExtended(ref extValue, 10);
+            TextOutPoint.X = (float)extValue;
+            AStream.ReadExtended(ref extValue, 10);
+            TextOutPoint.Y = (float)extValue;
         }
         else if (string.CompareOrdinal(((DrawingCanvas)Owner).DiskFileVersion, "XP.3") == 0 || string.CompareOrdinal(((DrawingCanvas)Owner).DiskFileVersion, "XP.4") == 0 || string.CompareOrdinal(((DrawingCanvas)Owner).DiskFileVersion, "XP.5") == 0)
         {
