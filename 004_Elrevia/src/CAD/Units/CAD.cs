@@ -962,13 +962,13 @@ namespace CAD.Units
 
         /// <summary>
         /// Angle of FromP as seen from CP, in radians, and in roughly 0..2π. Equal X values are
-        /// taken as π/2 before the quadrant corrections below adjust them.
+        /// taken as -π/2 before the quadrant corrections below adjust them.
         /// </summary>
         public static double GetSlopeAngle(TMyPoint FromP, TMyPoint CP)
         {
             double Result;
             if (FromP.X - CP.X == 0)
-                Result = Math.PI / 2;
+                Result = -Math.PI / 2;
             else
                 Result = Math.Atan((FromP.Y - CP.Y) / (FromP.X - CP.X));
 
