@@ -1114,7 +1114,7 @@ namespace Elrevia.Vcl
                                     TCustomForm LParent = Forms.GetParentForm(this, true);
                                     if (LParent != null)
                                     {
-                                        TControl ChildControl = LParent.ControlAtPos(ScreenToClient(Msg.pt), false, true, false);
+                                        TControl ChildControl = LParent.ControlAtPos(LParent.ScreenToClient(Msg.pt), false, true, false);
                                         if ((ChildControl != null) && ((ChildControl is TCustomActionBar) || (ChildControl is TCustomActionControl)))
                                         {
                                             RootMenu.FInMenuLoop = false;
