@@ -271,10 +271,10 @@ namespace Elrevia.Vcl
 		}
 		
 		/// <summary>
-		/// This default of 16777215 (0xFFFFFF) does not match the system colour reference
-		/// 0xFF00000F that UpdateColors sets.
+		/// This default of -16777201 is the system colour reference 0xFF00000F that
+		/// UpdateColors sets.
 		/// </summary>
-		[DefaultValue(16777215)]
+		[DefaultValue(-16777201)]
 		[Browsable(true)]
 		public TColor BtnSelectedColor
 		{
