@@ -517,7 +517,7 @@ namespace Elrevia.Vcl {
                      {
                         if (Selected.Control.Enabled || DesignMode) {
                             Selected.Control.Keyed();
-                            break;
+                            return;
                         }
                     }
                     // Any other Right arrow goes to the root menu, which moves to the next
