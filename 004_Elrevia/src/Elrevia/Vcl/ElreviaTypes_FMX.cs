@@ -566,7 +566,7 @@ namespace Elrevia.Vcl {
         fsStayOnTop = 3
     }
     public delegate void TGetBarItemClassEvent(TCustomActionManager Sender, [Elrevia.Delphi.TAliasType(typeof(TActionBarItem.ActionBarItemFactory))] ref TActionBarItem.ActionBarItemFactory BarItemClass);
-    public delegate void TGetBarsClassEvent(TCustomActionManager Sender, [Elrevia.Delphi.TAliasType(typeof(TActionBars.ActionBarsFactory))] TActionBars.ActionBarsFactory BarsClass);
+    public delegate void TGetBarsClassEvent(TCustomActionManager Sender, [Elrevia.Delphi.TAliasType(typeof(TActionBars.ActionBarsFactory))] ref TActionBars.ActionBarsFactory BarsClass);
     public delegate void TGetChildProc(System.ComponentModel.Component Child);
     public delegate void TGetClass([Elrevia.Delphi.TAliasType(typeof(Elrevia.Delphi.ClassReference))] Elrevia.Delphi.ClassReference AClass);
     public delegate void TGetClientItemClassEvent(TCustomActionManager Sender, [Elrevia.Delphi.TAliasType(typeof(TActionClientItem.ActionClientItemFactory))] ref TActionClientItem.ActionClientItemFactory ClientItemClass);

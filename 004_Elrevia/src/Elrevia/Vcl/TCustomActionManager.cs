@@ -512,7 +512,7 @@ namespace Elrevia.Vcl {
       TActionBars.ActionBarsFactory Result = TActionBars.ActionBarsFactory.Instance3;
       // A handler may substitute the factory. A null result falls back to the default.
       if (FOnGetBarsClass != null) {
-        FOnGetBarsClass(this,Result);
+        FOnGetBarsClass(this,ref Result);
       }
       if (Result == null) {
         Result = TActionBars.ActionBarsFactory.Instance3;
