@@ -82,16 +82,16 @@ namespace Elrevia.Vcl
                 FItems = LItems as TActionClients;
             }
             else
-                FItems.Assign(Value);
+                Items.Assign(Value);
         }
         /// <summary>
-        /// The picture is copied into the field directly, so Background must have been read at
-        /// least once before this runs. Controls turn opaque only for layouts from
+        /// The picture is copied into Background, which is created on first use if needed.
+        /// Controls turn opaque only for layouts from
         /// blSingleTransparent up to, but not including, blSingleTransparentKeepColor.
         /// </summary>
         internal void SetBackground(TPicture Value)
         {
-            FBackground.Assign(Value);
+            Background.Assign(Value);
             if ((Value != null) && HasItems && (ActionBar != null))
             {
                 for (int LIndex = 0; LIndex < ActionBar.Items.Count; LIndex++)
