@@ -174,7 +174,6 @@ namespace Elrevia.Vcl {
     internal TCustomActionBarColorMap GetColorMap() {
       TCustomActionBarColorMap Result;
       Result = FColorMap;
-      Color = FColorMap.Color;
       if (Result == null) {
         SetupDefaultColorMap();
         Result = FDefaultColorMap;
@@ -1194,7 +1193,7 @@ namespace Elrevia.Vcl {
       if (FDesignMode != Value) {
         FDesignMode = Value;
         if ((TComponentHelper.get_ComponentState(this) & TComponentState.csDesigning) == 0) {
-          if (((ActionClient != null) && !Items.Customizable) || (ActionClient.ChangesAllowed == (TChangesAllowedSet)0)) {
+          if ((ActionClient != null) && (!Items.Customizable || (ActionClient.ChangesAllowed == (TChangesAllowedSet)0))) {
             if (FDesignMode) {
               FEnabledState = Enabled;
               Enabled = false;
@@ -1222,7 +1221,7 @@ namespace Elrevia.Vcl {
                 break;
             }
           }
-          for (I = 0; I <= (int)(Items.Count - 1); I++) {
+          for (I = 0; I <= (int)(ItemCount() - 1); I++) {
             TActionClientItem TempNode0 = Items[I];
             if (TempNode0.Control != null) {
               if (FDesignMode) {
