@@ -119,16 +119,18 @@ namespace Elrevia.Vcl
         // Width is both margins plus each visible item's control width and one Spacing per item.
         // Example: margin 2, two items of 23 with spacing 1 give 4 + 24 + 24 = 52.
         int NewWidth = this.HorzMargin * 2;
+        int NewHeight = this.Height;
         for (Item = this.FindFirstVisibleItem(); Item != null; Item = this.FindNextVisibleItem(Item))
         {
           NewWidth += Item.Control.Width;
           NewWidth += this.Spacing;
+          NewHeight = Math.Max(NewHeight, Item.Control.Height);
         }
         // With no visible items the sum stays at the bare margins, and the current width is kept
         // rather than shrinking to margins alone.
         if (NewWidth != this.HorzMargin * 2)
           this.Width = NewWidth;
-        this.Height = 0;
+        this.Height = NewHeight;
       }
     }
     #endregion 
