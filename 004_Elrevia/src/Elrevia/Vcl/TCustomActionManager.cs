@@ -564,7 +564,7 @@ namespace Elrevia.Vcl {
         // SessionCount 10 and LastSession 7, num is 3.
         int num = ActionBars.SessionCount - AnItem.LastSession;
         int I = 0;
-        for (;I < PrioritySchedule.Count && AnItem.UsageCount > I;I++) {
+        for (;I < PrioritySchedule.Count && AnItem.UsageCount > SysUtils.StrToInt(PrioritySchedule.get_Names(I));I++) {
         }
         if (I == PrioritySchedule.Count) {
           I = I - 1;
