@@ -393,7 +393,7 @@ namespace Elrevia.Vcl
         if ((TComponentHelper.get_ComponentState(this) & TComponentState.csDesigning) != 0)
         {
           TControl HiddenControl = this.FHiddenItems.Peek() as TControl;
-          HiddenControl.ControlStyle = HiddenControl.ControlStyle | TControlStyle.csNoDesignVisible;
+          HiddenControl.ControlStyle = HiddenControl.ControlStyle & ~TControlStyle.csNoDesignVisible;
         }
         // A control whose item was made invisible stays on the stack, so it is not shown by this
         // path.
