@@ -392,7 +392,7 @@ namespace Elrevia.Vcl
 				if((FOptions & TOpenOptions.ofOldStyleDialog) != 0 || !Elrevia.Vcl.Units.Controls.NewStyleControls)
 					Separator.Separator = ' ';
 			if((FOptions & TOpenOptions.ofAllowMultiSelect) != 0) {
-				GetFileNames(this, ref Separator, OpenFileName.lpstrFile, (int)OpenFileName.nMaxFile);
+				GetFileNames(this, ref Separator, OpenFileName.lpstrFile, (int)OpenFileName.nMaxFile * Marshal.SystemDefaultCharSize);
 				// With multi-select, FileName becomes the first entry of Files.
 				FFileName = FFiles[0];
 			}
