@@ -236,9 +236,9 @@ namespace Elrevia.Vcl
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				// Compares references, so a different delegate that wraps the same method does not
-				// remove the handler.
-				if ((object)get_OnTimer() == (object)value)
+				// Compares target and method, so a different delegate that wraps the same method
+				// also removes the handler.
+				if (object.Equals(get_OnTimer(), value))
 					set_OnTimer(null);
 			}
 		}
