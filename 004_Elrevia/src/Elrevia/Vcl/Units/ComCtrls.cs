@@ -335,10 +335,11 @@ namespace Elrevia.Vcl.Units
             StreamInfo = (TRichEditStreamInfo)GCHandle1.Target;
 			// One spare byte is kept so a terminating zero can be written after pcb bytes.
 			TempBuffer = new byte[cb + 1 < 0 ? 0 : cb + 1];
-			// Only half the space is requested from the converter, because single-byte text
-			// doubles in size when it becomes UTF-16. The count is then rounded down to even so a
-			// UTF-16 pair is never split. Example: cb 4098 gives 2049, which becomes 2048.
-			cb = cb / 2;
+			// Only a quarter of the space is requested from the converter, because single-byte text
+			// doubles in size when it becomes UTF-16 and can double again when every line break
+			// becomes CR LF. The count is then rounded down to even so a UTF-16 pair is never
+			// split. Example: cb 4100 gives 1025, which becomes 1024.
+			cb = cb / 4;
 			if (cb % 2 > 0)
 				cb = cb - 1;
 			i = 0;
