@@ -391,7 +391,9 @@ namespace Elrevia.Vcl.Units
   
 		public static int ListView_HitTest(uint hwndLV, ref tagLVHITTESTINFO pinfo) 
 		{
-			int Result = Messages.SendStructMessage(hwndLV, (4096) + 18, 0, pinfo);
+			object info = pinfo;
+			int Result = Messages.SendGetStructMessage(hwndLV, (4096) + 18, 0, ref info, true);
+			pinfo = (tagLVHITTESTINFO)info;
 			return Result;
 		}
 
