@@ -347,7 +347,7 @@ namespace Elrevia.Vcl
     protected internal virtual void ActionChange(object Sender, bool CheckDefaults) // refactored
     {
       // With CheckDefaults set, each property is taken from the action only while it still holds
-      // its default: enabled, empty hint, no click handler, empty caption, image 0, no shortcut,
+      // its default: enabled, empty hint, no click handler, empty caption, image -1, no shortcut,
       // visible, help context 0. Values set explicitly are kept.
       const bool nDefValue = true;
       if (Sender is TCustomAction)
@@ -364,7 +364,7 @@ namespace Elrevia.Vcl
         }
         if (!CheckDefaults || String.IsNullOrEmpty(Caption))
           Caption = SenderB.Caption;
-        if (!CheckDefaults || ImageIndex == 0)
+        if (!CheckDefaults || ImageIndex == -1)
           ImageIndex = SenderB.ImageIndex;
         if (!CheckDefaults || ShortCut == TShortCut.scNone)
           ShortCut = SenderB.ShortCut;
