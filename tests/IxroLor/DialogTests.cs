@@ -128,6 +128,26 @@ namespace Tests.Editor
             });
         }
 
+        /// <summary>With a limit set, unchecking the box keeps it unchecked, and OK turns the
+        /// limit off.</summary>
+        [Fact]
+        public void UncheckingTheBoxTurnsTheUndoLimitOff()
+        {
+            Editor.Run(e =>
+            {
+                e.WhenModal(f =>
+                {
+                    var t = (TTurboOptionForm)f;
+                    t.cbUndoFeature.Checked = false;
+                    Assert.False(t.cbUndoFeature.Checked);
+                    Assert.False(t.seUndoStep.Enabled);
+                    PressButton(t.bbOK);
+                });
+                e.Main.OptionsTurboOption.Execute();
+                Assert.Equal(0, e.Main.MyCAD1.UndoRedoSize);
+            });
+        }
+
         [Fact]
         public void AboutBoxIsShownAndClosedByAClick()
         {

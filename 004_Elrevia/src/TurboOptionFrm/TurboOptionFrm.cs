@@ -12,8 +12,13 @@ namespace TurboOptionFrm {
         public Elrevia.Vcl.TBitBtn bbOK;
         
         public void cbUndoFeatureClick(object Sender) {
-            // Just simulate form is showed method to refresh data on form.
-            this.FormShow(Sender);
+            // Refresh the step editor so it follows the current checkbox state.
+            if ((this.cbUndoFeature.State == TCheckBoxState.cbChecked)) {
+                this.seUndoStep.Enabled = true;
+            }
+            if ((this.cbUndoFeature.State == TCheckBoxState.cbUnchecked)) {
+                this.seUndoStep.Enabled = false;
+            }
         }
         
         public void bbOKClick(object Sender) {
