@@ -106,11 +106,11 @@ namespace Elrevia.Vcl
 			Int32 OldCount = Count;
 			base.InsertItem(Index, S, AObject);
 			// After the resize, the loop moves entries up by one slot. For example, inserting at 1
-			// into 3 rows copies 1→2, 2→3.
+			// into 3 rows copies 2→3, then 1→2.
 			Array.Resize(ref FItemProps, Count);
 			if (Index < OldCount)
 			{
-				for (Int32 I = Index, _for1 = OldCount - 1; I <= _for1; I++)
+				for (Int32 I = OldCount - 1; I >= Index; I--)
 					FItemProps[I + 1] = FItemProps[I];
 			}
 			FItemProps[Index] = null;
