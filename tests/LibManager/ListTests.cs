@@ -57,6 +57,25 @@ namespace Tests.LibManagerTests
             });
         }
 
+        /// <summary>After Save library as, a rename goes into the saved copy, which the list then
+        /// shows.</summary>
+        [Fact]
+        public void RenameAfterSaveLibraryAsWorksOnTheCopy()
+        {
+            LibApp.Run(a =>
+            {
+                Opened(a, "A", "B");
+                a.WhenFileDialog(a.File("copy.lib"));
+                a.Main.FileSaveLib.Execute();
+                a.Pick("A");
+                a.Type(TModalResult.mrOk, "Arrow");
+                a.Answer(TModalResult.mrOk);
+                a.Main.Rename1.Click();
+                Assert.Equal(new[] { "Arrow", "B" }, a.Names());
+                Assert.Equal("Library Name:copy.lib", a.Main.StatusBar1.Panels[0].Text);
+            });
+        }
+
         [Fact]
         public void RenameToABlankNameChangesNothing()
         {

@@ -145,5 +145,24 @@ namespace Tests.LibManagerTests
                 Assert.Equal("color=red;", Keys(a));
             });
         }
+
+        /// <summary>The Delete key on another shape of the list keeps the data edited for the
+        /// canvas.</summary>
+        [Fact]
+        public void DeletingAnotherShapeKeepsTheCanvasUserData()
+        {
+            LibApp.Run(a =>
+            {
+                LibApp.MakeLibrary(a.File("lib.lib"), "A", "B");
+                a.Open(a.File("lib.lib"));
+                a.Pick("B");
+                a.Main.FileNewShape.Execute();
+                Add(a, Shown(a).btnAdd, "color", "red");
+                ushort key = 46;
+                a.Main.LibListViewKeyDown(a.Main.LibListView, ref key, 0);
+                Assert.Equal(new[] { "A" }, a.Names());
+                Assert.Contains("color=red;", Keys(a));
+            });
+        }
     }
 }

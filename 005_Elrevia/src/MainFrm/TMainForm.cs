@@ -505,8 +505,9 @@ namespace MainFrm
 					{
 						Dialogs.ShowMessage("Rename ok!");
 						LibManager.SavetoFile(mCurrentLibName!);
-						// Reopening goes through FileOpenAccept, which uses the open dialog's last
-						// file name, not mCurrentLibName.
+						// Reopening goes through FileOpenAccept, which uses the open dialog's
+						// file name, so it is pointed at mCurrentLibName first.
+						FileOpen.Dialog!.FileName = mCurrentLibName!;
 						FileOpenAccept(Sender);
 					}
 				}
@@ -522,6 +523,7 @@ namespace MainFrm
 			{
 				LibManager.DeleteShape(LibListView.Selected.Caption);
 				LibManager.SavetoFile(mCurrentLibName!);
+				FileOpen.Dialog!.FileName = mCurrentLibName!;
 				FileOpenAccept(Sender);
 			}
 		}
@@ -558,11 +560,10 @@ namespace MainFrm
 				if (LibListView.Selected != null)
 				{
 					LibManager.DeleteShape(LibListView.Selected.Caption);
-					// User data is cleared on every delete, even when the deleted entry is not the
-					// one on the canvas.
-					mUserDataRecords.ClearAll();
+					// User data is cleared only when the deleted entry is the one on the canvas.
 					if (string.Equals(mCurrentShapeName ?? "", LibListView.Selected.Caption ?? ""))
 					{
+						mUserDataRecords.ClearAll();
 						IsOldShape = false;
 						mCurrentShapeName = "NoNameShape";
 						MyCAD1.DeleteAllShapes();
