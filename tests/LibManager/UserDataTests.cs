@@ -146,6 +146,30 @@ namespace Tests.LibManagerTests
             });
         }
 
+        /// <summary>A value longer than 255 characters is stored cut to 255, and the shape saved
+        /// after it still reads.</summary>
+        [Fact]
+        public void LongValueIsStoredCutAndTheLibraryStaysWhole()
+        {
+            LibApp.Run(a =>
+            {
+                LibApp.MakeLibrary(a.File("lib.lib"), "A");
+                a.Open(a.File("lib.lib"));
+                a.Main.FileNewShape.Execute();
+                Add(a, Shown(a).btnAdd, "note", new string('x', 300));
+                foreach (string name in new[] { "Box", "Two" })
+                {
+                    a.DrawRect(60, 60, 160, 120);
+                    a.Type(TModalResult.mrOk, name);
+                    a.Main.FileSave.Execute();
+                    a.Main.FileNewShape.Execute();
+                }
+                Assert.Equal(new[] { "A", "Box", "Two" }, a.Names());
+                a.Pick("Box");
+                Assert.Equal("note=" + new string('x', 255) + ";", Keys(a));
+            });
+        }
+
         /// <summary>The Delete key on another shape of the list keeps the data edited for the
         /// canvas.</summary>
         [Fact]

@@ -414,8 +414,7 @@ namespace CAD
         /// <summary>
         /// Moves a symbol so it sits before the reference symbol. An empty reference moves it to
         /// the first slot, at offset 10. When the reference lies after this symbol, the target
-        /// shifts back by this record's size, because this record is deleted first. Result is never
-        /// set to true.
+        /// shifts back by this record's size, because this record is deleted first.
         /// </summary>
         public bool MoveCmbShapeBeforeByName(string thisCmbShapeName, string referCmbShapeName)
         {
@@ -442,6 +441,7 @@ namespace CAD
                 {
                     DeleteShape(thisCmbShapeName);
                     InsertNewShape(NewPosition, thisCmbShapeName, mMyShapes, Temp__prop, mWidth, mHeight);
+                    Result = true;
                 }
                 Temp__prop.Free();
             }
@@ -652,7 +652,7 @@ namespace CAD
         }
 
         /// <summary>
-        /// Result is never set to true, so callers always get false.
+        /// Returns false when no record has this name.
         /// </summary>
         public bool RepalceExistShape(string CmbShapeName, TMyShape[] mMyShapes, TUserData mUserDataRecords, int BaseWidth, int BaseHeight)
         {
@@ -662,6 +662,7 @@ namespace CAD
             {
                 DeleteShape(CmbShapeName);
                 InsertNewShape(MyPosition, CmbShapeName, mMyShapes, mUserDataRecords, BaseWidth, BaseHeight);
+                Result = true;
             }
             return Result;
         }
@@ -870,7 +871,8 @@ namespace CAD
 
         /// <summary>
         /// Writes each entry as a 4-byte length plus characters, for the key and then the value.
-        /// The character count is cast to byte, so strings over 255 characters are cut.
+        /// The character count is capped at 255, so longer strings are cut to their first 255
+        /// characters.
         /// </summary>
         public bool WriteUserDataRecords(ref TUserData mUserDataRecords, int FromPosition, ref int Count, ref int NowPosition)
         {
@@ -888,7 +890,7 @@ namespace CAD
                 if (tempStr == null)
                     TheStrCount = 0;
                 else
-                    TheStrCount = tempStr.Length;
+                    TheStrCount = Math.Min(tempStr.Length, 255);
                 Count = Count + TheStrCount;
                 LibStream.WriteBuffer(TheStrCount, 4);
                 Count = Count + 4;
@@ -897,7 +899,7 @@ namespace CAD
                 if (NewUserValue == null)
                     TheStrCount = 0;
                 else
-                    TheStrCount = NewUserValue.Length;
+                    TheStrCount = Math.Min(NewUserValue.Length, 255);
                 Count = Count + TheStrCount;
                 LibStream.WriteBuffer(TheStrCount, 4);
                 Count = Count + 4;
