@@ -482,9 +482,10 @@ namespace CAD
 					{
 						if (FGridOperation.GridType == TGridType.gPixel)
 						{
-							for (i = 0; i <= ABitmap.Width; i += h1)
+							// Pixels use the same -y1 and -x1 shift as the line grid.
+							for (i = - y1; i <= ABitmap.Width; i += h1)
 							{
-								for (i1 = 0; i1 <= ABitmap.Height; i1 += w1)
+								for (i1 = - x1; i1 <= ABitmap.Height; i1 += w1)
 								{
 									ABitmap.Canvas.Pen.Color = FGridOperation.GridColor;
 									ABitmap.Canvas.Pen.Style = TPenStyle.psSolid;
