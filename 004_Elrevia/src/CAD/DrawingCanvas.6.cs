@@ -259,10 +259,10 @@ namespace CAD
 
         /// <summary>
         /// Builds a shape of the given tool type from the given points, adds it to the current
-        /// layer, records it for undo and selects it. Returns the new ShapeId, or -1 if AddShape
-        /// fails. Expected point counts are: 2 for lines, at least 2 for polylines and polygons, 4
-        /// for rectangles, link lines, ellipses and text, 3n+1 for beziers (4, 7, 10…), and 3 for
-        /// elliptic arcs.
+        /// layer, records it for undo and selects it. Returns the new ShapeId, or -1 if the point
+        /// count does not fit, the tool makes no shape here, or AddShape fails. Expected point
+        /// counts are: 2 for lines, at least 2 for polylines and polygons, 4 for rectangles, link
+        /// lines, ellipses and text, 3n+1 for beziers (4, 7, 10…), and 3 for elliptic arcs.
         /// </summary>
         public int AddShapeByCode(DrawingCanvas AOwner, TDrawTool ShapeStyle, System.String TheName, TMyPoint[] ThePoints, [System.Runtime.InteropServices.Optional, DefaultParameterValue(0d)][Extended]System.Double TheAngle,[System.Runtime.InteropServices.Optional, DefaultParameterValue("")]System.String OnlyForText)
         {
@@ -319,6 +319,7 @@ namespace CAD
                         }
 
                         break;
+                default: return -1;
             }
 
             switch (ShapeStyle)
