@@ -259,10 +259,10 @@ namespace CAD
 
         /// <summary>
         /// Builds a shape of the given tool type from the given points, adds it to the current
-        /// layer, records it for undo and selects it. Returns the new ShapeId, or -1 if AddShape
-        /// fails. Expected point counts are: 2 for lines, at least 2 for polylines and polygons, 4
-        /// for rectangles, link lines, ellipses and text, 3n+1 for beziers (4, 7, 10…), and 3 for
-        /// elliptic arcs.
+        /// layer, records it for undo and selects it. Returns the new ShapeId, or -1 if the point
+        /// count does not fit, the tool makes no shape here, or AddShape fails. Expected point
+        /// counts are: 2 for lines, at least 2 for polylines and polygons, 4 for rectangles, link
+        /// lines, ellipses and text, 3n+1 for beziers (4, 7, 10…), and 3 for elliptic arcs.
         /// </summary>
         public int AddShapeByCode(DrawingCanvas AOwner, TDrawTool ShapeStyle, System.String TheName, TMyPoint[] ThePoints, [System.Runtime.InteropServices.Optional, DefaultParameterValue(0d)][Extended]System.Double TheAngle,[System.Runtime.InteropServices.Optional, DefaultParameterValue("")]System.String OnlyForText)
         {
@@ -273,7 +273,7 @@ namespace CAD
                 case TDrawTool.SpLine:
                 case TDrawTool.SpRuleLine: if (((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1 != 2)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
                         else
                         {
@@ -283,7 +283,7 @@ namespace CAD
                 case TDrawTool.SpPolyLine:
                 case TDrawTool.SpPolygon: if (((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1 < 2)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
                         else
                         {
@@ -295,30 +295,31 @@ namespace CAD
                 case TDrawTool.SpEllipse:
                 case TDrawTool.SpText: if (((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1 != 4)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
                         else
                         {
                         }
 
                         break;
-                case TDrawTool.SpFreeHand: break;
-                case TDrawTool.SpGraphicsPen: break;
+                case TDrawTool.SpFreeHand: return -1;
+                case TDrawTool.SpGraphicsPen: return -1;
                 case TDrawTool.SpPolyBezier: if ((((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1) % 3 != 1)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
 
                         break;
                 case TDrawTool.SpElliArc: if (((ThePoints == null) ? (0) : ThePoints.Length) - 1 + 1 != 3)
                         {
-                            TempResult = -1;
+                            return -1;
                         }
                         else
                         {
                         }
 
                         break;
+                default: return -1;
             }
 
             switch (ShapeStyle)

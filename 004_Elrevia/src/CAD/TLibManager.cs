@@ -27,8 +27,7 @@ namespace CAD
 
         /// <summary>
         /// If the file cannot be loaded, FLibFileName is reset to empty and the exception is
-        /// swallowed. Note that mcad is created only after the load succeeds, so it stays null on
-        /// failure.
+        /// swallowed. mcad is still created on failure, so the object remains usable and disposable.
         /// </summary>
         public TLibManager(string FileName)
         {
@@ -39,11 +38,13 @@ namespace CAD
                 LibStream.LoadFromFile(FileName);
                 FLibFileName = FileName;
                 mcad = new DrawingCanvas(null);
-                WriteLibTag(ref CharCount, ref NowPosition);
+                ReadLibTag(ref CharCount, ref NowPosition);
             }
             catch (Exception)
             {
                 FLibFileName = "";
+                if (mcad == null)
+                    mcad = new DrawingCanvas(null);
             }
         }
 
@@ -413,8 +414,7 @@ namespace CAD
         /// <summary>
         /// Moves a symbol so it sits before the reference symbol. An empty reference moves it to
         /// the first slot, at offset 10. When the reference lies after this symbol, the target
-        /// shifts back by this record's size, because this record is deleted first. Result is never
-        /// set to true.
+        /// shifts back by this record's size, because this record is deleted first.
         /// </summary>
         public bool MoveCmbShapeBeforeByName(string thisCmbShapeName, string referCmbShapeName)
         {
@@ -436,11 +436,12 @@ namespace CAD
                 if (CompareStr(referCmbShapeName, "") == 0)
                     NewPosition = 10;
                 TUserData Temp__prop = new TUserData();
-                // Link points are converted while reading, so only drawable shapes are reinserted.
-                if (GetCmbShape(thisCmbShapeName, ref mLinkPoints, ref Temp__prop, ref mMyShapes, ref mWidth, ref mHeight, true))
+                // Link points are kept as shapes while reading, so they are reinserted with the rest.
+                if (GetCmbShape(thisCmbShapeName, ref mLinkPoints, ref Temp__prop, ref mMyShapes, ref mWidth, ref mHeight, false))
                 {
                     DeleteShape(thisCmbShapeName);
                     InsertNewShape(NewPosition, thisCmbShapeName, mMyShapes, Temp__prop, mWidth, mHeight);
+                    Result = true;
                 }
                 Temp__prop.Free();
             }
@@ -651,7 +652,7 @@ namespace CAD
         }
 
         /// <summary>
-        /// Result is never set to true, so callers always get false.
+        /// Returns false when no record has this name.
         /// </summary>
         public bool RepalceExistShape(string CmbShapeName, TMyShape[] mMyShapes, TUserData mUserDataRecords, int BaseWidth, int BaseHeight)
         {
@@ -661,6 +662,7 @@ namespace CAD
             {
                 DeleteShape(CmbShapeName);
                 InsertNewShape(MyPosition, CmbShapeName, mMyShapes, mUserDataRecords, BaseWidth, BaseHeight);
+                Result = true;
             }
             return Result;
         }
@@ -869,7 +871,8 @@ namespace CAD
 
         /// <summary>
         /// Writes each entry as a 4-byte length plus characters, for the key and then the value.
-        /// The character count is cast to byte, so strings over 255 characters are cut.
+        /// The character count is capped at 255, so longer strings are cut to their first 255
+        /// characters.
         /// </summary>
         public bool WriteUserDataRecords(ref TUserData mUserDataRecords, int FromPosition, ref int Count, ref int NowPosition)
         {
@@ -887,7 +890,7 @@ namespace CAD
                 if (tempStr == null)
                     TheStrCount = 0;
                 else
-                    TheStrCount = tempStr.Length;
+                    TheStrCount = Math.Min(tempStr.Length, 255);
                 Count = Count + TheStrCount;
                 LibStream.WriteBuffer(TheStrCount, 4);
                 Count = Count + 4;
@@ -896,7 +899,7 @@ namespace CAD
                 if (NewUserValue == null)
                     TheStrCount = 0;
                 else
-                    TheStrCount = NewUserValue.Length;
+                    TheStrCount = Math.Min(NewUserValue.Length, 255);
                 Count = Count + TheStrCount;
                 LibStream.WriteBuffer(TheStrCount, 4);
                 Count = Count + 4;
