@@ -1,10 +1,10 @@
 // Stand-in for the missing Delphi-for-.NET System unit (Elrevia.Delphi.Units.System): resource
 // strings, the current-exception slot, class references, 1-based string routines and the few maths
-// routines the first-commit code calls, some of them under the compiler's short names (brd, bsh,
-// bro, ...). Also the dynamic-array helper Elrevia.Delphi.ArrayRoutines, the type-alias bases
-// TUniqueTypeModifier / TAliasTypeBase, the TypInfo unit class, and TClass as a global alias of
-// ClassReference: the callers derive metaclasses from TClass (`class Meta : TClass`) and return
-// ClassReference values as TClass, which only the very same type allows. Written from the callers.
+// routines the first-commit code calls. Also the dynamic-array helper Elrevia.Delphi.ArrayRoutines,
+// the type-alias bases TUniqueTypeModifier / TAliasTypeBase, the TypInfo unit class, and TClass as a
+// global alias of ClassReference: the callers derive metaclasses from TClass (`class Meta : TClass`)
+// and return ClassReference values as TClass, which only the very same type allows. Written from the
+// callers.
 global using TClass = Elrevia.Delphi.ClassReference;
 
 using System;
@@ -26,14 +26,12 @@ namespace Elrevia.Delphi.Units
         public static string LoadResourceString(string key) { return key; }
         public static string LoadResourceString(Type unit, string key) { return key; }
         public static string LoadResString(Type unit, string key) { return key; }
-        public static string brd(Type unit, string key) { return key; }
         public static string SourceGateway(Type unit, string key) { return key; }
 
         // ---- The exception being handled (Delphi's ExceptObject). ----
 
         /// <summary>The exception object being handled; set by the handlers while they run.</summary>
         public static object CurrentException;
-        public static object brc { get { return CurrentException; } set { CurrentException = value; } }
         public static object ExceptionObject { get { return CurrentException; } set { CurrentException = value; } }
         public static new object ExceptObject { get { return CurrentException; } set { CurrentException = value; } }
 
@@ -43,15 +41,9 @@ namespace Elrevia.Delphi.Units
 
         /// <summary>The metaclass of a type (Delphi's `class of`).</summary>
         public static ClassReference ClassOf(RuntimeTypeHandle handle) { return TObjectHelper.MetaOf(Type.GetTypeFromHandle(handle)); }
-        public static ClassReference brn(RuntimeTypeHandle handle) { return ClassOf(handle); }
-
-        /// <summary>The metaclass of an object (TObject.ClassType).</summary>
-        public static ClassReference bro(object obj) { return TObjectHelper.ClassType(obj); }
-        public static ClassReference buk(object obj) { return TObjectHelper.ClassType(obj); }
 
         /// <summary>A class-helper cast: the object seen through its helper (Elrevia.Delphi.HelperProxy).</summary>
         public static object HelperCast(object obj, Type helper) { return Elrevia.Delphi.HelperProxy.Wrap(obj); }
-        public static object brl(object obj, Type helper) { return Elrevia.Delphi.HelperProxy.Wrap(obj); }
 
         /// <summary>A set read from its ordinal: the low Size bytes of the value.</summary>
         public static uint SetFromOrdinal(uint value, int size, int low, int a, int b)
@@ -63,8 +55,6 @@ namespace Elrevia.Delphi.Units
 
         /// <summary>Compares two strings ordinally; nil and '' are equal.</summary>
         public static int String_Compare(string a, string b) { return string.CompareOrdinal(a ?? "", b ?? ""); }
-        public static int bsh(string a, string b) { return String_Compare(a, b); }
-        public static int bvd(string a, string b) { return String_Compare(a, b); }
         public static int Compare(string a, string b) { return String_Compare(a, b); }
 
         /// <summary>Count characters from the 1-based Index; an Index below 1 counts as 1.</summary>
@@ -75,8 +65,6 @@ namespace Elrevia.Delphi.Units
             if (Index > S.Length || Count <= 0) return "";
             return S.Substring(Index - 1, Math.Min(Count, S.Length - Index + 1));
         }
-        public static string bsm(string S, int Index, int Count) { return Copy(S, Index, Count); }
-        public static string bvi(string S, int Index, int Count) { return Copy(S, Index, Count); }
 
         /// <summary>Removes Count characters from the 1-based Index.</summary>
         public static void Delete(ref string S, int Index, int Count)
@@ -84,7 +72,6 @@ namespace Elrevia.Delphi.Units
             if (S == null || Index < 1 || Index > S.Length || Count <= 0) return;
             S = S.Remove(Index - 1, Math.Min(Count, S.Length - Index + 1));
         }
-        public static void bsn(ref string S, int Index, int Count) { Delete(ref S, Index, Count); }
 
         /// <summary>Inserts Source into S before the 1-based Index (clamped to 1..Length+1).</summary>
         public static void Insert(string Source, ref string S, int Index)
@@ -102,18 +89,18 @@ namespace Elrevia.Delphi.Units
         }
 
         public static char UpCase(char C) { return C >= 'a' && C <= 'z' ? (char)(C - 32) : C; }
-        public static string bvq(char C) { return C.ToString(); }
+        public static string CharToString(char C) { return C.ToString(); }
 
         /// <summary>Writes up to MaxLen characters of S, one byte each, into the buffer; the rest
         /// of the buffer is zeroed.</summary>
-        public static void bta(ref byte[] Buffer, int MaxLen, string S)
+        public static void StringToBuffer(ref byte[] Buffer, int MaxLen, string S)
         {
             int n = Math.Min(Math.Min(MaxLen, S == null ? 0 : S.Length), Buffer.Length);
             for (int i = 0; i < Buffer.Length; i++) Buffer[i] = i < n ? (byte)S[i] : (byte)0;
         }
 
         /// <summary>Copies a fixed-size byte buffer into another.</summary>
-        public static void bsj(ref byte[] Dest, byte[] Source)
+        public static void CopyBuffer(ref byte[] Dest, byte[] Source)
         {
             if (Dest == null || Dest.Length != Source.Length) Dest = new byte[Source.Length];
             Array.Copy(Source, Dest, Source.Length);

@@ -84,7 +84,7 @@ namespace CAD
 			if(n_3 >= i)
 			    while (true)
 			    {
-					TMyShape MyNewShape = CreateShapeByName(TMyShape.ClassName(Elrevia.Delphi.Units.System.__nef0726f7190bd53527b35cfc(MemShapes[i]) as TMyShape.ShapeMetaclass), null);
+					TMyShape MyNewShape = CreateShapeByName(TMyShape.ClassName(Elrevia.Delphi.TObjectHelper.ClassType(MemShapes[i]) as TMyShape.ShapeMetaclass), null);
 					MyNewShape.AssignAShape(MemShapes[i]);
 					// Offset it
 					CAD.Units.CAD.OffsetAllPoints(MyNewShape, 4, 4);
@@ -228,7 +228,7 @@ namespace CAD
 				}
 				else
 				{
-					if (TMyShape.ClassNameIs(Elrevia.Delphi.Units.System.__nef0726f7190bd53527b35cfc(AShape) as TMyShape.ShapeMetaclass, "TMyLine") || TMyShape.ClassNameIs(Elrevia.Delphi.Units.System.__nef0726f7190bd53527b35cfc(AShape) as TMyShape.ShapeMetaclass, "TMyRuleLine"))
+					if (TMyShape.ClassNameIs(Elrevia.Delphi.TObjectHelper.ClassType(AShape) as TMyShape.ShapeMetaclass, "TMyLine") || TMyShape.ClassNameIs(Elrevia.Delphi.TObjectHelper.ClassType(AShape) as TMyShape.ShapeMetaclass, "TMyRuleLine"))
 					{
 						// Only two-point lines are snapped. Polylines pass through unchanged.
 						if (AShape.GetPointsCount() == 2)

@@ -90,7 +90,7 @@ namespace CAD
                         {
                             // The child is created from the runtime class of the library shape, so
                             // it keeps that exact shape type before its data is copied over.
-                            TMyShape NewShape = CreateShapeByName(TMyShape.ClassName(Elrevia.Delphi.Units.System.__nef0726f7190bd53527b35cfc(TheShapes[j]) as TMyShape.ShapeMetaclass), OwnerCAD);
+                            TMyShape NewShape = CreateShapeByName(TMyShape.ClassName(Elrevia.Delphi.TObjectHelper.ClassType(TheShapes[j]) as TMyShape.ShapeMetaclass), OwnerCAD);
                             NewShape.AssignAShape(TheShapes[j]);
                             NewShape.Name = "Shape" + SysUtils.IntToStr(NextShapeId);
                             // GetShapesCount is read before AddShape, so this is the index the

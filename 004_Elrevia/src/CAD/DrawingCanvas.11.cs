@@ -438,7 +438,7 @@ public partial class DrawingCanvas : Elrevia.Vcl.TGraphicControl
 
 		i = Self.GetMemShapesCount();
 		System.Array.Resize(ref Self.MemShapes, i + 1);
-		Self.MemShapes[i] = Self.CreateShapeByName(TMyShape.ClassName((System.Object)Elrevia.Delphi.Units.System.bro(cos_Shape) as TMyShape.ShapeClassRef), null);
+		Self.MemShapes[i] = Self.CreateShapeByName(TMyShape.ClassName((System.Object)Elrevia.Delphi.TObjectHelper.ClassType(cos_Shape) as TMyShape.ShapeClassRef), null);
 		Self.MemShapes[i].AssignAShape(cos_Shape);
 	}
 

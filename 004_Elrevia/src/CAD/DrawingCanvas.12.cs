@@ -514,7 +514,7 @@ namespace CAD
 			Self.UndoRedoShapes = res;
 			last = Self.UndoRedoShapes.Length - 1;
 			Self.UndoRedoShapes[last].SavedShape = Self.CreateShapeByName(
-				TMyShape.ClassName(Elrevia.Delphi.Units.System.bro(AShape) as TMyShape.ShapeClassRef), Self);
+				TMyShape.ClassName(Elrevia.Delphi.TObjectHelper.ClassType(AShape) as TMyShape.ShapeClassRef), Self);
 			Self.UndoRedoShapes[last].SavedShape.AssignAShape(AShape);
 			// The saved copy keeps no link shape numbers, so links are not restored from this
 			// record.
@@ -523,8 +523,8 @@ namespace CAD
 			nameBuf = new byte[256];
 			// The name is written into a 256-byte buffer with at most 255 bytes, so longer names
 			// are cut off.
-			Elrevia.Delphi.Units.System.bta(ref nameBuf, 255, AShape.Name);
-			Elrevia.Delphi.Units.System.bsj(ref Self.UndoRedoShapes[last].SavedShapeName.Data, nameBuf);
+			Elrevia.Delphi.Units.System.StringToBuffer(ref nameBuf, 255, AShape.Name);
+			Elrevia.Delphi.Units.System.CopyBuffer(ref Self.UndoRedoShapes[last].SavedShapeName.Data, nameBuf);
 			Self.UndoRedoShapes[last].SavedAction = Action;
 		}
         

@@ -176,63 +176,63 @@ namespace CAD
 			}
 			// TMyLineLinkLine and TMyLinkLine are tested before TMyLine with full-string compares,
 			// so the order does not matter for exact names.
-			if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyRectangle") == 0)
+			if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyRectangle") == 0)
 			{
 				return new TMyRectangle(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyLinkPoint") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyLinkPoint") == 0)
 			{
 				return new TMyLinkPoint(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyLineLinkLine") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyLineLinkLine") == 0)
 			{
 				return new TMyLineLinkLine(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyEllipse") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyEllipse") == 0)
 			{
 				return new TMyEllipse(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyLine") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyLine") == 0)
 			{
 				return new TMyLine(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyRuleLine") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyRuleLine") == 0)
 			{
 				return new TMyRuleLine(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyPolyLine") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyPolyLine") == 0)
 			{
 				return new TMyPolyLine(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyPolygon") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyPolygon") == 0)
 			{
 				return new TMyPolygon(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyPolyBezier") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyPolyBezier") == 0)
 			{
 				return new TMyPolyBezier(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyText") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyText") == 0)
 			{
 				return new TMyText(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyImage") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyImage") == 0)
 			{
 				return new TMyImage(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyElliArc") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyElliArc") == 0)
 			{
 				return new TMyElliArc(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyLinkLine") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyLinkLine") == 0)
 			{
 				return new TMyLinkLine(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyCombine") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyCombine") == 0)
 			{
 				return new TMyCombine(TheParent);
 			}
-			else if (Elrevia.Delphi.Units.System.bsh(MyShapeName, "TMyGroup") == 0)
+			else if (Elrevia.Delphi.Units.System.String_Compare(MyShapeName, "TMyGroup") == 0)
 			{
 				return new TMyGroup(TheParent);
 			}

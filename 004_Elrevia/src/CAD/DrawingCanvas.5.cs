@@ -214,7 +214,7 @@ namespace CAD
                 }
                 // A two-point line or rule line is made horizontal or vertical. The moved end
                 // copies one coordinate from the fixed end.
-                if (TMyShape.ClassNameIs(Elrevia.Delphi.Units.System.bro(AShape) as TMyShape.ShapeClassRef, "TMyLine") || TMyShape.ClassNameIs(Elrevia.Delphi.Units.System.bro(AShape) as TMyShape.ShapeClassRef, "TMyRuleLine"))
+                if (TMyShape.ClassNameIs(Elrevia.Delphi.TObjectHelper.ClassType(AShape) as TMyShape.ShapeClassRef, "TMyLine") || TMyShape.ClassNameIs(Elrevia.Delphi.TObjectHelper.ClassType(AShape) as TMyShape.ShapeClassRef, "TMyRuleLine"))
                 {
                     if (AShape.GetPointsCount() == 2)
                     {

@@ -158,9 +158,9 @@ namespace CAD
                     // Unwraps a non-CLR exception so the Delphi runtime's current-exception slot
                     // holds the real object while the failure is turned into a false result.
                     object tmp0 = GenExcept is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException)GenExcept).WrappedException : GenExcept;
-					Elrevia.Delphi.Units.System.brc = tmp0;
+					Elrevia.Delphi.Units.System.CurrentException = tmp0;
                     TempResult = false;
-					Elrevia.Delphi.Units.System.brc = null;
+					Elrevia.Delphi.Units.System.CurrentException = null;
 				}
 
 			}
@@ -564,7 +564,7 @@ namespace CAD
                                     // A new shape of the same class is made and filled from the
                                     // library shape, so the library's own objects are not inserted
                                     // into the drawing.
-                                    AShape = CreateShapeByName(TMyShape.ClassName(Elrevia.Delphi.Units.System.bro(MyShapes[j]) as TMyShape.ShapeClassRef), OwnerCAD);
+                                    AShape = CreateShapeByName(TMyShape.ClassName(Elrevia.Delphi.TObjectHelper.ClassType(MyShapes[j]) as TMyShape.ShapeClassRef), OwnerCAD);
                                     AShape.AssignAShape(MyShapes[j]);
                                     AShape.Name =
                                         "Shape" + SysUtils.IntToStr(NextShapeId);

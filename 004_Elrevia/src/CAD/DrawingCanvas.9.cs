@@ -479,7 +479,7 @@ namespace CAD
             {
                 // A new shape of the same runtime class as the copy is created first, and the
                 // copy's data is assigned into it afterwards.
-                TMyShape shape = this.CreateShapeByName(TMyShape.ClassName(Elrevia.Delphi.Units.System.bro(this.MemShapes[i]) as TMyShape.ShapeClassRef), null);
+                TMyShape shape = this.CreateShapeByName(TMyShape.ClassName(Elrevia.Delphi.TObjectHelper.ClassType(this.MemShapes[i]) as TMyShape.ShapeClassRef), null);
                 shape.AssignAShape(this.MemShapes[i]);
                 // Every pasted point is shifted by 4 in both directions, so the pasted copy does
                 // not sit exactly on top of the shape it came from.

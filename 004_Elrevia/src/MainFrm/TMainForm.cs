@@ -724,7 +724,7 @@ namespace MainFrm {
 		/// shape is left without one.
 		/// </summary>
 		public void MyCAD1ShapeAdded(ref CAD.TMyShape AShape, int ShapeCount) {
-			if (string.CompareOrdinal(CAD.TMyShape.ClassName((object)Elrevia.Delphi.Units.System.bro(AShape) as CAD.TMyShape.ShapeClassRef), "TMyImage") == 0) {
+			if (string.CompareOrdinal(CAD.TMyShape.ClassName((object)Elrevia.Delphi.TObjectHelper.ClassType(AShape) as CAD.TMyShape.ShapeClassRef), "TMyImage") == 0) {
 				if (OpenPictureDialog1.Execute()) {
 					TBitmap MyBitmap = CAD.Units.CAD.LoadGraphicsFile(OpenPictureDialog1.FileName);
 					MyCAD1.SetMyImage((int)AShape.ShapeId, MyBitmap);

@@ -233,7 +233,7 @@ namespace Elrevia.Vcl {
                     // During loading, a kind's built-in caption replaces the caption only when
                     // none was streamed in, so a saved custom caption survives. Outside loading,
                     // changing the kind always resets the caption.
-                    if ((Elrevia.Delphi.TComponentHelper.get_ComponentState(this) & Elrevia.Vcl.TComponentState.csLoading) != 0 && Elrevia.Delphi.Units.System.bsh(this.Caption, "") == 0 || (Elrevia.Delphi.TComponentHelper.get_ComponentState(this) & Elrevia.Vcl.TComponentState.csLoading) == 0) {
+                    if ((Elrevia.Delphi.TComponentHelper.get_ComponentState(this) & Elrevia.Vcl.TComponentState.csLoading) != 0 && Elrevia.Delphi.Units.System.String_Compare(this.Caption, "") == 0 || (Elrevia.Delphi.TComponentHelper.get_ComponentState(this) & Elrevia.Vcl.TComponentState.csLoading) == 0) {
                         if (Value != TBitBtnKind.bkCustom) {
                             this.Caption = this.BitBtnCaptions(Value);
                         }
@@ -302,34 +302,34 @@ namespace Elrevia.Vcl {
             string a;
             switch (Kind) {
                 case TBitBtnKind.bkOK:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SOKButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SOKButton");
                     break;
                 case TBitBtnKind.bkCancel:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCancelButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCancelButton");
                     break;
                 case TBitBtnKind.bkHelp:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SHelpButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SHelpButton");
                     break;
                 case TBitBtnKind.bkYes:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SYesButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SYesButton");
                     break;
                 case TBitBtnKind.bkNo:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SNoButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SNoButton");
                     break;
                 case TBitBtnKind.bkClose:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCloseButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCloseButton");
                     break;
                 case TBitBtnKind.bkAbort:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAbortButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAbortButton");
                     break;
                 case TBitBtnKind.bkRetry:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SRetryButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SRetryButton");
                     break;
                 case TBitBtnKind.bkIgnore:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SIgnoreButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SIgnoreButton");
                     break;
                 case TBitBtnKind.bkAll:
-                    a = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAllButton");
+                    a = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAllButton");
                     break;
                 default:
                     a = "";

@@ -649,7 +649,7 @@ namespace MainFrm
 					OutShapes[I]!.TextOutPoint!.Y = (float)((double)M + OutShapes[I]!.TextOutPoint!.Y);
 					// Each shape is re-created by its runtime class name, so the copy added to the
 					// canvas has the same concrete type as the stored shape.
-					MyCAD1.CreateAddShapeByName(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(OutShapes[I]!) as CAD.TMyShape.ShapeClassRef), OutShapes[I]!);
+					MyCAD1.CreateAddShapeByName(CAD.TMyShape.ClassName(Elrevia.Delphi.TObjectHelper.ClassType(OutShapes[I]!) as CAD.TMyShape.ShapeClassRef), OutShapes[I]!);
 				}
 				// The shapes have been handed to the canvas by this point, so the local array is
 				// dropped.
@@ -796,7 +796,7 @@ namespace MainFrm
 					// Link points are left out of the bounding box, so the stored width and height
 					// cover only the drawn shapes. The full list, link points included, is still
 					// what gets saved below.
-					if (!SysUtils.SameText(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(MyCAD1.MyShapes![I]) as CAD.TMyShape.ShapeClassRef), "TMyLinkPoint"))
+					if (!SysUtils.SameText(CAD.TMyShape.ClassName(Elrevia.Delphi.TObjectHelper.ClassType(MyCAD1.MyShapes![I]) as CAD.TMyShape.ShapeClassRef), "TMyLinkPoint"))
 					{
 						// This grows the array by one slot and copies the old items across, so
 						// ThisShapes always holds exactly the shapes accepted so far, in canvas
@@ -1160,7 +1160,7 @@ namespace MainFrm
 		public void MyCAD1ShapeAdded(ref CAD.TMyShape AShape, int ShapeCount)
 		{
 			TBitmap TempBMP;
-			if (SysUtils.SameText(CAD.TMyShape.ClassName(Elrevia.Delphi.Units.System.buk(AShape) as CAD.TMyShape.ShapeClassRef), "TMyImage"))
+			if (SysUtils.SameText(CAD.TMyShape.ClassName(Elrevia.Delphi.TObjectHelper.ClassType(AShape) as CAD.TMyShape.ShapeClassRef), "TMyImage"))
 			{
 				if (OpenPictureDialog1.Execute())
 				{

@@ -277,7 +277,7 @@ namespace Elrevia.Vcl {
             					// standard text. While the form is loading, it is replaced only
             					// when the streamed-in caption passes this extra test, so a stored
             					// caption is not overwritten by the kind's default.
-            					if((((TComponentHelper.get_ComponentState(this) & TComponentState.csLoading) != 0) && (Elrevia.Delphi.Units.System.bvd(this.Caption, System.String.Empty) == 0)) || ((TComponentHelper.get_ComponentState(this) & TComponentState.csLoading) == 0))
+            					if((((TComponentHelper.get_ComponentState(this) & TComponentState.csLoading) != 0) && (Elrevia.Delphi.Units.System.String_Compare(this.Caption, System.String.Empty) == 0)) || ((TComponentHelper.get_ComponentState(this) & TComponentState.csLoading) == 0))
             					{
             						if(value != TBitBtnKind.bkCustom)
             							Caption = this.BitBtnCaptions( value);
@@ -360,34 +360,34 @@ namespace Elrevia.Vcl {
             switch(Kind)
             			{
             				case TBitBtnKind.bkOK:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SOKButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SOKButton");
             				break;
             				case TBitBtnKind.bkCancel:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCancelButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCancelButton");
             				break;
             				case TBitBtnKind.bkHelp:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SHelpButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SHelpButton");
             				break;
             				case TBitBtnKind.bkYes:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SYesButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SYesButton");
             				break;
             				case TBitBtnKind.bkNo:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SNoButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SNoButton");
             				break;
             				case TBitBtnKind.bkClose:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCloseButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SCloseButton");
             				break;
             				case TBitBtnKind.bkAbort:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAbortButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAbortButton");
             				break;
             				case TBitBtnKind.bkRetry:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SRetryButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SRetryButton");
             				break;
             				case TBitBtnKind.bkIgnore:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SIgnoreButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SIgnoreButton");
             				break;
             				case TBitBtnKind.bkAll:
-            					result = Elrevia.Delphi.Units.System.bty(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAllButton");
+            					result = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAllButton");
             				break;
             				case TBitBtnKind.bkCustom:
             				default:

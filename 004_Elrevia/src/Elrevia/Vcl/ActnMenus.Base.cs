@@ -215,9 +215,9 @@ namespace Elrevia.Vcl
                 // object is unwrapped before it is stored for HandleException and cleared again
                 // afterwards.
                 object LException = (e is RuntimeWrappedException) ? ((RuntimeWrappedException)e).WrappedException : e;
-                Elrevia.Delphi.Units.System.brc = LException;
+                Elrevia.Delphi.Units.System.CurrentException = LException;
                 Forms.Application.HandleException(this);
-                Elrevia.Delphi.Units.System.brc = null;
+                Elrevia.Delphi.Units.System.CurrentException = null;
             }
 
             // Pending Synchronize calls only run on the main thread. When one ran, Done is cleared

@@ -122,8 +122,8 @@ namespace Elrevia.Vcl
         {
             if ((AnItem.ChangesAllowed & TChangesAllowedSet.caMove) == 0)
             {
-                ClassReference ExceptionClass = Elrevia.Delphi.Units.System.brn(typeof(System.Exception).TypeHandle);
-                throw ExceptionHelper.CreateFmt(ExceptionClass, Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SMoveNotAllowed"), new object[] { AnItem.Caption });
+                ClassReference ExceptionClass = Elrevia.Delphi.Units.System.ClassOf(typeof(System.Exception).TypeHandle);
+                throw ExceptionHelper.CreateFmt(ExceptionClass, Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SMoveNotAllowed"), new object[] { AnItem.Caption });
             }
         }
 
@@ -133,7 +133,7 @@ namespace Elrevia.Vcl
         /// </summary>
         private static bool IsMenuModified(TCustomActionMenuBar Self)
         {
-            bool Result = !(Elrevia.Delphi.Units.System.bsh(Self.Font.Name, Forms.Screen.MenuFont.Name) != 0 || Self.Font.Style != Forms.Screen.MenuFont.Style ||
+            bool Result = !(Elrevia.Delphi.Units.System.String_Compare(Self.Font.Name, Forms.Screen.MenuFont.Name) != 0 || Self.Font.Style != Forms.Screen.MenuFont.Style ||
                 Self.Font.Color != Forms.Screen.MenuFont.Color || Self.Font.Pitch != Forms.Screen.MenuFont.Pitch ||
                 Self.Font.PixelsPerInch != Forms.Screen.MenuFont.PixelsPerInch || Self.Font.Height != Forms.Screen.MenuFont.Height ||
                 Self.Font.Size != Forms.Screen.MenuFont.Size);
@@ -208,10 +208,10 @@ namespace Elrevia.Vcl
                             TActionClientItem Item = Selected;
                             if ((Item.ChangesAllowed & TChangesAllowedSet.caDelete) == 0)
                             {
-                                throw new System.Exception(Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SDeleteNotAllowed"));
+                                throw new System.Exception(Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SDeleteNotAllowed"));
                             }
 
-                            if ((Item.HasItems) && (Dialogs.MessageDlg(SysUtils.Format(Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SDeleteItemWithSubItems"), new object[] { Item.Caption }), TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbOK | TMsgDlgButtons.mbCancel, 0) != mrOk))
+                            if ((Item.HasItems) && (Dialogs.MessageDlg(SysUtils.Format(Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SDeleteItemWithSubItems"), new object[] { Item.Caption }), TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbOK | TMsgDlgButtons.mbCancel, 0) != mrOk))
                             {
                                 break;
                             }

@@ -58,7 +58,7 @@ namespace Elrevia.Vcl
       Align = TAlign.alCustom;
       AutoScroll = true;
       ArrowSize = 2;
-      Hint = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), @"Elrevia.Vcl.Consts:SExpand");
+      Hint = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), @"Elrevia.Vcl.Consts:SExpand");
       ArrowType = TArrowType.atArrows;
       Direction = TScrollDirection.sdDown;
       // The button is hidden at design time and shows only at run time.

@@ -445,7 +445,7 @@ namespace Elrevia.Vcl {
             FExpandBtn.AutoScroll = true;
             FExpandBtn.Parent = this;
             FExpandBtn.ArrowSize = 2;
-            FExpandBtn.Hint = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SExpand");
+            FExpandBtn.Hint = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SExpand");
             FExpandBtn.ArrowType = TArrowType.atArrows;
             FExpandBtn.Direction = TScrollDirection.sdDown;
             // The expand button is transparent only when the background image does not fill the

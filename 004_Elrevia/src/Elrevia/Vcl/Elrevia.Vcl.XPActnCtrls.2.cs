@@ -203,7 +203,7 @@ namespace Elrevia.Vcl
 			// When hot keys are not persistent, the first ampersand is removed so no accelerator
 			// underline is drawn. Pos is 1-based and returns 0 when there is none.
 			if (Parent is TCustomActionBar && !((Parent as TCustomActionBar)).PersistentHotKeys && Elrevia.Delphi.Units.System.Pos("&", origText) > 0)
-				Elrevia.Delphi.Units.System.bsn( ref origText, Elrevia.Delphi.Units.System.Pos("&", origText), 1);
+				Elrevia.Delphi.Units.System.Delete( ref origText, Elrevia.Delphi.Units.System.Pos("&", origText), 1);
 			Text = origText;
 			// Text is moved 6 pixels right to clear the glyph column.
 			Elrevia.Vcl.Units.Types.OffsetRect(ref Rect, 6, 0);

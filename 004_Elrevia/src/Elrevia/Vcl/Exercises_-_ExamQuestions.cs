@@ -673,7 +673,7 @@ namespace Elrevia.Vcl {
     public virtual void Dispose() {
       if (!Disposed_) {
         if (FReference != null) {
-          (Elrevia.Delphi.Units.System.brl(FReference, typeof(TPersistentHelper)) as IPersistentObject).Assign(FStorage);
+          (Elrevia.Delphi.Units.System.HelperCast(FReference, typeof(TPersistentHelper)) as IPersistentObject).Assign(FStorage);
         }
         Forget();
         Disposed_ = true;
@@ -686,7 +686,7 @@ namespace Elrevia.Vcl {
     /// </summary>
     public void Store() {
       if (FReference != null) {
-        (Elrevia.Delphi.Units.System.brl(FStorage, typeof(TPersistentHelper)) as IPersistentObject).Assign(FReference);
+        (Elrevia.Delphi.Units.System.HelperCast(FStorage, typeof(TPersistentHelper)) as IPersistentObject).Assign(FReference);
       }
     }
 

@@ -50,7 +50,7 @@ namespace Elrevia.Vcl
                         if (LCollection.FParentItem != null)
                         {
                             if (LCollection.FParentItem.ActionBar != null)
-                                throw new Exception(Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), 
+                                throw new Exception(Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), 
                                     "Elrevia.Vcl.Consts:SAssignSubItemError"));
                             LCollection = LCollection.FParentItem.OwningCollection;
                         }

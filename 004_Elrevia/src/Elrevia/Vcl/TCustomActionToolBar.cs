@@ -575,7 +575,7 @@ namespace Elrevia.Vcl
       {
         this.FScrollBtn = this.GetScrollBtnClass().CreateInstance(this) as TCustomToolScrollBtn;
         ScrollBtn = this.FScrollBtn;
-        ScrollBtn.Hint = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SMoreButtons");
+        ScrollBtn.Hint = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SMoreButtons");
         ScrollBtn.Direction = Units.ActnCtrls.ArrowDirection[(int) (this.Orientation)];
         ScrollBtn.Align = Units.ActnCtrls.BtnAlignment[(int) (this.Orientation)];
         ScrollBtn.Parent = this;

@@ -688,7 +688,7 @@ namespace Elrevia.Vcl
 			{
 				Result = BufSize - 1;
 			}
-			Buffer = Elrevia.Delphi.Units.System.bsm(SelText, 1, Result);
+			Buffer = Elrevia.Delphi.Units.System.Copy(SelText, 1, Result);
 			return Result;
 		}
 

@@ -205,7 +205,7 @@ namespace Elrevia.Vcl
             AddDivider(Value.Items);
           }
           this.FAddlItem = Value.Items.Add();
-          this.FAddlItem.Caption = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAddRemoveButtons");
+          this.FAddlItem.Caption = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SAddRemoveButtons");
           // Offers every default-bar button, then the bar's own buttons except its last, skipping
           // actions already listed.
           AddIfNotPresent(this.FAddlItem.Items, DefaultBar.Items, DefaultBar.Items.Count - 1);
@@ -216,7 +216,7 @@ namespace Elrevia.Vcl
             this.FResetAction = new TCustomAction(this);
             {
               var ResetAction = this.FResetAction;
-              ResetAction.Caption = Elrevia.Delphi.Units.System.brd(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SResetActionToolBar");
+              ResetAction.Caption = Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Vcl.Units.Consts), "Elrevia.Vcl.Consts:SResetActionToolBar");
             }
             if (this.FAddlItem.Items.Count > 0)
             {

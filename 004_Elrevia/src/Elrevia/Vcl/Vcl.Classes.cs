@@ -222,7 +222,7 @@ namespace Elrevia.Vcl
 		protected internal void Add(IComponent Component, string Name)
 		{
 			Component tmpClass = Component as Component;
-			(Elrevia.Delphi.Units.System.brl(tmpClass, typeof(TComponentHelper)) as IComponentDesigner).set_Name(Name);
+			(Elrevia.Delphi.Units.System.HelperCast(tmpClass, typeof(TComponentHelper)) as IComponentDesigner).set_Name(Name);
 			Add(Component);
 		}
 		void IContainer.Add(IComponent Component, string Name)

@@ -156,7 +156,7 @@ namespace Elrevia.Vcl.Units
         public static void CheckCommonControl(int CC)
         {
             if (!(InitCommonControl(CC)))
-                throw new EComponentError(Elrevia.Delphi.Units.System.brd(typeof(ComStrs), "Elrevia.Vcl.ComStrs:sInvalidComCtl32"));
+                throw new EComponentError(Elrevia.Delphi.Units.System.LoadResString(typeof(ComStrs), "Elrevia.Vcl.ComStrs:sInvalidComCtl32"));
         }
         
         /// <summary>
@@ -311,9 +311,9 @@ namespace Elrevia.Vcl.Units
             catch (Exception e)
             {
                 object exception = e is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException)e).WrappedException : e;
-                Elrevia.Delphi.Units.System.brc = exception;
+                Elrevia.Delphi.Units.System.CurrentException = exception;
                 Result = 2;
-                Elrevia.Delphi.Units.System.brc = null;
+                Elrevia.Delphi.Units.System.CurrentException = null;
             }
 			return Result;
         }
@@ -391,9 +391,9 @@ namespace Elrevia.Vcl.Units
             catch (Exception e)
             {
                 object exception = e is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException)e).WrappedException : e;
-                Elrevia.Delphi.Units.System.brc = exception;
+                Elrevia.Delphi.Units.System.CurrentException = exception;
                 Result = 1;
-                Elrevia.Delphi.Units.System.brc = null;
+                Elrevia.Delphi.Units.System.CurrentException = null;
             }
             return Result;
         }
@@ -461,7 +461,7 @@ namespace Elrevia.Vcl.Units
         {
             TConversionFormat Format;
             string NewVar_0;
-            if (Elrevia.Delphi.Units.System.bsh(Ext, null) != 0)
+            if (Elrevia.Delphi.Units.System.String_Compare(Ext, null) != 0)
                 NewVar_0 = Ext.ToLower();
             else
                 NewVar_0 = "";

@@ -170,14 +170,14 @@ namespace Elrevia.Vcl.Units
 			{
 				object obj= exc;
 				// A non-CLS exception arrives wrapped, so the inner object is unwrapped before it
-				// is stored in brc.
+				// is stored in CurrentException.
 				if (exc is System.Runtime.CompilerServices.RuntimeWrappedException)
 					obj = ((System.Runtime.CompilerServices.RuntimeWrappedException)exc).WrappedException;
-				// brc holds the caught object only while the handler runs and is cleared before
+				// CurrentException holds the caught object only while the handler runs and is cleared before
 				// returning, so nothing after this point sees it.
-				Elrevia.Delphi.Units.System.brc = obj;
+				Elrevia.Delphi.Units.System.CurrentException = obj;
 				Result = (LongBool)0;
-				Elrevia.Delphi.Units.System.brc = null;
+				Elrevia.Delphi.Units.System.CurrentException = null;
 			}
 			return Result;
 		}

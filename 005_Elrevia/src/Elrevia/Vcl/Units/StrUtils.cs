@@ -50,7 +50,7 @@ namespace Elrevia.Vcl.Units {
 			/* IN    */  string AText)
 		{
 			bool Result;
-			if (Elrevia.Delphi.Units.System.bvd(AText, null) == 0 || (!(AText.StartsWith(ASubText)))) {
+			if (Elrevia.Delphi.Units.System.String_Compare(AText, null) == 0 || (!(AText.StartsWith(ASubText)))) {
 				Result = false;
 			} else {
 				Result = true;
@@ -67,7 +67,7 @@ namespace Elrevia.Vcl.Units {
 		{
 			bool Result;
 			// Ordinal or culture rules come from string.EndsWith, not from this class.
-			if (Elrevia.Delphi.Units.System.bvd(AText, null) == 0 || (!(AText.EndsWith(ASubText)))) {
+			if (Elrevia.Delphi.Units.System.String_Compare(AText, null) == 0 || (!(AText.EndsWith(ASubText)))) {
 				Result = false;
 			} else {
 				Result = true;
@@ -107,7 +107,7 @@ namespace Elrevia.Vcl.Units {
 		{
 			int Result;
 			// An offset of zero or less, or one past the end of S, returns 0 without searching.
-			if (Offset <= 0 || Elrevia.Delphi.Units.System.bvd(S, null) == 0 || Offset > ((S != null) ? S.Length : 0)) {
+			if (Offset <= 0 || Elrevia.Delphi.Units.System.String_Compare(S, null) == 0 || Offset > ((S != null) ? S.Length : 0)) {
 				Result = 0;
 			} else {
 				// Offset and the result are both 1-based, and 0 means not found, because IndexOf's
@@ -143,10 +143,10 @@ namespace Elrevia.Vcl.Units {
 			string Result;
 			int LoopControl, LoopCount, CurVal, LastVal;
 			Result = "";
-			if (Elrevia.Delphi.Units.System.bvd(AText, "") != 0) {
+			if (Elrevia.Delphi.Units.System.String_Compare(AText, "") != 0) {
 				// The first character is kept upper-cased as a letter. Its own table value only
 				// seeds LastVal, so a repeat of its code right after it is not written again.
-				Result = Elrevia.Delphi.Units.System.bvq(Elrevia.Delphi.Units.System.UpCase(AText[0]));
+				Result = Elrevia.Delphi.Units.System.CharToString(Elrevia.Delphi.Units.System.UpCase(AText[0]));
 				LastVal = SoundexCharVal((int) AText[0]);
 				LoopControl = ((AText != null) ? AText.Length : 0);
 				// LoopCount is 1-based, so the loop starts at the second character.
@@ -169,7 +169,7 @@ namespace Elrevia.Vcl.Units {
 				if (((Result != null) ? Result.Length : 0) < (int) ALength) {
 					// A short code is followed by ALength zeros, so enough padding is always there
 					// before the result is cut back to ALength.
-					Result = Elrevia.Delphi.Units.System.bvi(Result + DupeString("0", (int) ALength), 1, (int) ALength);
+					Result = Elrevia.Delphi.Units.System.Copy(Result + DupeString("0", (int) ALength), 1, (int) ALength);
 				}
 			}
 			return Result;
@@ -185,7 +185,7 @@ namespace Elrevia.Vcl.Units {
 		{
 			bool Result;
 			// An empty text gives an empty code, so two empty texts count as similar.
-			Result = Elrevia.Delphi.Units.System.bvd(Soundex(AText, ALength), Soundex(AOther, ALength)) == 0;
+			Result = Elrevia.Delphi.Units.System.String_Compare(Soundex(AText, ALength), Soundex(AOther, ALength)) == 0;
 			return Result;
 		}
 		
@@ -208,7 +208,7 @@ namespace Elrevia.Vcl.Units {
 			/* IN    */  string AText)
 		{
 			char[] Result;
-			if (Elrevia.Delphi.Units.System.bvd(AText, null) != 0) {
+			if (Elrevia.Delphi.Units.System.String_Compare(AText, null) != 0) {
 				Result = AText.ToCharArray();
 			} else {
 				Result = new char[0];
