@@ -1,24 +1,24 @@
 // Stand-in for the set-element enums of the missing framework that the first-commit type files
-// (005 Elrevia.Vcl.Types.cs, 004 Vcl.Classes.cs) name only in their TSetElementType attributes;
-// the 005 file spells them by their compiled names. Nothing else uses them, so they are empty.
+// (005 Elrevia.Vcl.Types.cs, 004 Vcl.Classes.cs) name only in their TSetElementType attributes.
+// Nothing else uses them, so they are empty.
 namespace Elrevia.Vcl
 {
     /// <summary>Element of TGridDrawState.</summary>
-    public enum aes : byte { }
+    public enum GridDrawState : byte { }
     /// <summary>Element of TGridScrollDirection.</summary>
-    public enum aer : byte { }
+    public enum GridScrollDirection : byte { }
     /// <summary>Element of TMaskDirectives.</summary>
-    public enum aeq : byte { }
+    public enum MaskDirective : byte { }
     /// <summary>Element of TMaskedState.</summary>
-    public enum aep : byte { }
+    public enum MaskedState : byte { }
     /// <summary>Element of TOwnerDrawState.</summary>
-    public enum aea : byte { }
+    public enum OwnerDrawState : byte { }
     /// <summary>Element of TReplaceFlags.</summary>
-    public enum aej : byte { }
+    public enum ReplaceFlag : byte { }
     /// <summary>Element of TScalingFlags.</summary>
-    public enum adu : byte { }
+    public enum ScalingFlag : byte { }
     /// <summary>Element of TShiftState.</summary>
-    public enum aeb : byte { }
+    public enum ShiftState : byte { }
     /// <summary>Element of TTimeBtnState.</summary>
     public enum ToolbarOption : byte { }
 }

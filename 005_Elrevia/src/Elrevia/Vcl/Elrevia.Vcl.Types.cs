@@ -9,7 +9,7 @@ namespace Elrevia.Vcl {
 	public delegate void TGetPickListEvent(object Sender, string KeyName, TStrings Values);
 	[Serializable]
 	[Flags]
-	[TSetElementType(typeof(aes))]
+	[TSetElementType(typeof(GridDrawState))]
 	public enum TGridDrawState : byte {
 		gdSelected = 1,
 		gdFocused = 2,
@@ -56,7 +56,7 @@ namespace Elrevia.Vcl {
 
 	[Serializable]
 	[Flags]
-	[TSetElementType(typeof(aer))]
+	[TSetElementType(typeof(GridScrollDirection))]
 	public enum TGridScrollDirection : byte {
 		sdLeft = 1,
 		sdRight = 2,
@@ -113,7 +113,7 @@ namespace Elrevia.Vcl {
 
 	[Serializable]
 	[Flags]
-	[TSetElementType(typeof(aeq))]
+	[TSetElementType(typeof(MaskDirective))]
 	public enum TMaskDirectives : byte {
 		mdReverseDir = 1,
 		mdUpperCase = 2,
@@ -122,7 +122,7 @@ namespace Elrevia.Vcl {
 	}
 
 	[Serializable]
-	[TSetElementType(typeof(aep))]
+	[TSetElementType(typeof(MaskedState))]
 	[Flags]
 	public enum TMaskedState : byte {
 		msMasked = 1,
@@ -264,7 +264,7 @@ namespace Elrevia.Vcl {
 	}
 
 	[Serializable]
-	[TSetElementType(typeof(aea))]
+	[TSetElementType(typeof(OwnerDrawState))]
 	[Flags]
 	public enum TOwnerDrawState : ushort {
 		odSelected = 1,
@@ -431,7 +431,7 @@ namespace Elrevia.Vcl {
 
 	[Serializable]
 	[Flags]
-	[TSetElementType(typeof(aej))]
+	[TSetElementType(typeof(ReplaceFlag))]
 	public enum TReplaceFlags : byte {
 		rfReplaceAll = 1,
 		rfIgnoreCase = 2,
@@ -459,10 +459,10 @@ namespace Elrevia.Vcl {
 
 	public delegate void TRichEditSaveClipboard(object Sender, int NumObjects, int NumChars, ref bool SaveClipboard);
 
-	public delegate void TSBCreatePanelClassEvent(TCustomStatusBar Sender, [TAliasType(typeof(TStatusPanel.aaa))] ref TStatusPanel.aaa PanelClass);
+	public delegate void TSBCreatePanelClassEvent(TCustomStatusBar Sender, [TAliasType(typeof(TStatusPanel.StatusPanelClass))] ref TStatusPanel.StatusPanelClass PanelClass);
 
 	[Serializable]
-	[TSetElementType(typeof(adu))]
+	[TSetElementType(typeof(ScalingFlag))]
 	[Flags]
 	public enum TScalingFlags : byte {
 		sfLeft = 1,
@@ -543,7 +543,7 @@ namespace Elrevia.Vcl {
 	public delegate void TSettingChangeEvent(object Sender, int Flag, string Section, ref int Result);
 
 	[Serializable]
-	[TSetElementType(typeof(aeb))]
+	[TSetElementType(typeof(ShiftState))]
 	[Flags]
 	public enum TShiftState : byte {
 		ssShift = 1,
