@@ -11,7 +11,6 @@ namespace CAD
 		protected internal override void MouseDown(TMouseButton Button, TShiftState Shift, int X, int Y)
 		{
 			TMyShape[] Selecteds = default;
-			bool bze = true;
 			base.MouseDown(Button,Shift,X,Y);
 			if ((FActionTool!=TActionTools.dtClose)&& (Button==TMouseButton.mbLeft)){
 				msOrgPt = Types.Point(X,Y);
@@ -122,12 +121,12 @@ namespace CAD
 							// With all layers enabled, any visible layer counts; otherwise only
 							// the current layer counts, and only when it is visible. Already
 							// selected shapes are skipped.
-							if (IsInWorkingShape( MyShapes[i]) == -1 && IsClickedMeforShape(Canvas, MyShapes[i], msOrgPt) && MyLayers[MyShapes[i].LayerID].Visible == bze) {
+							if (IsInWorkingShape( MyShapes[i]) == -1 && IsClickedMeforShape(Canvas, MyShapes[i], msOrgPt) && MyLayers[MyShapes[i].LayerID].Visible) {
 								Array.Resize(ref Selecteds, Selecteds.Length + 1);
 								Selecteds[Selecteds.Length - 1] = MyShapes[i];
 							}
 						}
-						else if (MyShapes[i].LayerID == CurrentLayerId && MyLayers[CurrentLayerId].Visible == bze && IsInWorkingShape(MyShapes[i]) == -1 && IsClickedMeforShape(Canvas, MyShapes[i], msOrgPt)) {
+						else if (MyShapes[i].LayerID == CurrentLayerId && MyLayers[CurrentLayerId].Visible && IsInWorkingShape(MyShapes[i]) == -1 && IsClickedMeforShape(Canvas, MyShapes[i], msOrgPt)) {
 							Array.Resize(ref Selecteds, Selecteds.Length + 1);
 							Selecteds[Selecteds.Length - 1] = MyShapes[i];
 						}
