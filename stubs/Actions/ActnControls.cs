@@ -80,7 +80,7 @@ namespace Elrevia.Vcl
         [ComVisible(false), CLSCompliant(false)]
         public class ColorMapFactoryBase : ClassReference
         {
-            public static ColorMapFactoryBase bjw = new ColorMapFactoryBase();
+            public static ColorMapFactoryBase Instance = new ColorMapFactoryBase();
             public ColorMapFactoryBase() { FInstanceTypeHandle = typeof(TCustomActionBarColorMap).TypeHandle; }
             public virtual object CreateInstance(Component AOwner) { return new TCustomActionBarColorMap(AOwner); }
         }
@@ -123,10 +123,10 @@ namespace Elrevia.Vcl
         protected internal override void Click() { }
 
         [ComVisible(false), CLSCompliant(false)]
-        public class wk : TCustomButtonControl.CustomButtonControlFactory
+        public class CustomMenuButtonFactory : TCustomButtonControl.CustomButtonControlFactory
         {
-            public static wk bke = new wk();
-            public wk()
+            public static CustomMenuButtonFactory Instance = new CustomMenuButtonFactory();
+            public CustomMenuButtonFactory()
             {
                 FInstanceTypeHandle = typeof(TCustomMenuButton).TypeHandle;
                 FClassParent = TCustomButtonControl.CustomButtonControlFactory.Instance11;
@@ -144,7 +144,7 @@ namespace Elrevia.Vcl
         [ComVisible(false), CLSCompliant(false)]
         public class AddRemoveItemFactoryBase : TCustomMenuItem.TCustomMenuItemClass
         {
-            public static AddRemoveItemFactoryBase bkn = new AddRemoveItemFactoryBase();
+            public static AddRemoveItemFactoryBase Instance = new AddRemoveItemFactoryBase();
             public AddRemoveItemFactoryBase()
             {
                 FInstanceTypeHandle = typeof(TCustomAddRemoveItem).TypeHandle;
@@ -163,7 +163,7 @@ namespace Elrevia.Vcl
         [ComVisible(false), CLSCompliant(false)]
         public class ToolScrollBtnFactoryBase : TCustomUtilityButton.CustomUtilityButtonFactory
         {
-            public static ToolScrollBtnFactoryBase bko = new ToolScrollBtnFactoryBase();
+            public static ToolScrollBtnFactoryBase Instance = new ToolScrollBtnFactoryBase();
             public ToolScrollBtnFactoryBase()
             {
                 FInstanceTypeHandle = typeof(TCustomToolScrollBtn).TypeHandle;

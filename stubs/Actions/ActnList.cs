@@ -401,7 +401,7 @@ namespace Elrevia.Vcl
         [ComVisible(false), CLSCompliant(false)]
         public class ActionLinkClass : ClassReference
         {
-            public static ActionLinkClass bhi = new ActionLinkClass();
+            public static ActionLinkClass Instance = new ActionLinkClass();
             public ActionLinkClass() { FInstanceTypeHandle = typeof(TActionLink).TypeHandle; }
             public virtual object CreateInstance(object AClient) { return new TActionLink(AClient); }
         }

@@ -1,8 +1,7 @@
 // Stand-in for the missing Delphi-for-.NET metaclass root as the 005 framework files spell it.
 // `TClass` is Delphi's "class of TObject": a value that holds a metaclass and converts to and from
 // the root Elrevia.Delphi.ClassReference, so that ClassType()/ClassParent() results and
-// InheritsFrom arguments typed TClass pass straight through. `j` is the root under the name the
-// 005 exception metaclasses (EAssertionFailed, EConvertError) derive from.
+// InheritsFrom arguments typed TClass pass straight through.
 namespace Elrevia.Delphi
 {
     public partial struct TClass
@@ -12,6 +11,4 @@ namespace Elrevia.Delphi
         public static implicit operator ClassReference(TClass c) { return c.Reference; }
         public static implicit operator TClass(ClassReference c) { return new TClass(c); }
     }
-
-    public partial class j : ClassReference { }
 }

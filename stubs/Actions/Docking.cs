@@ -38,10 +38,10 @@ namespace Elrevia.Vcl
         protected internal virtual void EraseDragDockImage() { }
 
         [ComVisible(false), System.CLSCompliant(false)]
-        public class sl : ClassReference
+        public class DragDockObjectClass : ClassReference
         {
-            public static sl bin = new sl();
-            public sl() { FInstanceTypeHandle = typeof(TDragDockObject).TypeHandle; }
+            public static DragDockObjectClass Instance = new DragDockObjectClass();
+            public DragDockObjectClass() { FInstanceTypeHandle = typeof(TDragDockObject).TypeHandle; }
             public virtual object CreateInstance(TControl AControl) { return new TDragDockObject(AControl); }
         }
     }
@@ -82,10 +82,10 @@ namespace Elrevia.Vcl
         }
 
         [ComVisible(false), System.CLSCompliant(false)]
-        public class ToolWindowClass : TWinControl.nn
+        public class ToolWindowClass : TWinControl.WinControlClass
         {
             public static ToolWindowClass Instance = new ToolWindowClass();
-            public ToolWindowClass() { FInstanceTypeHandle = typeof(TToolWindow).TypeHandle; FClassParent = TWinControl.nn.Instance; }
+            public ToolWindowClass() { FInstanceTypeHandle = typeof(TToolWindow).TypeHandle; FClassParent = TWinControl.WinControlClass.Instance; }
             public override object CreateInstance(Component AOwner) { return new TToolWindow(AOwner); }
         }
     }
@@ -100,7 +100,7 @@ namespace Elrevia.Vcl
         [ComVisible(false), System.CLSCompliant(false)]
         public class ToolDockFormFactoryBase : TForm.FormClassFactory
         {
-            public static ToolDockFormFactoryBase bil = new ToolDockFormFactoryBase();
+            public static new ToolDockFormFactoryBase Instance = new ToolDockFormFactoryBase();
             public ToolDockFormFactoryBase() { FInstanceTypeHandle = typeof(TToolDockForm).TypeHandle; FClassParent = TForm.FormClassFactory.Instance; }
             public override object CreateInstance(Component AOwner) { return new TToolDockForm(AOwner); }
             public override object CreateInstance(Component AOwner, int Dummy, WriterFlags flags) { return new TToolDockForm(AOwner, Dummy, flags); }

@@ -621,7 +621,7 @@ namespace Elrevia.Vcl
         public class TCustomDrawGridMeta : TCustomControl.CustomControlFactoryBase
         {
             public static TCustomDrawGridMeta Instance = new TCustomDrawGridMeta();
-            public TCustomDrawGridMeta() { FInstanceTypeHandle = typeof(TCustomDrawGrid).TypeHandle; FClassParent = TCustomControl.CustomControlFactoryBase.bdg; }
+            public TCustomDrawGridMeta() { FInstanceTypeHandle = typeof(TCustomDrawGrid).TypeHandle; FClassParent = TCustomControl.CustomControlFactoryBase.Instance; }
             public override object CreateInstance(Component AOwner) { return new TCustomDrawGrid(AOwner); }
         }
     }

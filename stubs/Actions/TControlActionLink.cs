@@ -40,7 +40,7 @@ namespace Elrevia.Vcl
             public ActionLinkClassRef()
             {
                 FInstanceTypeHandle = typeof(TControlActionLink).TypeHandle;
-                FClassParent = TActionLink.ActionLinkClass.bhi;
+                FClassParent = TActionLink.ActionLinkClass.Instance;
             }
             public override object CreateInstance(object AClient) { return new TControlActionLink(AClient); }
         }

@@ -60,17 +60,17 @@ namespace Elrevia.Vcl
         public ETreeViewError(string Msg) : base(Msg) { }
 
         /// <summary>An error of the metaclass's class, its message formatted from Msg and Args.</summary>
-        public static ETreeViewError CreateFmt(abu Meta, string Msg, object[] Args)
+        public static ETreeViewError CreateFmt(TreeViewErrorClass Meta, string Msg, object[] Args)
         {
             return (ETreeViewError)Meta.CreateInstance(Elrevia.Vcl.Units.SysUtils.Format(Msg, Args));
         }
 
         /// <summary>Metaclass of the tree view errors.</summary>
         [ComVisible(false), CLSCompliant(false)]
-        public class abu : ClassReference
+        public class TreeViewErrorClass : ClassReference
         {
-            public static abu bpo = new abu();
-            public abu() { FInstanceTypeHandle = typeof(ETreeViewError).TypeHandle; }
+            public static TreeViewErrorClass Instance = new TreeViewErrorClass();
+            public TreeViewErrorClass() { FInstanceTypeHandle = typeof(ETreeViewError).TypeHandle; }
             public virtual object CreateInstance(string Msg) { return new ETreeViewError(Msg); }
         }
     }

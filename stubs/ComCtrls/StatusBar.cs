@@ -24,10 +24,10 @@ namespace Elrevia.Vcl
 
         /// <summary>Metaclass of the status panels.</summary>
         [ComVisible(false), CLSCompliant(false)]
-        public class aaa : TCollectionItem.CollectionItemClass
+        public class StatusPanelClass : TCollectionItem.CollectionItemClass
         {
-            public static new aaa Instance = new aaa();
-            public aaa() { FInstanceTypeHandle = typeof(TStatusPanel).TypeHandle; FClassParent = TCollectionItem.CollectionItemClass.Instance; }
+            public static new StatusPanelClass Instance = new StatusPanelClass();
+            public StatusPanelClass() { FInstanceTypeHandle = typeof(TStatusPanel).TypeHandle; FClassParent = TCollectionItem.CollectionItemClass.Instance; }
             public override object CreateItem(TCollection Collection) { return new TStatusPanel(Collection); }
         }
     }
@@ -38,7 +38,7 @@ namespace Elrevia.Vcl
     {
         internal readonly TCustomStatusBar FStatusBar;
 
-        public TStatusPanels(TCustomStatusBar StatusBar) : base(TStatusPanel.aaa.Instance) { FStatusBar = StatusBar; }
+        public TStatusPanels(TCustomStatusBar StatusBar) : base(TStatusPanel.StatusPanelClass.Instance) { FStatusBar = StatusBar; }
 
         public new TStatusPanel this[int Index] { get { return (TStatusPanel)GetItem(Index); } }
         public new TStatusPanel Add() { return (TStatusPanel)base.Add(); }

@@ -76,11 +76,11 @@ namespace Elrevia.Vcl
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class no : ClassReference
+        public class ControlClass : ClassReference
         {
-            public static TControl.no bbo;
-            static no() { bbo = new TControl.no(); }
-            public no() { FInstanceTypeHandle = typeof(TControl).TypeHandle; }
+            public static TControl.ControlClass Instance;
+            static ControlClass() { Instance = new TControl.ControlClass(); }
+            public ControlClass() { FInstanceTypeHandle = typeof(TControl).TypeHandle; }
             public virtual object CreateInstance(Component AOwner) { return new TControl(AOwner); }
         }
 
@@ -773,7 +773,7 @@ namespace Elrevia.Vcl
             get { return FHostDockSite != null && GetFloatingDockSiteClass().InstanceType.IsInstanceOfType(FHostDockSite); }
         }
 
-        protected internal virtual TWinControl.nn GetFloatingDockSiteClass() { return TForm.FormClassFactory.Instance; }
+        protected internal virtual TWinControl.WinControlClass GetFloatingDockSiteClass() { return TForm.FormClassFactory.Instance; }
 
         /// <summary>Moves the control into NewDockSite at ARect (in the site's client coordinates).</summary>
         public virtual void Dock(TWinControl NewDockSite, TRect ARect)

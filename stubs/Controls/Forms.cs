@@ -406,7 +406,7 @@ namespace Elrevia.Vcl
         {
             public static TForm.FormClassFactory Instance;
             static FormClassFactory() { Instance = new TForm.FormClassFactory(); }
-            public FormClassFactory() { FInstanceTypeHandle = typeof(TForm).TypeHandle; FClassParent = TCustomControl.CustomControlFactoryBase.bdg; }
+            public FormClassFactory() { FInstanceTypeHandle = typeof(TForm).TypeHandle; FClassParent = TCustomControl.CustomControlFactoryBase.Instance; }
             public override object CreateInstance(Component AOwner) { return new TForm(AOwner); }
             public virtual object CreateInstance(Component AOwner, int Dummy = 0, WriterFlags flags = WriterFlags.cmNormal) { return new TForm(AOwner, Dummy, flags); }
         }
@@ -580,7 +580,7 @@ namespace Elrevia.Vcl
         /// the first form created becomes the main form.</summary>
         public void CreateForm(ClassReference InstanceClass, ref object Reference)
         {
-            TControl.no meta = InstanceClass as TControl.no;
+            TControl.ControlClass meta = InstanceClass as TControl.ControlClass;
             object instance = meta != null ? meta.CreateInstance(this)
                 : Activator.CreateInstance(InstanceClass.InstanceType, new object[] { this });
             Reference = instance;

@@ -84,7 +84,7 @@ namespace Elrevia.Vcl
         [CLSCompliant(false)]
         public class ConversionKind : ClassReference
         {
-            public static ConversionKind bie = new ConversionKind();
+            public static ConversionKind Instance = new ConversionKind();
             public ConversionKind() { FInstanceTypeHandle = typeof(TConversion).TypeHandle; }
             public virtual object CreateInstance() { return new TConversion(); }
         }

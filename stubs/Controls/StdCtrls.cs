@@ -149,11 +149,11 @@ namespace Elrevia.Vcl
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class ButtonClassFactory : TWinControl.nn
+        public class ButtonClassFactory : TWinControl.WinControlClass
         {
-            public static TButton.ButtonClassFactory bjh;
-            static ButtonClassFactory() { bjh = new TButton.ButtonClassFactory(); }
-            public ButtonClassFactory() { FInstanceTypeHandle = typeof(TButton).TypeHandle; FClassParent = TWinControl.nn.Instance; }
+            public static new TButton.ButtonClassFactory Instance;
+            static ButtonClassFactory() { Instance = new TButton.ButtonClassFactory(); }
+            public ButtonClassFactory() { FInstanceTypeHandle = typeof(TButton).TypeHandle; FClassParent = TWinControl.WinControlClass.Instance; }
             public override object CreateInstance(Component AOwner) { return new TButton(AOwner); }
         }
 
@@ -326,11 +326,11 @@ namespace Elrevia.Vcl
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class EditFactory : TWinControl.nn
+        public class EditFactory : TWinControl.WinControlClass
         {
-            public static TCustomEdit.EditFactory bow;
-            static EditFactory() { bow = new TCustomEdit.EditFactory(); }
-            public EditFactory() { FInstanceTypeHandle = typeof(TCustomEdit).TypeHandle; FClassParent = TWinControl.nn.Instance; }
+            public static new TCustomEdit.EditFactory Instance;
+            static EditFactory() { Instance = new TCustomEdit.EditFactory(); }
+            public EditFactory() { FInstanceTypeHandle = typeof(TCustomEdit).TypeHandle; FClassParent = TWinControl.WinControlClass.Instance; }
             public override object CreateInstance(Component AOwner) { return new TCustomEdit(AOwner); }
         }
 
@@ -639,11 +639,11 @@ namespace Elrevia.Vcl
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class ComboClassInfo : TWinControl.nn
+        public class ComboClassInfo : TWinControl.WinControlClass
         {
             public static TCustomCombo.ComboClassInfo SharedInstance;
             static ComboClassInfo() { SharedInstance = new TCustomCombo.ComboClassInfo(); }
-            public ComboClassInfo() { FInstanceTypeHandle = typeof(TCustomCombo).TypeHandle; FClassParent = TWinControl.nn.Instance; }
+            public ComboClassInfo() { FInstanceTypeHandle = typeof(TCustomCombo).TypeHandle; FClassParent = TWinControl.WinControlClass.Instance; }
             public override object CreateInstance(Component AOwner) { return new TCustomCombo(AOwner); }
         }
 

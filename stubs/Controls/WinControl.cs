@@ -61,11 +61,11 @@ namespace Elrevia.Vcl
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class nn : TControl.no
+        public class WinControlClass : TControl.ControlClass
         {
-            public static TWinControl.nn Instance;
-            static nn() { Instance = new TWinControl.nn(); }
-            public nn() { FInstanceTypeHandle = typeof(TWinControl).TypeHandle; FClassParent = TControl.no.bbo; }
+            public static TWinControl.WinControlClass Instance;
+            static WinControlClass() { Instance = new TWinControl.WinControlClass(); }
+            public WinControlClass() { FInstanceTypeHandle = typeof(TWinControl).TypeHandle; FClassParent = TControl.ControlClass.Instance; }
             public override object CreateInstance(Component AOwner) { return new TWinControl(AOwner); }
         }
 
@@ -1056,11 +1056,11 @@ namespace Elrevia.Vcl
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class CustomControlFactoryBase : TWinControl.nn
+        public class CustomControlFactoryBase : TWinControl.WinControlClass
         {
-            public static TCustomControl.CustomControlFactoryBase bdg;
-            static CustomControlFactoryBase() { bdg = new TCustomControl.CustomControlFactoryBase(); }
-            public CustomControlFactoryBase() { FInstanceTypeHandle = typeof(TCustomControl).TypeHandle; FClassParent = TWinControl.nn.Instance; }
+            public static new TCustomControl.CustomControlFactoryBase Instance;
+            static CustomControlFactoryBase() { Instance = new TCustomControl.CustomControlFactoryBase(); }
+            public CustomControlFactoryBase() { FInstanceTypeHandle = typeof(TCustomControl).TypeHandle; FClassParent = TWinControl.WinControlClass.Instance; }
             public override object CreateInstance(Component AOwner) { return new TCustomControl(AOwner); }
         }
 

@@ -18,7 +18,7 @@ namespace Tests.Cad
 
             // Dropping it on a form: the designer makes it through its metaclass.
             var form = new TForm(null, 0);
-            var control = (TControl)((TControl.no)component).CreateInstance(form);
+            var control = (TControl)((TControl.ControlClass)component).CreateInstance(form);
             control.Parent = form;
             Assert.IsType<DrawingCanvas>(control);
             Assert.Same(form, control.Parent);

@@ -16,7 +16,7 @@ namespace Tests.LibManagerTests
 
         LibApp() : base("libmanager")
         {
-            Create(TMainForm.zs.bpt, f => LibManager::MainFrm.Units.MainFrm.MainForm = (TMainForm)f);
+            Create(TMainForm.MainFormFactory.Instance, f => LibManager::MainFrm.Units.MainFrm.MainForm = (TMainForm)f);
             Create(AboutFrm.TAboutForm.AboutFormFactory.Instance, f => AboutFrm.Units.AboutFrm.AboutForm = (AboutFrm.TAboutForm)f);
             Create(LibManager::TurboOptionFrm.TTurboOptionForm.TurboOptionFormFactory.Instance,
                 f => LibManager::TurboOptionFrm.Units.TurboOptionFrm.TurboOptionForm = (LibManager::TurboOptionFrm.TTurboOptionForm)f);

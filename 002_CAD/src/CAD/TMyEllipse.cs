@@ -27,7 +27,7 @@ namespace CAD
         [ComVisible(false), CLSCompliant(false)]
         public partial class EllipseFactory : TMyRectangle.RectangleFactory
         {
-            public static TMyEllipse.EllipseFactory de;
+            public static TMyEllipse.EllipseFactory Instance;
 
             public EllipseFactory()
             {
@@ -37,7 +37,7 @@ namespace CAD
 
             static EllipseFactory()
             {
-                de = new EllipseFactory();
+                Instance = new EllipseFactory();
                 RuntimeHelpers.RunClassConstructor(typeof(TMyEllipse).TypeHandle);
             }
 

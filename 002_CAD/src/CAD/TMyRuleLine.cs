@@ -41,7 +41,7 @@ namespace CAD
         [ComVisible(false), CLSCompliant(false)]
         public partial class RuleLineFactory : TMyLine.LineClassInfo
         {
-            public static TMyRuleLine.RuleLineFactory df;
+            public static TMyRuleLine.RuleLineFactory Instance;
 
             public RuleLineFactory()
             {
@@ -52,7 +52,7 @@ namespace CAD
 
             static RuleLineFactory()
             {
-                df = new RuleLineFactory();
+                Instance = new RuleLineFactory();
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMyRuleLine).TypeHandle);
             }
 

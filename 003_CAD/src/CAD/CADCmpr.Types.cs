@@ -15,7 +15,7 @@ namespace CAD
         [CLSCompliant(false), ComVisible(false)]
         public partial class UserDataClassReference : ClassReference
         {
-            public static CAD.TUserData.UserDataClassReference cv;
+            public static CAD.TUserData.UserDataClassReference Instance;
             
             /// <summary>
             /// TUserData has no parent metaclass here, so only the instance type handle is set.
@@ -27,7 +27,7 @@ namespace CAD
             
             static UserDataClassReference()
             {
-                CAD.TUserData.UserDataClassReference.cv = new CAD.TUserData.UserDataClassReference();
+                CAD.TUserData.UserDataClassReference.Instance = new CAD.TUserData.UserDataClassReference();
                 RuntimeHelpers.RunClassConstructor(typeof(CAD.TUserData).TypeHandle);
             }
             
@@ -60,7 +60,7 @@ namespace CAD
         [ComVisible(false), CLSCompliant(false)]
         public partial class TMyCombineClass : TMyGroup.TMyGroupClass
         {
-            public static CAD.TMyCombine.TMyCombineClass dl;
+            public static CAD.TMyCombine.TMyCombineClass Instance;
             
             /// <summary>
             /// The parent is the TMyGroup metaclass in dn, so TMyGroupClass's static constructor
@@ -69,12 +69,12 @@ namespace CAD
             public TMyCombineClass()
             {
                 FInstanceTypeHandle = typeof(CAD.TMyCombine).TypeHandle;
-                FClassParent = TMyGroup.TMyGroupClass.dn;
+                FClassParent = TMyGroup.TMyGroupClass.Instance;
             }
             
             static TMyCombineClass()
             {
-                CAD.TMyCombine.TMyCombineClass.dl = new CAD.TMyCombine.TMyCombineClass();
+                CAD.TMyCombine.TMyCombineClass.Instance = new CAD.TMyCombine.TMyCombineClass();
                 RuntimeHelpers.RunClassConstructor(typeof(CAD.TMyCombine).TypeHandle);
             }
             
@@ -114,7 +114,7 @@ namespace CAD
         [CLSCompliant(false), ComVisible(false)]
         public partial class TMyGroupClass : TMyRectangle.RectangleFactory
         {
-            public static CAD.TMyGroup.TMyGroupClass dn;
+            public static CAD.TMyGroup.TMyGroupClass Instance;
             
             public TMyGroupClass()
             {
@@ -128,7 +128,7 @@ namespace CAD
             /// </summary>
             static TMyGroupClass()
             {
-                CAD.TMyGroup.TMyGroupClass.dn = new CAD.TMyGroup.TMyGroupClass();
+                CAD.TMyGroup.TMyGroupClass.Instance = new CAD.TMyGroup.TMyGroupClass();
                 RuntimeHelpers.RunClassConstructor(typeof(CAD.TMyGroup).TypeHandle);
             }
             
@@ -147,7 +147,7 @@ namespace CAD
         [CLSCompliant(false), ComVisible(false)]
         public partial class TLibManagerClass : ClassReference
         {
-            public static CAD.TLibManager.TLibManagerClass dp;
+            public static CAD.TLibManager.TLibManagerClass Instance;
             
             public TLibManagerClass()
             {
@@ -156,7 +156,7 @@ namespace CAD
             
             static TLibManagerClass()
             {
-                CAD.TLibManager.TLibManagerClass.dp = new CAD.TLibManager.TLibManagerClass();
+                CAD.TLibManager.TLibManagerClass.Instance = new CAD.TLibManager.TLibManagerClass();
                 RuntimeHelpers.RunClassConstructor(typeof(CAD.TLibManager).TypeHandle);
             }
             
@@ -188,7 +188,7 @@ namespace StrsEdit
         [CLSCompliant(false), ComVisible(false)]
         public partial class TStringsFormClass : TForm.FormClassFactory
         {
-            public static StrsEdit.TStringsForm.TStringsFormClass ct;
+            public static StrsEdit.TStringsForm.TStringsFormClass Instance;
             
             public TStringsFormClass()
             {
@@ -202,7 +202,7 @@ namespace StrsEdit
             /// </summary>
             static TStringsFormClass()
             {
-                StrsEdit.TStringsForm.TStringsFormClass.ct = new StrsEdit.TStringsForm.TStringsFormClass();
+                StrsEdit.TStringsForm.TStringsFormClass.Instance = new StrsEdit.TStringsForm.TStringsFormClass();
                 RuntimeHelpers.RunClassConstructor(typeof(StrsEdit.TStringsForm).TypeHandle);
             }
             

@@ -39,7 +39,7 @@ namespace CAD
             /// Creating through the class reference always yields a new TMyCAD owned by AOwner,
             /// typed as object so callers holding only the metaclass can construct it.
             /// </summary>
-            public override object __n44d8890f883820620ec58307(Component AOwner)
+            public override object CreateInstance(Component AOwner)
             {
                 object Result = new CAD.TMyCAD(AOwner);
                 return Result;

@@ -268,13 +268,13 @@ namespace CAD
         [CLSCompliant(false)]
         public partial class MetaTGridObject : Elrevia.Delphi.ClassReference
         {
-            public static MetaTGridObject cx;
+            public static MetaTGridObject Instance;
 
             static MetaTGridObject()
             {
                 // The metaclass singleton is created before the instance class constructor is
                 // forced to run, so cx is already set when that constructor runs.
-                cx = new MetaTGridObject();
+                Instance = new MetaTGridObject();
                 RuntimeHelpers.RunClassConstructor(typeof(CAD.TGridObject).TypeHandle);
                 return;
             }

@@ -29,12 +29,12 @@ namespace CAD
 
         public void __Initialize__()
         {
-            // Every value must call this before use. A default struct has no buffer, so co would
+            // Every value must call this before use. A default struct has no buffer, so CopyNameBuffer would
             // fail on it. The buffer is 256 bytes.
             SavedShapeName.Data = new byte[256];
         }
 
-        public void co()
+        public void CopyNameBuffer()
         {
             // Gives this copy its own name buffer. Without it, copies of the struct would share
             // and modify the same array.

@@ -907,7 +907,7 @@ namespace Elrevia.Vcl {
             
             public BitBtnFactory() {
                 base.FInstanceTypeHandle = typeof(Elrevia.Vcl.TBitBtn).TypeHandle;
-                base.FClassParent = TButton.ButtonClassFactory.bjh;
+                base.FClassParent = TButton.ButtonClassFactory.Instance;
             }
             
             static BitBtnFactory() {

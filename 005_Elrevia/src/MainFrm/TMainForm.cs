@@ -1553,15 +1553,15 @@ namespace MainFrm
 		/// constructor.
 		/// </summary>
 		[System.Runtime.InteropServices.ComVisibleAttribute(false), System.CLSCompliantAttribute(false)]
-		public class zs : Elrevia.Vcl.TForm.FormClassFactory
+		public class MainFormFactory : Elrevia.Vcl.TForm.FormClassFactory
 		{
-			static new public MainFrm.TMainForm.zs bpt = new MainFrm.TMainForm.zs();
-			public zs()
+			static new public MainFrm.TMainForm.MainFormFactory Instance = new MainFrm.TMainForm.MainFormFactory();
+			public MainFormFactory()
 			{
 				FInstanceTypeHandle = typeof(MainFrm.TMainForm).TypeHandle;
 				FClassParent = Elrevia.Vcl.TForm.FormClassFactory.Instance;
 			}
-			static zs()
+			static MainFormFactory()
 			{
 				RuntimeHelpers.RunClassConstructor(typeof(MainFrm.TMainForm).TypeHandle);
 			}

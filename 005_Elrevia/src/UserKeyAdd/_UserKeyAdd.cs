@@ -930,7 +930,7 @@ namespace Elrevia.Vcl {
             {
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TBitBtn).TypeHandle);
             }
-            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner)
+            public override System.Object CreateInstance(System.ComponentModel.Component AOwner)
             {
                 System.Object result = new Elrevia.Vcl.TBitBtn(AOwner);
                 return result;

@@ -398,7 +398,7 @@ namespace Elrevia.Vcl
 				FInstanceTypeHandle = typeof(TXPColorMap).TypeHandle;
 				// Links this factory to its parent class factory, which type-hierarchy checks
 				// depend on.
-				FClassParent = TCustomActionBarColorMap.ColorMapFactoryBase.bjw;
+				FClassParent = TCustomActionBarColorMap.ColorMapFactoryBase.Instance;
 			}
 			
 			static ColorMapFactory()

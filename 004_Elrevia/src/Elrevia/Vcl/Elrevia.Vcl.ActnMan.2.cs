@@ -28,7 +28,7 @@ namespace Elrevia.Vcl {
       
       public ToolDockFormFactory() {
         FInstanceTypeHandle = typeof(TXToolDockForm).TypeHandle;
-        FClassParent = TToolDockForm.ToolDockFormFactoryBase.bil;
+        FClassParent = TToolDockForm.ToolDockFormFactoryBase.Instance;
       }
       
       public override Object CreateInstance(Component AOwner) {
@@ -845,7 +845,7 @@ namespace Elrevia.Vcl {
       
       public ShadowWindowFactory() {
         FInstanceTypeHandle = typeof(TShadowWindow).TypeHandle;
-        FClassParent = TCustomControl.CustomControlFactoryBase.bdg;
+        FClassParent = TCustomControl.CustomControlFactoryBase.Instance;
       }
       
       public override Object CreateInstance(Component AOwner) {

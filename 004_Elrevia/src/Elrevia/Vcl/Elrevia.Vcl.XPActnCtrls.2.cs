@@ -250,7 +250,7 @@ namespace Elrevia.Vcl
 			public AddRemoveItemFactory()
 			{
 				base.FInstanceTypeHandle = typeof(TXPStyleAddRemoveItem).TypeHandle;
-				base.FClassParent = TCustomAddRemoveItem.AddRemoveItemFactoryBase.bkn;
+				base.FClassParent = TCustomAddRemoveItem.AddRemoveItemFactoryBase.Instance;
 			}
 			
 			#endregion
@@ -463,7 +463,7 @@ namespace Elrevia.Vcl
 			public ToolScrollBtnFactory()
 			{
 				base.FInstanceTypeHandle = typeof(TXPStyleToolScrollBtn).TypeHandle;
-				base.FClassParent = TCustomToolScrollBtn.ToolScrollBtnFactoryBase.bko;
+				base.FClassParent = TCustomToolScrollBtn.ToolScrollBtnFactoryBase.Instance;
 			}
 			
 			#endregion

@@ -511,7 +511,7 @@ namespace Elrevia.Vcl
 		
 		[CLSCompliant(false)]
 		[ComVisible(false)]
-		public class MenuButtonFactory : TCustomMenuButton.wk
+		public class MenuButtonFactory : TCustomMenuButton.CustomMenuButtonFactory
 		{
 			// static instance of RTTI object for XPActnCtrls.TXPStyleMenuButton
 			public static MenuButtonFactory Instance;
@@ -519,7 +519,7 @@ namespace Elrevia.Vcl
 			public MenuButtonFactory()
 			{
 				FInstanceTypeHandle = typeof(TXPStyleMenuButton).TypeHandle;
-				FClassParent = TCustomMenuButton.wk.bke;
+				FClassParent = TCustomMenuButton.CustomMenuButtonFactory.Instance;
 			}
 			
 			static MenuButtonFactory()

@@ -135,7 +135,7 @@ namespace Elrevia.Vcl
 
         [ComVisible(false)]
         [CLSCompliant( false )]
-        public class GraphicControlClass : TControl.no
+        public class GraphicControlClass : TControl.ControlClass
         {
             static public TGraphicControl.GraphicControlClass Instance;
 
@@ -148,7 +148,7 @@ namespace Elrevia.Vcl
             public GraphicControlClass() : base()
             {
                 this.FInstanceTypeHandle = typeof(TGraphicControl).TypeHandle;
-                FClassParent =  Elrevia.Vcl.TControl.no.bbo;
+                FClassParent =  Elrevia.Vcl.TControl.ControlClass.Instance;
             }
 
 

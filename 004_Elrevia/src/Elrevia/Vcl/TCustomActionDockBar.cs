@@ -57,10 +57,10 @@ namespace Elrevia.Vcl
       DragObject = this.FDragObject;
     }
     
-[return: Elrevia.Delphi.TAliasType(typeof(TWinControl.nn))]
-    protected internal override TWinControl.nn GetFloatingDockSiteClass()
+[return: Elrevia.Delphi.TAliasType(typeof(TWinControl.WinControlClass))]
+    protected internal override TWinControl.WinControlClass GetFloatingDockSiteClass()
     {
-      TWinControl.nn result = TXToolDockForm.ToolDockFormFactory.Instance;
+      TWinControl.WinControlClass result = TXToolDockForm.ToolDockFormFactory.Instance;
       return result;
     }
     

@@ -20,7 +20,7 @@ namespace Elrevia.Vcl
 			public MemoFactory()
 			{
 				FInstanceTypeHandle = typeof(TCustomMemo).TypeHandle;
-				FClassParent = TCustomEdit.EditFactory.bow;
+				FClassParent = TCustomEdit.EditFactory.Instance;
 			}
 
 			static MemoFactory()

@@ -647,7 +647,7 @@ namespace Elrevia.Vcl
 			// Stores the logical pixels per inch of the screen, taken from the screen device
 			// context, which is released straight after.
 			FScreenLogPixels = Windows.GetDeviceCaps(dC, 90);
-			DefaultConverter = TConversion.ConversionKind.bie;
+			DefaultConverter = TConversion.ConversionKind.Instance;
 			Windows.ReleaseDC(0u, dC);
 			FOldParaAlignment = Alignment;
 			// Runs the bidi mode change handler once, so the paragraph alignment matches the

@@ -1158,7 +1158,7 @@ namespace Elrevia.Vcl
         base()
       {
         FInstanceTypeHandle = typeof(TActionClientLink).TypeHandle;
-        FClassParent = TActionLink.ActionLinkClass.bhi;
+        FClassParent = TActionLink.ActionLinkClass.Instance;
       }
       static ActionClientLinkFactory()
       {

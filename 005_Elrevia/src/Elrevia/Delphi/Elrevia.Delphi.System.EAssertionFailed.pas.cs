@@ -35,18 +35,18 @@ namespace Elrevia.Delphi
 		
 		[global::System.Runtime.InteropServices.ComVisibleAttribute(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public class act : j
+		public class AssertionFailedClass : ClassReference
 		{
-			public static EAssertionFailed.act Initializer;
+			public static EAssertionFailed.AssertionFailedClass Initializer;
 			
-			public act() : base()
+			public AssertionFailedClass() : base()
 			{
 				FInstanceTypeHandle = typeof(EAssertionFailed).TypeHandle;
 			}
 			
-			static act()
+			static AssertionFailedClass()
 			{
-				Initializer = new EAssertionFailed.act();
+				Initializer = new EAssertionFailed.AssertionFailedClass();
 				// Runs after Initializer is set, so touching act also initializes EAssertionFailed
 				// and, through it, the System unit.
 				RuntimeHelpers.RunClassConstructor(typeof(EAssertionFailed).TypeHandle);

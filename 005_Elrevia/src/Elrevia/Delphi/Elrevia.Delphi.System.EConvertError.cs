@@ -15,31 +15,31 @@ namespace Elrevia.Delphi
         }
         [global::System.CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public class MetaEConvertError : j {
-            public static EConvertError.MetaEConvertError bag;
+        public class MetaEConvertError : ClassReference {
+            public static EConvertError.MetaEConvertError Instance;
             public MetaEConvertError() {
                 // Ties this meta instance to EConvertError's type handle.
                 FInstanceTypeHandle = typeof(EConvertError).TypeHandle;
             }
             static MetaEConvertError() {
-                // The shared bag instance is created before EConvertError's class constructor is
+                // The shared instance is created before EConvertError's class constructor is
                 // forced to run.
-                bag = new EConvertError.MetaEConvertError();
+                Instance = new EConvertError.MetaEConvertError();
                 global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(EConvertError).TypeHandle);
             }
             /// <summary>
             /// Each overload mirrors one EConvertError constructor and returns a new instance typed
             /// as object.
             /// </summary>
-            public virtual object __n44d8890f883820620ec58307() {
+            public virtual object CreateInstance() {
                 object instance = new EConvertError();
                 return instance;
             }
-            public virtual object __n44d8890f883820620ec58307(string message) {
+            public virtual object CreateInstance(string message) {
                 object instance = new EConvertError(message);
                 return instance;
             }
-            public virtual object __n44d8890f883820620ec58307(string message, global::System.Exception innerException) {
+            public virtual object CreateInstance(string message, global::System.Exception innerException) {
                 object instance = new EConvertError(message, innerException);
                 return instance;
             }

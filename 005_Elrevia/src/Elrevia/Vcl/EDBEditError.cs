@@ -54,17 +54,17 @@ namespace Elrevia.Vcl
 			/// Virtual factory overloads that match the three constructors, so code holding only a
 			/// class reference can still create an instance.
 			/// </summary>
-			public virtual Object __n44d8890f883820620ec58307()
+			public virtual Object CreateInstance()
 			{
 				Object Result = new EDBEditError();
 				return Result;
 			}
-			public virtual Object __n44d8890f883820620ec58307(String message)
+			public virtual Object CreateInstance(String message)
 			{
 				Object Result = new EDBEditError(message);
 				return Result;
 			}
-			public virtual Object __n44d8890f883820620ec58307(String message, Exception innerException)
+			public virtual Object CreateInstance(String message, Exception innerException)
 			{
 				Object Result = new EDBEditError(message, innerException);
 				return Result;

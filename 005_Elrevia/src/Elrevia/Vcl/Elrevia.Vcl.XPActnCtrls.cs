@@ -51,7 +51,7 @@ namespace Elrevia.Vcl
 				// constructor.
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TXPStyleToolScrollBtn).TypeHandle);
 			}
-			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner)
+			public override object CreateInstance(System.ComponentModel.Component AOwner)
 			{
 				object instance = new TXPStyleToolScrollBtn(AOwner);
 				return instance;

@@ -91,17 +91,17 @@ namespace Elrevia.Vcl
 				Instance = new EInvalidGridOperation.Meta();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(EInvalidGridOperation).TypeHandle);
 			}
-			public virtual Object __n44d8890f883820620ec58307()
+			public virtual Object CreateInstance()
 			{
 				Object Result = new EInvalidGridOperation();
 				return Result;
 			}
-			public virtual Object __n44d8890f883820620ec58307(String message)
+			public virtual Object CreateInstance(String message)
 			{
 				Object Result = new EInvalidGridOperation(message);
 				return Result;
 			}
-			public virtual Object __n44d8890f883820620ec58307(String message, Exception innerException)
+			public virtual Object CreateInstance(String message, Exception innerException)
 			{
 				Object Result = new EInvalidGridOperation(message, innerException);
 				return Result;

@@ -34,7 +34,7 @@ namespace Elrevia.Vcl
         /// <summary>
         /// Returns a new link bound to AClient.
         /// </summary>
-        public override object __n44d8890f883820620ec58307(object AClient)
+        public override object CreateInstance(object AClient)
         {
           global::Elrevia.Vcl.TCustomizeActionLink Result = default(global::Elrevia.Vcl.TCustomizeActionLink);
           Result = new global::Elrevia.Vcl.TCustomizeActionLink(AClient);

@@ -30,7 +30,7 @@ namespace Elrevia.Vcl {
 			static uz(){
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Vcl.TGraphicControl).TypeHandle);
 			}
-			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner){
+			public override object CreateInstance(System.ComponentModel.Component AOwner){
 				object result = default(object);
 				result = new Elrevia.Vcl.TGraphicControl(AOwner);
 				return result;

@@ -90,20 +90,20 @@ namespace Elrevia.Vcl
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class wz : TDragDockObject.sl
+        public class ToolDockObjectClass : TDragDockObject.DragDockObjectClass
         {
 
-            public static wz bna;
-            public wz()
+            public static new ToolDockObjectClass Instance;
+            public ToolDockObjectClass()
             {
                 FInstanceTypeHandle = typeof(TToolDockObject).TypeHandle;
-                FClassParent = TDragDockObject.sl.bin;
+                FClassParent = TDragDockObject.DragDockObjectClass.Instance;
 
             }
 
-            static wz()
+            static ToolDockObjectClass()
             {
-                bna = new wz();
+                Instance = new ToolDockObjectClass();
                 RuntimeHelpers.RunClassConstructor(typeof(TToolDockObject).TypeHandle);
             }
 

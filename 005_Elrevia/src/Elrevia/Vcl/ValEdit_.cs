@@ -284,7 +284,7 @@ namespace Elrevia.Vcl
 				Instance = new TValueListStrings.Meta();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TValueListStrings).TypeHandle);
 			}
-			public virtual Object __n44d8890f883820620ec58307(TValueListEditor AEditor)
+			public virtual Object CreateInstance(TValueListEditor AEditor)
 			{
 				Object Result = new TValueListStrings(AEditor);
 				return Result;
@@ -647,7 +647,7 @@ namespace Elrevia.Vcl
 				Instance = new TItemProp.Meta();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TItemProp).TypeHandle);
 			}
-			public virtual Object __n44d8890f883820620ec58307(TValueListEditor AEditor)
+			public virtual Object CreateInstance(TValueListEditor AEditor)
 			{
 				Object Result = new TItemProp(AEditor);
 				return Result;

@@ -26,7 +26,7 @@ namespace LibManager.Units
 			object temp1 = MainFrm.Units.MainFrm.MainForm;
 			// The first form created becomes the application's main form, so this call must stay
 			// first.
-			Forms.Application.CreateForm(MainFrm.TMainForm.zs.bpt, ref temp1);
+			Forms.Application.CreateForm(MainFrm.TMainForm.MainFormFactory.Instance, ref temp1);
 			MainFrm.Units.MainFrm.MainForm = temp1 as MainFrm.TMainForm;
 			object temp2 = AboutFrm.Units.AboutFrm.AboutForm;
 			Forms.Application.CreateForm(AboutFrm.TAboutForm.AboutFormFactory.Instance, ref temp2);

@@ -58,12 +58,12 @@ namespace Elrevia.Vcl.Units
         {
 			TConversionFormat TConversionFormat1;
 
-			TConversionFormat1.ConversionClass = TConversion.ConversionKind.bie;
+			TConversionFormat1.ConversionClass = TConversion.ConversionKind.Instance;
 			TConversionFormat1.Extension = "rtf";
 			RTFConversionFormat = TConversionFormat1;
 			TConversionFormat TConversionFormat2;
 
-			TConversionFormat2.ConversionClass = TConversion.ConversionKind.bie;
+			TConversionFormat2.ConversionClass = TConversion.ConversionKind.Instance;
 			TConversionFormat2.Extension = "txt";
 			TextConversionFormat = TConversionFormat2;
 			_HDM_INSERTITEM = 4618;
@@ -203,7 +203,7 @@ namespace Elrevia.Vcl.Units
         
         internal static void TreeViewErrorFmt([In()] System.String Msg, params object[] Format)
         {
-            throw ETreeViewError.CreateFmt(ETreeViewError.abu.bpo, Msg, Format);
+            throw ETreeViewError.CreateFmt(ETreeViewError.TreeViewErrorClass.Instance, Msg, Format);
         }
 		
         /// <summary>
