@@ -629,6 +629,6 @@ namespace Elrevia.Vcl
 
 namespace Elrevia.Vcl.Units
 {
-    /// <summary>The Grids unit (its static setup is run by ValEdit and Grids_).</summary>
+    /// <summary>The Grids unit (its static setup is run by ValEdit and GridTypes).</summary>
     public sealed partial class Grids { }
 }

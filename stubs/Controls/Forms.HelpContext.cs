@@ -1,5 +1,5 @@
 // Stand-in for the missing help-context number type of the VCL Forms unit that the canvas names
-// in a using alias (DrawingCanvas.6.cs).
+// in a using alias (DrawingCanvas.AddingAndAligning.cs).
 namespace Elrevia.Vcl.Units
 {
     public partial class Forms
