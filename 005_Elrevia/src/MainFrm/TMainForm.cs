@@ -780,7 +780,7 @@ namespace MainFrm
 			int I;
 			int ShapeId = 0;
 			int ShapeIndex = 0;
-			bool flag;
+			bool askAgain;
 			ushort Button;
 			int Width, Height, Temp;
 			CAD.TMyShape[] ThisShapes = new CAD.TMyShape[0];
@@ -839,24 +839,23 @@ namespace MainFrm
 					}
 					if (LibManager.GetExistShape(mCurrentShapeName!, ref ShapeId, ref ShapeIndex))
 					{
-						flag = true;
-						while (flag)
+						askAgain = true;
+						while (askAgain)
 						{
-							// 6, 7 and 2 are the standard Yes, No and Cancel dialog results. Only
-							// Yes or Cancel leaves the loop; No sets flag again and the same
-							// question is asked again.
+							// Only Yes or Cancel leaves the loop; No sets askAgain again and the
+							// same question is asked again.
 							Button = (ushort)Dialogs.MessageDlg("This User-Define Shape exist, do you want replace it ?", TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbYes | TMsgDlgButtons.mbNo | TMsgDlgButtons.mbCancel, 0);
-							if (Button == 6)
+							if (Button == Elrevia.Vcl.Units.Controls.mrYes)
 							{
 								LibManager.RepalceExistShape(mCurrentShapeName!, MyCAD1.MyShapes, mUserDataRecords!, Width, Height);
 								IsOldShape = true;
-								flag = false;
+								askAgain = false;
 							}
-							if (Button == 7)
+							if (Button == Elrevia.Vcl.Units.Controls.mrNo)
 							{
-								flag = true;
+								askAgain = true;
 							}
-							if (Button == 2)
+							if (Button == Elrevia.Vcl.Units.Controls.mrCancel)
 							{
 								return;
 							}
@@ -881,8 +880,8 @@ namespace MainFrm
 					}
 					else
 					{
-						flag = true;
-						while (flag)
+						askAgain = true;
+						while (askAgain)
 						{
 							FileSaveDialog.FileName = mCurrentLibName;
 							if (FileSaveDialog.Execute())
@@ -890,24 +889,24 @@ namespace MainFrm
 								mCurrentLibName = FileSaveDialog.FileName;
 								if (SysUtils.FileExists(mCurrentLibName!))
 								{
-									// 6 overwrites, 2 cancels the whole save, and 7 keeps flag set
-									// so the loop reopens the save dialog for another name.
+									// Yes overwrites, Cancel cancels the whole save, and No keeps askAgain
+									// set so the loop reopens the save dialog for another name.
 									Button = (ushort)Dialogs.MessageDlg("This Library exist, do you want overwrite  it ?", TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbYes | TMsgDlgButtons.mbNo | TMsgDlgButtons.mbCancel, 0);
-									if (Button == 6)
+									if (Button == Elrevia.Vcl.Units.Controls.mrYes)
 									{
 										LibManager.SavetoFile(mCurrentLibName!);
 										DrawListView();
-										flag = false;
+										askAgain = false;
 										// Only the overwrite path marks the library as file-backed
 										// here. The new-file path leaves IsOldFile unchanged, so
 										// the next save asks for a file name again.
 										IsOldFile = true;
 									}
-									if (Button == 7)
+									if (Button == Elrevia.Vcl.Units.Controls.mrNo)
 									{
-										flag = true;
+										askAgain = true;
 									}
-									if (Button == 2)
+									if (Button == Elrevia.Vcl.Units.Controls.mrCancel)
 									{
 										return;
 									}
@@ -916,7 +915,7 @@ namespace MainFrm
 								{
 									LibManager.SavetoFile(mCurrentLibName!);
 									DrawListView();
-									flag = false;
+									askAgain = false;
 								}
 							}
 							else
