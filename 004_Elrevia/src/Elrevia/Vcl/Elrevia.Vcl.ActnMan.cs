@@ -177,8 +177,7 @@ namespace Elrevia.Vcl
         {
             get
             {
-                bool flag = base.Customizable;
-                return flag;
+                return base.Customizable;
             }
             set
             {
@@ -289,7 +288,7 @@ namespace Elrevia.Vcl
             if (this.FGlyphLayout != Value)
             {
                 this.FGlyphLayout = Value;
-                int num;
+                int itemNo;
                 if (this.ActionBar != null)
                 {
                     // Alignment is suspended while each child control changes, so the bar lays out
@@ -297,23 +296,23 @@ namespace Elrevia.Vcl
                     this.ActionBar.DisableAlign();
                     try
                     {
-                        int num2 = 0;
+                        int firstNo = 0;
                         // Loop runs from 0 to Count - 1; with no items the body is skipped, but
                         // the finally still re-enables alignment and resizes.
-                        int num3 = this.Items.Count - 1;
-                        num = num2;
-                        if (num3 >= num)
+                        int lastNo = this.Items.Count - 1;
+                        itemNo = firstNo;
+                        if (lastNo >= itemNo)
                         {
-                            num3++;
+                            lastNo++;
                             do
                             {
-                                if (this.Items[num].Control != null)
+                                if (this.Items[itemNo].Control != null)
                                 {
-                                    this.Items[num].Control.GlyphLayout = Value;
+                                    this.Items[itemNo].Control.GlyphLayout = Value;
                                 }
-                                num++;
+                                itemNo++;
                             }
-                            while (num != num3);
+                            while (itemNo != lastNo);
                         }
                     }
                     finally
@@ -330,21 +329,21 @@ namespace Elrevia.Vcl
                 {
                     // With no bar there is nothing to align, so child controls are updated
                     // directly.
-                    int num4 = 0;
-                    int num5 = this.Items.Count - 1;
-                    num = num4;
-                    if (num5 >= num)
+                    int firstNo = 0;
+                    int lastNo = this.Items.Count - 1;
+                    itemNo = firstNo;
+                    if (lastNo >= itemNo)
                     {
-                        num5++;
+                        lastNo++;
                         do
                         {
-                            if (this.Items[num].Control != null)
+                            if (this.Items[itemNo].Control != null)
                             {
-                                this.Items[num].Control.GlyphLayout = Value;
+                                this.Items[itemNo].Control.GlyphLayout = Value;
                             }
-                            num++;
+                            itemNo++;
                         }
-                        while (num != num5);
+                        while (itemNo != lastNo);
                     }
                 }
             }

@@ -706,24 +706,24 @@ namespace Elrevia.Vcl
 			_formatrange _formatrange = default(_formatrange);
 			_formatrange.hdc = printer.Handle;
 			_formatrange.hdcTarget = _formatrange.hdc;
-			int num = Windows.GetDeviceCaps(printer.Handle, 88);
-			int num2 = Windows.GetDeviceCaps(printer.Handle, 90);
+			int pixelsPerInchX = Windows.GetDeviceCaps(printer.Handle, 88);
+			int pixelsPerInchY = Windows.GetDeviceCaps(printer.Handle, 90);
 			// An empty PageRect means the whole printable page is used, with the origin at zero.
 			if (Types.IsRectEmpty(PageRect))
 			{
-				_formatrange.rc.Right = printer.PageWidth * 1440 / num;
-				_formatrange.rc.Bottom = printer.PageHeight * 1440 / num2;
+				_formatrange.rc.Right = printer.PageWidth * 1440 / pixelsPerInchX;
+				_formatrange.rc.Bottom = printer.PageHeight * 1440 / pixelsPerInchY;
 			}
 			else
 			{
-				_formatrange.rc.Left = PageRect.Left * 1440 / num;
-				_formatrange.rc.Top = PageRect.Top * 1440 / num2;
-				_formatrange.rc.Right = PageRect.Right * 1440 / num;
-				_formatrange.rc.Bottom = PageRect.Bottom * 1440 / num2;
+				_formatrange.rc.Left = PageRect.Left * 1440 / pixelsPerInchX;
+				_formatrange.rc.Top = PageRect.Top * 1440 / pixelsPerInchY;
+				_formatrange.rc.Right = PageRect.Right * 1440 / pixelsPerInchX;
+				_formatrange.rc.Bottom = PageRect.Bottom * 1440 / pixelsPerInchY;
 			}
 			_formatrange.rcPage = _formatrange.rc;
 			TRect printRect = _formatrange.rc;
-			int num3 = 0;
+			int nextChar = 0;
 			GETTEXTLENGTHEX gETTEXTLENGTHEX = default(GETTEXTLENGTHEX);
 			gETTEXTLENGTHEX.flags = 8u;
 			if (Marshal.SystemDefaultCharSize == 1)
@@ -757,17 +757,17 @@ namespace Elrevia.Vcl
 				do
 				{
 					_formatrange.rc = printRect;
-					_formatrange.chrg.cpMin = num3;
+					_formatrange.chrg.cpMin = nextChar;
 					// The rectangle is reset on every pass because the format call writes the used
 					// area back into it. The return value is the first character that did not fit,
 					// and -1 stops the loop.
-					num3 = Elrevia.Vcl.Units.Messages.SendStructMessage(Handle, 1081u, 1, _formatrange);
-					if (num3 < Done && num3 != -1)
+					nextChar = Elrevia.Vcl.Units.Messages.SendStructMessage(Handle, 1081u, 1, _formatrange);
+					if (nextChar < Done && nextChar != -1)
 					{
 						printer.NewPage();
 					}
 				}
-				while (num3 < Done && num3 != -1);
+				while (nextChar < Done && nextChar != -1);
 				printer.EndDoc();
 			}
 			finally

@@ -264,31 +264,31 @@ namespace Elrevia.Vcl
 				int High;
 				IComponent[] argArray1 = null;
 				IComponent[] tempComponents = argArray1;
-				int num;
-				num = FComponents.Count;
-				IComponent[] array = tempComponents;
+				int count;
+				count = FComponents.Count;
+				IComponent[] oldComponents = tempComponents;
 				int length;
 				// A negative count is clamped to zero, so the array allocation cannot fail on a
 				// bad count.
-				if (num <= 0)
+				if (count <= 0)
 					length = 0;
 				else
-					length = num;
-				IComponent[] array2 = new IComponent[length];
-				IComponent[] array3 = array2;
+					length = count;
+				IComponent[] newComponents = new IComponent[length];
+				IComponent[] copyTarget = newComponents;
 				// Here the previous array is always null, so this copy never runs. The array keeps
 				// exactly FComponents.Count slots, for example 3 owned components give slots 0 to
 				// 2.
-				if (array != null && (num > 0))
+				if (oldComponents != null && (count > 0))
 				{
-					if (array.Length <= num)
-						length = array.Length;
+					if (oldComponents.Length <= count)
+						length = oldComponents.Length;
 					else
-						length = num;
+						length = count;
 					if (length > 0)
-						Array.Copy(array, array3, length);
+						Array.Copy(oldComponents, copyTarget, length);
 				}
-				tempComponents = array2;
+				tempComponents = newComponents;
 				// High is Count minus 1, so an empty list gives High = -1, the loop body never
 				// runs, and the collection comes out empty.
 				for (Counter = 0, High = FComponents.Count + -1; Counter <= High; Counter++)
