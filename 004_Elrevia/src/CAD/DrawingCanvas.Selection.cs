@@ -9,7 +9,7 @@ namespace CAD
         internal void PrintHeadFoot()
         {
             TPrinter printer;
-            TPoint pTW;
+            TPoint textSize;
             printer = Elrevia.Vcl.Units.Printers.Printer();
             switch (this.PageHeadAlignment)
             {
@@ -20,19 +20,19 @@ namespace CAD
                     break;
                 case TAlignment.taRightJustify:
                     {
-                        double num = printer.PageWidth;
-                        pTW = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageHead, this.FPageHeadFont, 0.0, 1.0);
+                        double headRightPageWidth = printer.PageWidth;
+                        textSize = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageHead, this.FPageHeadFont, 0.0, 1.0);
                         // Right alignment is the page width minus the scaled text width minus the
                         // scaled right border.
-                        _ = checked((long)Math.Round(num - pTW.X * this.FZoom - (uint)this.FPrintABorderToRight * this.FZoom));
+                        _ = checked((long)Math.Round(headRightPageWidth - textSize.X * this.FZoom - (uint)this.FPrintABorderToRight * this.FZoom));
                     }
                     break;
                 case TAlignment.taCenter:
                     {
-                        double num2 = printer.PageWidth;
-                        TPoint pTW2 = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageHead, this.FPageHeadFont, 0.0, 1.0);
+                        double headCenterPageWidth = printer.PageWidth;
+                        TPoint headCenterTextSize = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageHead, this.FPageHeadFont, 0.0, 1.0);
                         // Centring uses the page width without borders.
-                        _ = checked((long)Math.Round((num2 - pTW2.X * this.FZoom) / 2.0));
+                        _ = checked((long)Math.Round((headCenterPageWidth - headCenterTextSize.X * this.FZoom) / 2.0));
                     }
                     break;
             }
@@ -44,25 +44,25 @@ namespace CAD
                     break;
                 case TAlignment.taRightJustify:
                     {
-                        double num3 = printer.PageWidth;
-                        pTW = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageFoot, this.FPageFootFont, 0.0, 1.0);
-                        _ = checked((long)Math.Round(num3 - pTW.X * this.FZoom - (uint)this.FPrintABorderToRight * this.FZoom));
+                        double footRightPageWidth = printer.PageWidth;
+                        textSize = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageFoot, this.FPageFootFont, 0.0, 1.0);
+                        _ = checked((long)Math.Round(footRightPageWidth - textSize.X * this.FZoom - (uint)this.FPrintABorderToRight * this.FZoom));
                     }
                     break;
                 case TAlignment.taCenter:
                     {
-                        double num4 = printer.PageWidth;
-                        TPoint pTW3 = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageFoot, this.FPageFootFont, 0.0, 1.0);
-                        _ = checked((long)Math.Round((num4 - pTW3.X * this.FZoom) / 2.0));
+                        double footCenterPageWidth = printer.PageWidth;
+                        TPoint footCenterTextSize = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageFoot, this.FPageFootFont, 0.0, 1.0);
+                        _ = checked((long)Math.Round((footCenterPageWidth - footCenterTextSize.X * this.FZoom) / 2.0));
                     }
                     break;
             }
-            double num5 = printer.PageHeight;
-            byte b = this.FPageFootToBottom;
-            pTW = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageFoot, this.FPageFootFont, 0.0, 1.0);
+            double pageHeight = printer.PageHeight;
+            byte footToBottom = this.FPageFootToBottom;
+            textSize = global::CAD.Units.CAD.GetTextWidthHeight(printer.Canvas, this.FPageFoot, this.FPageFootFont, 0.0, 1.0);
             // The footer baseline is measured up from the page bottom by the gap plus the text
             // height, both scaled.
-            _ = checked((long)Math.Round(num5 - (b + pTW.Y) * this.FZoom));
+            _ = checked((long)Math.Round(pageHeight - (footToBottom + textSize.Y) * this.FZoom));
         }
 
         /// <summary>
@@ -72,21 +72,21 @@ namespace CAD
         internal bool ReadBitmapBuffer(TStream Fs, ref TBitmap ABitmap)
         {
             bool result;
-            long num = default(long);
+            long bitmapLength = default(long);
             try
             {
                 ABitmap = null;
-                Fs.ReadBuffer(ref num, 8);
-                if (num > 0L)
+                Fs.ReadBuffer(ref bitmapLength, 8);
+                if (bitmapLength > 0L)
                 {
                     ABitmap = new TBitmap();
-                    TMemoryStream tMemoryStream = new TMemoryStream();
+                    TMemoryStream bitmapStream = new TMemoryStream();
                     // The exact length is copied into a memory stream, so LoadFromStream cannot
                     // read past this record in Fs.
-                    tMemoryStream.CopyFrom(Fs, num);
-                    tMemoryStream.Position = 0L;
-                    ABitmap.LoadFromStream(tMemoryStream);
-                    tMemoryStream.Free();
+                    bitmapStream.CopyFrom(Fs, bitmapLength);
+                    bitmapStream.Position = 0L;
+                    ABitmap.LoadFromStream(bitmapStream);
+                    bitmapStream.Free();
                 }
                 result = true;
             }
@@ -121,10 +121,10 @@ namespace CAD
         /// </summary>
         internal void RemoveWorkingShape(TMyShape AShape)
         {
-            int num = this.GetWorkingShapesCount();
-            int num2 = this.IsInWorkingShape(AShape);
+            int workingCount = this.GetWorkingShapesCount();
+            int workingIndex = this.IsInWorkingShape(AShape);
             // A shape not in the list gives a negative index and nothing changes.
-            if (num2 >= 0 & num2 < num)
+            if (workingIndex >= 0 & workingIndex < workingCount)
             {
                 if (object.Equals(AShape, this.WorkingShape))
                 {
@@ -134,17 +134,17 @@ namespace CAD
                 {
                     this.ChildWorkingShape = null;
                 }
-                if (num == 1)
+                if (workingCount == 1)
                 {
                     this.WorkingShapes = new TMyShape[0];
                     return;
                 }
-                int num3 = num - 2;
-                for (int i = num2; i <= num3; i++)
+                int lastShiftIndex = workingCount - 2;
+                for (int i = workingIndex; i <= lastShiftIndex; i++)
                 {
                     this.WorkingShapes[i] = this.WorkingShapes[i + 1];
                 }
-                Array.Resize(ref this.WorkingShapes, num - 1);
+                Array.Resize(ref this.WorkingShapes, workingCount - 1);
             }
         }
 
@@ -158,56 +158,56 @@ namespace CAD
                 // through the opposite corner, in the shape's own unrotated frame.
                 if (AShape is TMyRectangle)
                 {
-                    int num = AShape.SelectedHotId;
-                    int num2;
+                    int hotId = AShape.SelectedHotId;
+                    int anchorId;
                     // Maps the dragged corner to the corner opposite it (0↔2, 1↔3), which stays
                     // fixed while resizing. Any other handle falls back to corner 0.
-                    switch (num)
+                    switch (hotId)
                     {
                         case 0:
-                            num2 = 2;
+                            anchorId = 2;
                             break;
                         case 1:
-                            num2 = 3;
+                            anchorId = 3;
                             break;
                         case 2:
-                            num2 = 0;
+                            anchorId = 0;
                             break;
                         case 3:
-                            num2 = 1;
+                            anchorId = 1;
                             break;
                         default:
-                            num2 = 0;
+                            anchorId = 0;
                             break;
                     }
-                    int num3;
+                    int diagonalSign;
                     // Corners 0 and 2 lie on one diagonal, so dx and dy share a sign. Corners 1
                     // and 3 lie on the other diagonal, so the signs are opposite.
                     if (AShape.SelectedHotId == 0 || AShape.SelectedHotId == 2)
                     {
-                        num3 = 1;
+                        diagonalSign = 1;
                     }
                     else
                     {
-                        num3 = -1;
+                        diagonalSign = -1;
                     }
-                    TMyPoint pointInZoom = AShape.GetPointInZoom(num2);
+                    TMyPoint anchorPoint = AShape.GetPointInZoom(anchorId);
                     // Both the anchor and the mouse point are rotated by the negative angle so the
                     // square can be built axis-aligned. The result is rotated back afterwards.
-                    pointInZoom = global::CAD.Units.CAD.RotateAPoint(pointInZoom, AShape.GetCenterPointInZoom(), (float)(-(float)AShape.FAngle));
+                    anchorPoint = global::CAD.Units.CAD.RotateAPoint(anchorPoint, AShape.GetCenterPointInZoom(), (float)(-(float)AShape.FAngle));
                     aMsMovPt = global::CAD.Units.CAD.MyPtToPt(global::CAD.Units.CAD.RotateAPoint(global::CAD.Units.CAD.PtToMyPt(aMsMovPt), AShape.GetCenterPointInZoom(), (float)(-(float)AShape.FAngle)));
-                    double num4 = (double)aMsMovPt.Y - (double)pointInZoom.Y;
-                    double num5 = (double)aMsMovPt.X - (double)pointInZoom.X;
+                    double squareDeltaY = (double)aMsMovPt.Y - (double)anchorPoint.Y;
+                    double squareDeltaX = (double)aMsMovPt.X - (double)anchorPoint.X;
                     // The shorter side sets the size. For example, with the anchor at (0,0) and
                     // the mouse at (10,4) on corner 0, |4| < |10|, so X becomes 0 + 1*4 and the
                     // point is (4,4).
-                    if (Math.Abs(num4) < Math.Abs(num5))
+                    if (Math.Abs(squareDeltaY) < Math.Abs(squareDeltaX))
                     {
-                        aMsMovPt.X = (int)checked((long)Math.Round((double)pointInZoom.X + (double)num3 * num4));
+                        aMsMovPt.X = (int)checked((long)Math.Round((double)anchorPoint.X + (double)diagonalSign * squareDeltaY));
                     }
                     else
                     {
-                        aMsMovPt.Y = (int)checked((long)Math.Round((double)pointInZoom.Y + (double)num3 * num5));
+                        aMsMovPt.Y = (int)checked((long)Math.Round((double)anchorPoint.Y + (double)diagonalSign * squareDeltaX));
                     }
                     aMsMovPt = global::CAD.Units.CAD.MyPtToPt(global::CAD.Units.CAD.RotateAPoint(global::CAD.Units.CAD.PtToMyPt(aMsMovPt), AShape.GetCenterPointInZoom(), AShape.FAngle));
                     return;
@@ -218,31 +218,31 @@ namespace CAD
                 {
                     if (AShape.GetPointsCount() == 2)
                     {
-                        int num8 = 0;
+                        int fixedEndId = 0;
                         if (AShape.SelectedHotId == 1)
                         {
-                            num8 = 0;
+                            fixedEndId = 0;
                         }
                         if (AShape.SelectedHotId == 0)
                         {
-                            num8 = 1;
+                            fixedEndId = 1;
                         }
-                        TMyPoint pointInZoom2 = AShape.GetPointInZoom(num8);
+                        TMyPoint fixedEndPoint = AShape.GetPointInZoom(fixedEndId);
                         // The horizontal distance comes from this.MovePoint, but the vertical one
                         // comes from aMsMovPt.
-                        double num6 = (double)this.MovePoint.X - pointInZoom2.X;
-                        double num7 = (double)aMsMovPt.Y - pointInZoom2.Y;
+                        double lineDeltaX = (double)this.MovePoint.X - fixedEndPoint.X;
+                        double lineDeltaY = (double)aMsMovPt.Y - fixedEndPoint.Y;
                         // A smaller horizontal distance makes the line vertical (same X).
                         // Otherwise the line becomes horizontal (same Y).
-                        if (Math.Abs(num6) < Math.Abs(num7))
+                        if (Math.Abs(lineDeltaX) < Math.Abs(lineDeltaY))
                         {
-                            TMyPoint tMyPoint = AShape.GetPointInZoom(num8);
-                            aMsMovPt.X = (int)checked((long)Math.Round((double)tMyPoint.X));
+                            TMyPoint verticalFixedEnd = AShape.GetPointInZoom(fixedEndId);
+                            aMsMovPt.X = (int)checked((long)Math.Round((double)verticalFixedEnd.X));
                         }
                         else
                         {
-                            TMyPoint tMyPoint = AShape.GetPointInZoom(num8);
-                            aMsMovPt.Y = (int)checked((long)Math.Round((double)tMyPoint.Y));
+                            TMyPoint horizontalFixedEnd = AShape.GetPointInZoom(fixedEndId);
+                            aMsMovPt.Y = (int)checked((long)Math.Round((double)horizontalFixedEnd.Y));
                         }
                     }
                 }
@@ -261,8 +261,8 @@ namespace CAD
             }
             if (AShape.HasChildShapes())
             {
-                int num = unchecked(((AShape.ChildShapesNo != null) ? AShape.ChildShapesNo.Length : 0) - 1);
-                for (int i = 0; i <= num; i++)
+                int lastChildIndex = unchecked(((AShape.ChildShapesNo != null) ? AShape.ChildShapesNo.Length : 0) - 1);
+                for (int i = 0; i <= lastChildIndex; i++)
                 {
                     this.RotateChangeValueforShapes(this.MyShapes[(int)AShape.ChildShapesNo[i]], ACp, dAngle);
                 }
@@ -277,8 +277,8 @@ namespace CAD
         {
             if (AShape.HasChildShapes())
             {
-                int num = unchecked(((AShape.ChildShapesNo != null) ? AShape.ChildShapesNo.Length : 0) - 1);
-                for (int i = 0; i <= num; i++)
+                int lastChildIndex = unchecked(((AShape.ChildShapesNo != null) ? AShape.ChildShapesNo.Length : 0) - 1);
+                for (int i = 0; i <= lastChildIndex; i++)
                 {
                     this.RotatingforShapes(MyCanvas, this.MyShapes[(int)AShape.ChildShapesNo[i]], ACp, dAngle);
                 }
@@ -305,8 +305,8 @@ namespace CAD
             }
             else
             {
-                int num = this.GetWorkingShapesCount() - 1;
-                for (int i = 0; i <= num; i++)
+                int lastWorkingIndex = this.GetWorkingShapesCount() - 1;
+                for (int i = 0; i <= lastWorkingIndex; i++)
                 {
                     if (this.WorkingShapes[i] != null && this.IsVisibleLayerByID(this.WorkingShapes[i].LayerID))
                     {
@@ -365,10 +365,10 @@ namespace CAD
             {
                 if (string.CompareOrdinal(this.Hint ?? string.Empty, AShape.Caption ?? string.Empty) != 0)
                 {
-                    TPoint point;
-                    Elrevia.Vcl.Units.Windows.GetCursorPos(out point);
+                    TPoint cursorPoint;
+                    Elrevia.Vcl.Units.Windows.GetCursorPos(out cursorPoint);
                     this.Hint = AShape.Caption;
-                    Elrevia.Vcl.Units.Forms.Application.ActivateHint(point);
+                    Elrevia.Vcl.Units.Forms.Application.ActivateHint(cursorPoint);
                 }
             }
         }
@@ -383,107 +383,107 @@ namespace CAD
             {
                 if (AShape is TMyGroup || AShape is TMyCombine)
                 {
-                    int num = AShape.SelectedHotId;
-                    int num2;
-                    switch (num)
+                    int hotId = AShape.SelectedHotId;
+                    int anchorId;
+                    switch (hotId)
                     {
                         case 0:
-                            num2 = 2;
+                            anchorId = 2;
                             break;
                         case 1:
-                            num2 = 3;
+                            anchorId = 3;
                             break;
                         case 2:
-                            num2 = 0;
+                            anchorId = 0;
                             break;
                         case 3:
-                            num2 = 1;
+                            anchorId = 1;
                             break;
                         default:
-                            num2 = 0;
+                            anchorId = 0;
                             break;
                     }
                     // The fixed corner is read with the angle negated, which gives its position in
                     // the unrotated frame. The angle is then restored.
-                    double num3 = AShape.Angle;
-                    AShape.SetAngle((float)(-num3));
-                    TMyPoint point = AShape.GetPoint(num2);
-                    AShape.SetAngle((float)num3);
-                    TMyPoint centerPoint = ((TMyRectangle)AShape).GetCenterPoint();
-                    double myWidth = ((TMyRectangle)AShape).GetMyWidth();
-                    double myHeight = ((TMyRectangle)AShape).GetMyHeight();
+                    double savedAngle = AShape.Angle;
+                    AShape.SetAngle((float)(-savedAngle));
+                    TMyPoint fixedCorner = AShape.GetPoint(anchorId);
+                    AShape.SetAngle((float)savedAngle);
+                    TMyPoint oldCenter = ((TMyRectangle)AShape).GetCenterPoint();
+                    double oldWidth = ((TMyRectangle)AShape).GetMyWidth();
+                    double oldHeight = ((TMyRectangle)AShape).GetMyHeight();
                     // The shape is resized and then resized back, only to measure the new width,
                     // height and centre. ScaleShapeRecursive then applies the change, scaling by
                     // the width and height ratios about the fixed corner.
                     AShape.SizeChangeValue(aMsOrgPt, aMsmovPt);
-                    TMyPoint centerPoint2 = ((TMyRectangle)AShape).GetCenterPoint();
-                    double myWidth2 = ((TMyRectangle)AShape).GetMyWidth();
-                    double myHeight2 = ((TMyRectangle)AShape).GetMyHeight();
+                    TMyPoint newCenter = ((TMyRectangle)AShape).GetCenterPoint();
+                    double newWidth = ((TMyRectangle)AShape).GetMyWidth();
+                    double newHeight = ((TMyRectangle)AShape).GetMyHeight();
                     AShape.SizeChangeValue(aMsmovPt, aMsOrgPt);
-                    ScaleShapeRecursive(this, AShape, myWidth2 / myWidth, myHeight2 / myHeight, point, centerPoint, centerPoint2);
+                    ScaleShapeRecursive(this, AShape, newWidth / oldWidth, newHeight / oldHeight, fixedCorner, oldCenter, newCenter);
                     return;
                 }
                 else
                 {
-                    double fAngle = AShape.FAngle;
-                    AShape.SetAngle((float)(-(float)fAngle));
-                    TMyPoint AP = AShape.GetCenterPoint();
-                    double myWidth3 = AShape.GetMyWidth();
-                    double myHeight3 = AShape.GetMyHeight();
-                    TMyShape[] array = new TMyShape[1];
-                    array[0] = AShape;
-                    TMyRect tMyRect = this.GetShapesLTRB(array);
-                    AShape.SetAngle((float)fAngle);
+                    double shapeAngle = AShape.FAngle;
+                    AShape.SetAngle((float)(-(float)shapeAngle));
+                    TMyPoint centerBefore = AShape.GetCenterPoint();
+                    double widthBefore = AShape.GetMyWidth();
+                    double heightBefore = AShape.GetMyHeight();
+                    TMyShape[] shapesBefore = new TMyShape[1];
+                    shapesBefore[0] = AShape;
+                    TMyRect boundsBefore = this.GetShapesLTRB(shapesBefore);
+                    AShape.SetAngle((float)shapeAngle);
                     AShape.SizeChangeValue(aMsOrgPt, aMsmovPt);
-                    TMyPoint AP2 = AShape.GetCenterPoint();
-                    AShape.SetAngle((float)(-(float)fAngle));
-                    TMyShape[] array2 = new TMyShape[1];
-                    array2[0] = AShape;
-                    TMyRect tMyRect2 = this.GetShapesLTRB(array2);
+                    TMyPoint centerAfter = AShape.GetCenterPoint();
+                    AShape.SetAngle((float)(-(float)shapeAngle));
+                    TMyShape[] shapesAfter = new TMyShape[1];
+                    shapesAfter[0] = AShape;
+                    TMyRect boundsAfter = this.GetShapesLTRB(shapesAfter);
                     // With a nonzero angle, the new box is shifted by the movement of the centre.
                     // Both boxes are then compared in one unrotated frame.
-                    if ((float)(-(float)fAngle) != 0f)
+                    if ((float)(-(float)shapeAngle) != 0f)
                     {
-                        global::CAD.Units.CAD.OffsetMyRect(ref tMyRect2, (float)AP2.X - AP.X, (float)AP2.Y - AP.Y);
+                        global::CAD.Units.CAD.OffsetMyRect(ref boundsAfter, (float)centerAfter.X - centerBefore.X, (float)centerAfter.Y - centerBefore.Y);
                     }
-                    TMyPoint tMyPoint = default(TMyPoint);
-                    tMyPoint.X = tMyRect.Left;
-                    tMyPoint.Y = tMyRect.Top;
+                    TMyPoint textAnchor = default(TMyPoint);
+                    textAnchor.X = boundsBefore.Left;
+                    textAnchor.Y = boundsBefore.Top;
                     // The edge that stayed in place becomes the anchor for scaling the text point.
                     // When neither edge matched, the old Left/Top is used.
-                    if (tMyRect.Left == tMyRect2.Left)
+                    if (boundsBefore.Left == boundsAfter.Left)
                     {
-                        tMyPoint.X = tMyRect.Left;
+                        textAnchor.X = boundsBefore.Left;
                     }
-                    if (tMyRect.Top == tMyRect2.Top)
+                    if (boundsBefore.Top == boundsAfter.Top)
                     {
-                        tMyPoint.Y = tMyRect.Top;
+                        textAnchor.Y = boundsBefore.Top;
                     }
-                    if (tMyRect.Right == tMyRect2.Right)
+                    if (boundsBefore.Right == boundsAfter.Right)
                     {
-                        tMyPoint.X = tMyRect.Right;
+                        textAnchor.X = boundsBefore.Right;
                     }
-                    if (tMyRect.Bottom == tMyRect2.Bottom)
+                    if (boundsBefore.Bottom == boundsAfter.Bottom)
                     {
-                        tMyPoint.Y = tMyRect.Bottom;
+                        textAnchor.Y = boundsBefore.Bottom;
                     }
-                    AShape.SetAngle((float)fAngle);
-                    double myWidth4 = AShape.GetMyWidth();
-                    double myHeight4 = AShape.GetMyHeight();
-                    TMyPoint tMyPoint2 = global::CAD.Units.CAD.RotateAPoint(AShape.TextOutPoint, AP, (float)(-(float)fAngle));
+                    AShape.SetAngle((float)shapeAngle);
+                    double widthAfter = AShape.GetMyWidth();
+                    double heightAfter = AShape.GetMyHeight();
+                    TMyPoint textPoint = global::CAD.Units.CAD.RotateAPoint(AShape.TextOutPoint, centerBefore, (float)(-(float)shapeAngle));
                     // A zero old width or height leaves that coordinate of the text point
                     // unscaled. For example, with the anchor X at 0, text X at 5 and the width
                     // going from 10 to 20, the new text X is 10.
-                    if (myWidth3 != 0.0)
+                    if (widthBefore != 0.0)
                     {
-                        tMyPoint2.X = (float)(tMyPoint.X + (tMyPoint2.X - tMyPoint.X) * myWidth4 / myWidth3);
+                        textPoint.X = (float)(textAnchor.X + (textPoint.X - textAnchor.X) * widthAfter / widthBefore);
                     }
-                    if (myHeight3 != 0.0)
+                    if (heightBefore != 0.0)
                     {
-                        tMyPoint2.Y = (float)(tMyPoint.Y + (tMyPoint2.Y - tMyPoint.Y) * myHeight4 / myHeight3);
+                        textPoint.Y = (float)(textAnchor.Y + (textPoint.Y - textAnchor.Y) * heightAfter / heightBefore);
                     }
-                    tMyPoint2 = global::CAD.Units.CAD.RotateAPoint(tMyPoint2, AP, (float)fAngle);
-                    AShape.TextOutPoint = tMyPoint2;
+                    textPoint = global::CAD.Units.CAD.RotateAPoint(textPoint, centerBefore, (float)shapeAngle);
+                    AShape.TextOutPoint = textPoint;
                 }
             }
         }
@@ -494,68 +494,68 @@ namespace CAD
         /// </summary>
         internal void SnapRect(TRect ARect, ref int x, ref int y)
         {
-            TDxDy[] array = new TDxDy[4];
-            int num3 = 0;
+            TDxDy[] cornerMoves = new TDxDy[4];
+            int cornerIndex = 0;
             do
             {
-                array[num3].Dx = 0;
-                array[num3].Dy = 0;
-                num3++;
+                cornerMoves[cornerIndex].Dx = 0;
+                cornerMoves[cornerIndex].Dy = 0;
+                cornerIndex++;
             }
-            while (num3 != 4);
-            TRect rectangle = ARect;
-            TRect rectangle2 = ARect;
-            if (this.SnapXY(ref rectangle2.Left, ref rectangle2.Top))
+            while (cornerIndex != 4);
+            TRect originalRect = ARect;
+            TRect snappedRect = ARect;
+            if (this.SnapXY(ref snappedRect.Left, ref snappedRect.Top))
             {
-                array[0].Dx = rectangle.Left - rectangle2.Left;
-                array[0].Dy = rectangle.Top - rectangle2.Top;
+                cornerMoves[0].Dx = originalRect.Left - snappedRect.Left;
+                cornerMoves[0].Dy = originalRect.Top - snappedRect.Top;
             }
-            rectangle2 = ARect;
-            if (this.SnapXY(ref rectangle2.Left, ref rectangle2.Bottom))
+            snappedRect = ARect;
+            if (this.SnapXY(ref snappedRect.Left, ref snappedRect.Bottom))
             {
-                array[1].Dx = rectangle.Left - rectangle2.Left;
-                array[1].Dy = rectangle.Bottom - rectangle2.Bottom;
+                cornerMoves[1].Dx = originalRect.Left - snappedRect.Left;
+                cornerMoves[1].Dy = originalRect.Bottom - snappedRect.Bottom;
             }
-            rectangle2 = ARect;
-            if (this.SnapXY(ref rectangle2.Right, ref rectangle2.Top))
+            snappedRect = ARect;
+            if (this.SnapXY(ref snappedRect.Right, ref snappedRect.Top))
             {
-                array[2].Dx = rectangle.Right - rectangle2.Right;
-                array[2].Dy = rectangle.Top - rectangle2.Top;
+                cornerMoves[2].Dx = originalRect.Right - snappedRect.Right;
+                cornerMoves[2].Dy = originalRect.Top - snappedRect.Top;
             }
-            rectangle2 = ARect;
-            if (this.SnapXY(ref rectangle2.Right, ref rectangle2.Bottom))
+            snappedRect = ARect;
+            if (this.SnapXY(ref snappedRect.Right, ref snappedRect.Bottom))
             {
-                array[3].Dx = rectangle.Right - rectangle2.Right;
-                array[3].Dy = rectangle.Bottom - rectangle2.Bottom;
+                cornerMoves[3].Dx = originalRect.Right - snappedRect.Right;
+                cornerMoves[3].Dy = originalRect.Bottom - snappedRect.Bottom;
             }
             // The smallest nonzero move on each axis is chosen separately, so the x and y moves
             // may come from different corners. For example, moves of 3 and -1 in X give -1. 10000
             // means no corner snapped on that axis.
-            int num = 10000;
-            int num2 = 10000;
-            num3 = 0;
+            int moveX = 10000;
+            int moveY = 10000;
+            cornerIndex = 0;
             do
             {
-                if (array[num3].Dx != 0 && Math.Abs(array[num3].Dx) < Math.Abs(num))
+                if (cornerMoves[cornerIndex].Dx != 0 && Math.Abs(cornerMoves[cornerIndex].Dx) < Math.Abs(moveX))
                 {
-                    num = array[num3].Dx;
+                    moveX = cornerMoves[cornerIndex].Dx;
                 }
-                if (array[num3].Dy != 0 && Math.Abs(array[num3].Dy) < Math.Abs(num2))
+                if (cornerMoves[cornerIndex].Dy != 0 && Math.Abs(cornerMoves[cornerIndex].Dy) < Math.Abs(moveY))
                 {
-                    num2 = array[num3].Dy;
+                    moveY = cornerMoves[cornerIndex].Dy;
                 }
-                num3++;
+                cornerIndex++;
             }
-            while (num3 != 4);
-            if (num != 10000)
+            while (cornerIndex != 4);
+            if (moveX != 10000)
             {
                 // The offsets are original minus snapped, so subtracting them moves x and y by the
                 // same amount the chosen corner moved.
-                x -= num;
+                x -= moveX;
             }
-            if (num2 != 10000)
+            if (moveY != 10000)
             {
-                y -= num2;
+                y -= moveY;
             }
         }
 
@@ -565,39 +565,39 @@ namespace CAD
         /// </summary>
         internal bool SnapXY(ref int x, ref int y)
         {
-            TGridObject tGridObject = this.FGridOperation;
-            TDxDy[] array = new TDxDy[2];
+            TGridObject grid = this.FGridOperation;
+            TDxDy[] edgeOffsets = new TDxDy[2];
             bool result = false;
             if (this.FSnap)
             {
                 // The remainder is taken against the nearest grid line, not the lower one. With
                 // GridWidth 10 and FSnapPixels 3, x=21 gives 21-20=1 < 3, so x becomes 20. x=28
                 // gives |28-30|=2 < 3, so it rounds to 30.
-                if (Math.Abs(x - checked((long)Math.Round((double)x / (double)(uint)tGridObject.GridWidth)) * (long)(uint)tGridObject.GridWidth) < (long)this.FSnapPixels)
+                if (Math.Abs(x - checked((long)Math.Round((double)x / (double)(uint)grid.GridWidth)) * (long)(uint)grid.GridWidth) < (long)this.FSnapPixels)
                 {
-                    x = Convert.ToInt32(Convert.ToInt32((double)x / (double)(uint)tGridObject.GridWidth) * tGridObject.GridWidth);
+                    x = Convert.ToInt32(Convert.ToInt32((double)x / (double)(uint)grid.GridWidth) * grid.GridWidth);
                     result = true;
                 }
                 else
                 {
                     // Reached only when the remainder to the nearest line is at least FSnapPixels.
                     // If it is also above GridWidth-FSnapPixels, x moves to the next grid line.
-                    if (x - checked((long)Math.Round((double)x / (double)(uint)tGridObject.GridWidth)) * (long)(uint)tGridObject.GridWidth > tGridObject.GridWidth - this.FSnapPixels)
+                    if (x - checked((long)Math.Round((double)x / (double)(uint)grid.GridWidth)) * (long)(uint)grid.GridWidth > grid.GridWidth - this.FSnapPixels)
                     {
-                        x = Convert.ToInt32(Convert.ToInt32((double)x / (double)(uint)tGridObject.GridWidth + 1.0) * tGridObject.GridWidth);
+                        x = Convert.ToInt32(Convert.ToInt32((double)x / (double)(uint)grid.GridWidth + 1.0) * grid.GridWidth);
                         result = true;
                     }
                 }
-                if (Math.Abs(y - checked((long)Math.Round((double)y / (double)(uint)tGridObject.GridHeight)) * (long)(uint)tGridObject.GridHeight) < (long)this.FSnapPixels)
+                if (Math.Abs(y - checked((long)Math.Round((double)y / (double)(uint)grid.GridHeight)) * (long)(uint)grid.GridHeight) < (long)this.FSnapPixels)
                 {
-                    y = Convert.ToInt32(Convert.ToInt32((double)y / (double)(uint)tGridObject.GridHeight) * tGridObject.GridHeight);
+                    y = Convert.ToInt32(Convert.ToInt32((double)y / (double)(uint)grid.GridHeight) * grid.GridHeight);
                     result = true;
                 }
                 else
                 {
-                    if (y - checked((long)Math.Round((double)y / (double)(uint)tGridObject.GridHeight)) * (long)(uint)tGridObject.GridHeight > tGridObject.GridHeight - this.FSnapPixels)
+                    if (y - checked((long)Math.Round((double)y / (double)(uint)grid.GridHeight)) * (long)(uint)grid.GridHeight > grid.GridHeight - this.FSnapPixels)
                     {
-                        y = (int)checked((long)Math.Round((double)((Convert.ToInt32((double)y / (double)(uint)tGridObject.GridHeight) + 1) * tGridObject.GridHeight)));
+                        y = (int)checked((long)Math.Round((double)((Convert.ToInt32((double)y / (double)(uint)grid.GridHeight) + 1) * grid.GridHeight)));
                         result = true;
                     }
                 }
@@ -608,95 +608,95 @@ namespace CAD
             if (!result && this.FSnapShape)
             {
                 result = false;
-                bool flag = false;
-                bool flag2 = false;
-                int num = 0;
+                bool xEdgeFound = false;
+                bool yEdgeFound = false;
+                int resetSlot = 0;
                 do
                 {
-                    array[num].Dx = 0;
-                    array[num].Dy = 0;
-                    num++;
+                    edgeOffsets[resetSlot].Dx = 0;
+                    edgeOffsets[resetSlot].Dy = 0;
+                    resetSlot++;
                 }
-                while (num != 2);
-                int num3 = this.GetShapesCount() - 1;
-                for (int num2 = 0; num2 <= num3; num2++)
+                while (resetSlot != 2);
+                int lastShapeIndex = this.GetShapesCount() - 1;
+                for (int shapeIndex = 0; shapeIndex <= lastShapeIndex; shapeIndex++)
                 {
-                    if (!this.MyShapes[num2].HasParentShape() && !object.Equals(this.MyShapes[num2], this.WorkingShape))
+                    if (!this.MyShapes[shapeIndex].HasParentShape() && !object.Equals(this.MyShapes[shapeIndex], this.WorkingShape))
                     {
-                        TMyShape[] array2 = new TMyShape[1];
-                        array2[0] = this.MyShapes[num2];
-                        TMyRect shapesLTRBinZoom = this.GetShapesLTRBinZoom(array2);
+                        TMyShape[] singleShape = new TMyShape[1];
+                        singleShape[0] = this.MyShapes[shapeIndex];
+                        TMyRect shapeBounds = this.GetShapesLTRBinZoom(singleShape);
                         // The point is near a left edge when it is within FSnapPixels of it
                         // horizontally and vertically within the band Top*0.8 to Bottom*1.2. The
                         // band is scaled by the coordinates themselves, not by the shape height.
-                        if (x > (double)shapesLTRBinZoom.Left - (double)this.FSnapPixels && x < (double)shapesLTRBinZoom.Left + (double)this.FSnapPixels && y > (double)shapesLTRBinZoom.Top * 0.8 && y < (double)shapesLTRBinZoom.Bottom * 1.2)
+                        if (x > (double)shapeBounds.Left - (double)this.FSnapPixels && x < (double)shapeBounds.Left + (double)this.FSnapPixels && y > (double)shapeBounds.Top * 0.8 && y < (double)shapeBounds.Bottom * 1.2)
                         {
-                            flag = true;
+                            xEdgeFound = true;
                             // Slot 0 keeps the left/top offset and slot 1 keeps the right/bottom
                             // offset. A later shape overwrites an earlier one, so the last
                             // matching shape wins per slot.
-                            array[0].Dx = (int)checked((long)Math.Round((double)x - (double)shapesLTRBinZoom.Left));
+                            edgeOffsets[0].Dx = (int)checked((long)Math.Round((double)x - (double)shapeBounds.Left));
                         }
-                        if (x > (double)shapesLTRBinZoom.Right - (double)this.FSnapPixels && x < (double)shapesLTRBinZoom.Right + (double)this.FSnapPixels && y > (double)shapesLTRBinZoom.Top * 0.8 && y < (double)shapesLTRBinZoom.Bottom * 1.2)
+                        if (x > (double)shapeBounds.Right - (double)this.FSnapPixels && x < (double)shapeBounds.Right + (double)this.FSnapPixels && y > (double)shapeBounds.Top * 0.8 && y < (double)shapeBounds.Bottom * 1.2)
                         {
-                            flag = true;
-                            array[1].Dx = (int)checked((long)Math.Round((double)x - (double)shapesLTRBinZoom.Right));
+                            xEdgeFound = true;
+                            edgeOffsets[1].Dx = (int)checked((long)Math.Round((double)x - (double)shapeBounds.Right));
                         }
-                        if (y > (double)shapesLTRBinZoom.Top - (double)this.FSnapPixels && y < (double)shapesLTRBinZoom.Top + (double)this.FSnapPixels && x > (double)shapesLTRBinZoom.Left * 0.8 && x < (double)shapesLTRBinZoom.Right * 1.2)
+                        if (y > (double)shapeBounds.Top - (double)this.FSnapPixels && y < (double)shapeBounds.Top + (double)this.FSnapPixels && x > (double)shapeBounds.Left * 0.8 && x < (double)shapeBounds.Right * 1.2)
                         {
-                            flag2 = true;
-                            array[0].Dy = (int)checked((long)Math.Round((double)y - (double)shapesLTRBinZoom.Top));
+                            yEdgeFound = true;
+                            edgeOffsets[0].Dy = (int)checked((long)Math.Round((double)y - (double)shapeBounds.Top));
                         }
-                        if (y > (double)shapesLTRBinZoom.Bottom - (double)this.FSnapPixels && y < (double)shapesLTRBinZoom.Bottom + (double)this.FSnapPixels && x > (double)shapesLTRBinZoom.Left * 0.8 && x < (double)shapesLTRBinZoom.Right * 1.2)
+                        if (y > (double)shapeBounds.Bottom - (double)this.FSnapPixels && y < (double)shapeBounds.Bottom + (double)this.FSnapPixels && x > (double)shapeBounds.Left * 0.8 && x < (double)shapeBounds.Right * 1.2)
                         {
-                            flag2 = true;
-                            array[1].Dy = (int)checked((long)Math.Round((double)y - (double)shapesLTRBinZoom.Bottom));
+                            yEdgeFound = true;
+                            edgeOffsets[1].Dy = (int)checked((long)Math.Round((double)y - (double)shapeBounds.Bottom));
                         }
                     }
                 }
                 // 10000 marks "no offset found". A zero offset is ignored as a candidate, so a
                 // point already on an edge is not moved.
-                int num4 = 10000;
-                int num5 = 10000;
-                if (flag)
+                int offsetX = 10000;
+                int offsetY = 10000;
+                if (xEdgeFound)
                 {
-                    int num6 = 0;
+                    int xSlot = 0;
                     do
                     {
                         // The nonzero offset with the smallest magnitude wins. Subtracting it puts
                         // the point exactly on that edge.
-                        if (array[num6].Dx != 0 && Math.Abs(array[num6].Dx) < Math.Abs(num4))
+                        if (edgeOffsets[xSlot].Dx != 0 && Math.Abs(edgeOffsets[xSlot].Dx) < Math.Abs(offsetX))
                         {
-                            num4 = array[num6].Dx;
+                            offsetX = edgeOffsets[xSlot].Dx;
                         }
-                        num6++;
+                        xSlot++;
                     }
-                    while (num6 != 2);
+                    while (xSlot != 2);
                 }
-                if (flag2)
+                if (yEdgeFound)
                 {
-                    int num7 = 0;
+                    int ySlot = 0;
                     do
                     {
-                        if (array[num7].Dy != 0 && Math.Abs(array[num7].Dy) < Math.Abs(num5))
+                        if (edgeOffsets[ySlot].Dy != 0 && Math.Abs(edgeOffsets[ySlot].Dy) < Math.Abs(offsetY))
                         {
-                            num5 = array[num7].Dy;
+                            offsetY = edgeOffsets[ySlot].Dy;
                         }
-                        num7++;
+                        ySlot++;
                     }
-                    while (num7 != 2);
+                    while (ySlot != 2);
                 }
-                if (num4 != 10000)
+                if (offsetX != 10000)
                 {
-                    x -= num4;
+                    x -= offsetX;
                 }
-                if (num5 != 10000)
+                if (offsetY != 10000)
                 {
-                    y -= num5;
+                    y -= offsetY;
                 }
                 // Reports a snap even if the only offsets found were zero, so that callers treat
                 // the point as snapped.
-                if (flag || flag2)
+                if (xEdgeFound || yEdgeFound)
                 {
                     result = true;
                 }
@@ -712,90 +712,90 @@ namespace CAD
         {
             if (!object.Equals(SrcShape, DestShape))
             {
-                uint shapeNo = SrcShape.ShapeNo;
-                uint shapeNo2 = DestShape.ShapeNo;
-                int num = checked(this.GetShapesCount() - 1);
-                for (int i = 0; i <= num; i++)
+                uint srcShapeNo = SrcShape.ShapeNo;
+                uint destShapeNo = DestShape.ShapeNo;
+                int lastShapeIndex = checked(this.GetShapesCount() - 1);
+                for (int i = 0; i <= lastShapeIndex; i++)
                 {
-                    TMyShape tMyShape = this.MyShapes[i];
-                    if (tMyShape is TMyLinkLine)
+                    TMyShape shape = this.MyShapes[i];
+                    if (shape is TMyLinkLine)
                     {
-                        TMyLinkLine tMyLinkLine = (TMyLinkLine)tMyShape;
+                        TMyLinkLine linkLine = (TMyLinkLine)shape;
                         // The else-if keeps each reference from being swapped and then swapped
                         // straight back. The same pattern is used for the parent, link and child
                         // numbers.
-                        if ((long)tMyLinkLine.StartSpNo == (long)((ulong)shapeNo))
+                        if ((long)linkLine.StartSpNo == (long)((ulong)srcShapeNo))
                         {
-                            tMyLinkLine.StartSpNo = unchecked((int)shapeNo2);
+                            linkLine.StartSpNo = unchecked((int)destShapeNo);
                         }
                         else
                         {
-                            if ((long)tMyLinkLine.StartSpNo == (long)((ulong)shapeNo2))
+                            if ((long)linkLine.StartSpNo == (long)((ulong)destShapeNo))
                             {
-                                tMyLinkLine.StartSpNo = unchecked((int)shapeNo);
+                                linkLine.StartSpNo = unchecked((int)srcShapeNo);
                             }
                         }
-                        if ((long)((TMyLinkLine)tMyShape).EndSpNo == (long)((ulong)shapeNo))
+                        if ((long)((TMyLinkLine)shape).EndSpNo == (long)((ulong)srcShapeNo))
                         {
-                            ((TMyLinkLine)tMyShape).EndSpNo = unchecked((int)shapeNo2);
+                            ((TMyLinkLine)shape).EndSpNo = unchecked((int)destShapeNo);
                         }
                         else
                         {
-                            if ((long)((TMyLinkLine)tMyShape).EndSpNo == (long)((ulong)shapeNo2))
+                            if ((long)((TMyLinkLine)shape).EndSpNo == (long)((ulong)destShapeNo))
                             {
-                                ((TMyLinkLine)tMyShape).EndSpNo = unchecked((int)shapeNo);
+                                ((TMyLinkLine)shape).EndSpNo = unchecked((int)srcShapeNo);
                             }
                         }
                     }
-                    if ((long)tMyShape.ParentShapeNo == (long)((ulong)shapeNo))
+                    if ((long)shape.ParentShapeNo == (long)((ulong)srcShapeNo))
                     {
-                        tMyShape.ParentShapeNo = unchecked((int)shapeNo2);
+                        shape.ParentShapeNo = unchecked((int)destShapeNo);
                     }
                     else
                     {
-                        if ((long)tMyShape.ParentShapeNo == (long)((ulong)shapeNo2))
+                        if ((long)shape.ParentShapeNo == (long)((ulong)destShapeNo))
                         {
-                            tMyShape.ParentShapeNo = unchecked((int)shapeNo);
+                            shape.ParentShapeNo = unchecked((int)srcShapeNo);
                         }
                     }
-                    int num2 = unchecked(((tMyShape.LinkShapesNo != null) ? tMyShape.LinkShapesNo.Length : 0) - 1);
+                    int lastLinkIndex = unchecked(((shape.LinkShapesNo != null) ? shape.LinkShapesNo.Length : 0) - 1);
                     int j;
-                    for (j = 0; j <= num2; j++)
+                    for (j = 0; j <= lastLinkIndex; j++)
                     {
-                        if (tMyShape.LinkShapesNo[j] == shapeNo)
+                        if (shape.LinkShapesNo[j] == srcShapeNo)
                         {
-                            tMyShape.LinkShapesNo[j] = shapeNo2;
+                            shape.LinkShapesNo[j] = destShapeNo;
                         }
                         else
                         {
-                            if (tMyShape.LinkShapesNo[j] == shapeNo2)
+                            if (shape.LinkShapesNo[j] == destShapeNo)
                             {
-                                tMyShape.LinkShapesNo[j] = shapeNo;
+                                shape.LinkShapesNo[j] = srcShapeNo;
                             }
                         }
                     }
-                    int num3 = unchecked(((tMyShape.ChildShapesNo != null) ? tMyShape.ChildShapesNo.Length : 0) - 1);
-                    for (j = 0; j <= num3; j++)
+                    int lastChildIndex = unchecked(((shape.ChildShapesNo != null) ? shape.ChildShapesNo.Length : 0) - 1);
+                    for (j = 0; j <= lastChildIndex; j++)
                     {
-                        if (tMyShape.ChildShapesNo[j] == shapeNo)
+                        if (shape.ChildShapesNo[j] == srcShapeNo)
                         {
-                            tMyShape.ChildShapesNo[j] = shapeNo2;
+                            shape.ChildShapesNo[j] = destShapeNo;
                         }
                         else
                         {
-                            if (tMyShape.ChildShapesNo[j] == shapeNo2)
+                            if (shape.ChildShapesNo[j] == destShapeNo)
                             {
-                                tMyShape.ChildShapesNo[j] = shapeNo;
+                                shape.ChildShapesNo[j] = srcShapeNo;
                             }
                         }
                     }
                 }
                 // The slots are exchanged only after all references are rewritten, and each
                 // shape's ShapeNo is set to its new index.
-                this.MyShapes[(int)shapeNo2] = SrcShape;
-                this.MyShapes[(int)shapeNo2].ShapeNo = shapeNo2;
-                this.MyShapes[(int)shapeNo] = DestShape;
-                this.MyShapes[(int)shapeNo].ShapeNo = shapeNo;
+                this.MyShapes[(int)destShapeNo] = SrcShape;
+                this.MyShapes[(int)destShapeNo].ShapeNo = destShapeNo;
+                this.MyShapes[(int)srcShapeNo] = DestShape;
+                this.MyShapes[(int)srcShapeNo].ShapeNo = srcShapeNo;
             }
         }
 
@@ -814,14 +814,14 @@ namespace CAD
         {
             if (this.FLabelXY != null)
             {
-                TPoint point = Elrevia.Vcl.Units.Types.Point(X, Y);
-                TPoint pointByMode = this.GetPointByMode(point);
+                TPoint rawPoint = Elrevia.Vcl.Units.Types.Point(X, Y);
+                TPoint shownPoint = this.GetPointByMode(rawPoint);
                 this.FLabelXY.Caption = string.Concat(new string[]
                 {
                     "(",
-                    Elrevia.Vcl.Units.SysUtils.IntToStr(pointByMode.X),
+                    Elrevia.Vcl.Units.SysUtils.IntToStr(shownPoint.X),
                     ",",
-                    Elrevia.Vcl.Units.SysUtils.IntToStr(pointByMode.Y),
+                    Elrevia.Vcl.Units.SysUtils.IntToStr(shownPoint.Y),
                     ")"
                 });
             }
@@ -836,26 +836,26 @@ namespace CAD
             bool result;
             try
             {
-                TMemoryStream tMemoryStream = new TMemoryStream();
-                tMemoryStream.Size = 0L;
+                TMemoryStream bitmapStream = new TMemoryStream();
+                bitmapStream.Size = 0L;
                 if (ABitmap != null)
                 {
-                    ABitmap.SaveToStream(tMemoryStream);
+                    ABitmap.SaveToStream(bitmapStream);
                 }
-                tMemoryStream.Position = 0L;
-                if (tMemoryStream.Size > 0L)
+                bitmapStream.Position = 0L;
+                if (bitmapStream.Size > 0L)
                 {
-                    long num = tMemoryStream.Size;
-                    Fs.WriteBuffer(num, 8);
-                    tMemoryStream.Position = 0L;
-                    Fs.CopyFrom(tMemoryStream, tMemoryStream.Size);
+                    long bitmapLength = bitmapStream.Size;
+                    Fs.WriteBuffer(bitmapLength, 8);
+                    bitmapStream.Position = 0L;
+                    Fs.CopyFrom(bitmapStream, bitmapStream.Size);
                 }
                 else
                 {
-                    long num = 0L;
-                    Fs.WriteBuffer(num, 8);
+                    long zeroLength = 0L;
+                    Fs.WriteBuffer(zeroLength, 8);
                 }
-                tMemoryStream.Free();
+                bitmapStream.Free();
                 result = true;
             }
             catch (Exception)
@@ -875,11 +875,11 @@ namespace CAD
             bool result;
             try
             {
-                byte b = CharCount;
-                for (int i = 1; i <= (int)b; i++)
+                byte charsToWrite = CharCount;
+                for (int i = 1; i <= (int)charsToWrite; i++)
                 {
-                    char value = AStr[i - 1];
-                    Fs.WriteBuffer(value, 1);
+                    char currentChar = AStr[i - 1];
+                    Fs.WriteBuffer(currentChar, 1);
                 }
                 result = true;
             }
