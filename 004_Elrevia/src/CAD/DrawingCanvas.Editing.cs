@@ -15,27 +15,27 @@ namespace CAD
 		/// </summary>
 		public void ClearAllUndoStuff()
 		{
-			int num = 0;
+			int savedNo = 0;
 			TSavedShape[] undoRedoShapes = this.UndoRedoShapes;
-			int num2 = ((undoRedoShapes != null) ? undoRedoShapes.Length : 0) - 1;
-			if (num2 >= num)
+			int lastSavedNo = ((undoRedoShapes != null) ? undoRedoShapes.Length : 0) - 1;
+			if (lastSavedNo >= savedNo)
 			{
-				int num3 = num2 + 1;
+				int savedNoLimit = lastSavedNo + 1;
 				do
 				{
-					this.UndoRedoShapes[num].SavedShape.Dispose();
-					num++;
+					this.UndoRedoShapes[savedNo].SavedShape.Dispose();
+					savedNo++;
 				}
-				while (num != num3);
+				while (savedNo != savedNoLimit);
 			}
 			if (this.UndoRedoShapes != null && this.UndoRedoShapes.Length > 0)
 			{
 				// Keeps only the first entry; it is reinitialised below, so none of the disposed
 				// shapes stay reachable through the list.
-				TSavedShape[] array = new TSavedShape[1];
-				Array.Copy(this.UndoRedoShapes, array, 1);
-				array[0].__Initialize__();
-				this.UndoRedoShapes = array;
+				TSavedShape[] keptShapes = new TSavedShape[1];
+				Array.Copy(this.UndoRedoShapes, keptShapes, 1);
+				keptShapes[0].__Initialize__();
+				this.UndoRedoShapes = keptShapes;
 			}
 		}
 
@@ -65,49 +65,49 @@ namespace CAD
 		{
 			if (this.GetWorkingShapesCount() > 0)
 			{
-				TBitmap tbitmap = null;
+				TBitmap bitmap = null;
 				try
 				{
-					tbitmap = new TBitmap();
-					TRect trect = CAD.Units.CAD.myRecttoRect(this.GetShapesLTRBinZoom(this.WorkingShapes));
+					bitmap = new TBitmap();
+					TRect selectionRect = CAD.Units.CAD.myRecttoRect(this.GetShapesLTRBinZoom(this.WorkingShapes));
 					// Adds a 2-pixel margin on each side so outlines on the bounding edge are not
 					// clipped. For example, a 100x50 selection gives a 104x54 bitmap.
-					trect = CAD.Units.CAD.ExpandRect(trect, 2);
-					tbitmap.Width = trect.Right - trect.Left;
-					tbitmap.Height = trect.Bottom - trect.Top;
-					int num = 0;
-					int num2 = this.GetMemShapesCount() - 1;
-					if (num2 >= num)
+					selectionRect = CAD.Units.CAD.ExpandRect(selectionRect, 2);
+					bitmap.Width = selectionRect.Right - selectionRect.Left;
+					bitmap.Height = selectionRect.Bottom - selectionRect.Top;
+					int memShapeNo = 0;
+					int lastMemShapeNo = this.GetMemShapesCount() - 1;
+					if (lastMemShapeNo >= memShapeNo)
 					{
-						int num3 = num2 + 1;
+						int memShapeNoLimit = lastMemShapeNo + 1;
 						do
 						{
-							this.MemShapes[num].Free();
-							num++;
+							this.MemShapes[memShapeNo].Free();
+							memShapeNo++;
 						}
-						while (num != num3);
+						while (memShapeNo != memShapeNoLimit);
 					}
 					this.MemShapes = new TMyShape[0];
-					int num6 = 0;
-					int num7 = this.GetWorkingShapesCount() - 1;
-					if (num7 >= num6)
+					int workingShapeNo = 0;
+					int lastWorkingShapeNo = this.GetWorkingShapesCount() - 1;
+					if (lastWorkingShapeNo >= workingShapeNo)
 					{
-						int num8 = num7 + 1;
+						int workingShapeNoLimit = lastWorkingShapeNo + 1;
 						do
 						{
-							AppendShapeTree(this, this.WorkingShapes[num6]);
+							AppendShapeTree(this, this.WorkingShapes[workingShapeNo]);
 							// Offsets are converted from zoomed pixels back to model units. For
 							// example, Left 200 at zoom 2.0 shifts each shape by 100.
-							DrawShapeTreeReversed(this, this.WorkingShapes[num6], tbitmap.Canvas, (float)(trect.Left / this.FZoom), (float)(trect.Top / this.FZoom));
-							num6++;
+							DrawShapeTreeReversed(this, this.WorkingShapes[workingShapeNo], bitmap.Canvas, (float)(selectionRect.Left / this.FZoom), (float)(selectionRect.Top / this.FZoom));
+							workingShapeNo++;
 						}
-						while (num6 != num8);
+						while (workingShapeNo != workingShapeNoLimit);
 					}
 				}
 				finally
 				{
 					// Freed on every path, including when appending or drawing throws.
-					tbitmap.Free();
+					bitmap.Free();
 				}
 			}
 		}
@@ -192,20 +192,20 @@ namespace CAD
 		/// </summary>
 		public TMyShape CreateAddShapeByName(string MyShapeName, TMyShape CloneSourceShape = null)
 		{
-			TMyShape tmyShape2;
-			TMyShape tmyShape = (tmyShape2 = null);
-			tmyShape2 = CreateShapeByName(MyShapeName, this);
+			TMyShape newShape;
+			TMyShape result = (newShape = null);
+			newShape = CreateShapeByName(MyShapeName, this);
 			if (CloneSourceShape != null)
 			{
-				tmyShape2.AssignAShape(CloneSourceShape);
+				newShape.AssignAShape(CloneSourceShape);
 			}
-			tmyShape2.ShapeId = (uint)this.NextShapeId;
-			tmyShape2.Name = string.Concat("Shape", Elrevia.Vcl.Units.SysUtils.IntToStr(this.NextShapeId));
-			tmyShape2.Caption = tmyShape2.Name;
-			this.AddShape(tmyShape2, false, false);
+			newShape.ShapeId = (uint)this.NextShapeId;
+			newShape.Name = string.Concat("Shape", Elrevia.Vcl.Units.SysUtils.IntToStr(this.NextShapeId));
+			newShape.Caption = newShape.Name;
+			this.AddShape(newShape, false, false);
 			this.NextShapeId++;
-			tmyShape = tmyShape2;
-			return tmyShape;
+			result = newShape;
+			return result;
 		}
 
 		/// <summary>
@@ -215,36 +215,36 @@ namespace CAD
 		/// </summary>
 		public int CreateLink(string ALinkShapeName, TMyShape SrcShape, int SrcLinkPtId, TMyShape DestShape, int DestLinkPtId)
 		{
-			int num = -1;
+			int newShapeId = -1;
 			if (SrcShape != null && DestShape != null && SrcLinkPtId >= 0 && SrcLinkPtId <= SrcShape.GetLinkPointsCount() - 1 && DestLinkPtId >= 0 && DestLinkPtId <= DestShape.GetLinkPointsCount() - 1)
 			{
 				this.WorkingShape = new TMyLinkLine(this);
-				TMyLinkLine tmyLinkLine = (TMyLinkLine)this.WorkingShape;
-				GetPath(this.Canvas, ref tmyLinkLine, SrcShape, SrcShape.LinkPoints[SrcLinkPtId], DestShape, DestShape.LinkPoints[DestLinkPtId], Tdirections.dNone);
-				tmyLinkLine.Name = ALinkShapeName;
-				tmyLinkLine.ShapeId = (uint)this.NextShapeId;
+				TMyLinkLine linkLine = (TMyLinkLine)this.WorkingShape;
+				GetPath(this.Canvas, ref linkLine, SrcShape, SrcShape.LinkPoints[SrcLinkPtId], DestShape, DestShape.LinkPoints[DestLinkPtId], Tdirections.dNone);
+				linkLine.Name = ALinkShapeName;
+				linkLine.ShapeId = (uint)this.NextShapeId;
 				// ShapeNo is the index the line will take when appended, so it must be set before
 				// AddShape. Ends are recorded by ShapeNo, not ShapeId.
-				tmyLinkLine.ShapeNo = (uint)this.GetShapesCount();
-				tmyLinkLine.LayerID = this.FCurrentLayerId;
-				tmyLinkLine.StartSpNo = (int)SrcShape.ShapeNo;
-				tmyLinkLine.StartSpPtId = SrcLinkPtId;
-				tmyLinkLine.EndSpNo = (int)DestShape.ShapeNo;
-				tmyLinkLine.EndSpPtId = DestLinkPtId;
+				linkLine.ShapeNo = (uint)this.GetShapesCount();
+				linkLine.LayerID = this.FCurrentLayerId;
+				linkLine.StartSpNo = (int)SrcShape.ShapeNo;
+				linkLine.StartSpPtId = SrcLinkPtId;
+				linkLine.EndSpNo = (int)DestShape.ShapeNo;
+				linkLine.EndSpPtId = DestLinkPtId;
 				// Both end shapes record the line's number so they can find it when they move or
 				// are deleted.
-				CAD.Units.CAD.AddLinklineShape(SrcShape, tmyLinkLine.ShapeNo);
-				CAD.Units.CAD.AddLinklineShape(DestShape, tmyLinkLine.ShapeNo);
+				CAD.Units.CAD.AddLinklineShape(SrcShape, linkLine.ShapeNo);
+				CAD.Units.CAD.AddLinklineShape(DestShape, linkLine.ShapeNo);
 				if (this.AddShape(this.WorkingShape, false, false))
 				{
 					if (this.FOnShapeAdded != null)
 					{
 						this.FOnShapeAdded(ref this.WorkingShape, this.GetShapesCount());
 					}
-					TMyShape[] array = new TMyShape[1];
-					array[0] = this.WorkingShape;
-					this.PushtoUndoRedoShapeList(array, "ACT_ADD");
-					num = (int)this.WorkingShape.ShapeId;
+					TMyShape[] addedShapes = new TMyShape[1];
+					addedShapes[0] = this.WorkingShape;
+					this.PushtoUndoRedoShapeList(addedShapes, "ACT_ADD");
+					newShapeId = (int)this.WorkingShape.ShapeId;
 					this.RemoveAllWorkingShapes();
 				}
 				// This runs even when AddShape fails, so a failed line is still left in the
@@ -253,7 +253,7 @@ namespace CAD
 				this.Invalidate();
 				this.WorkingShape = null;
 			}
-			return num;
+			return newShapeId;
 		}
 
 		/// <summary>
@@ -272,39 +272,39 @@ namespace CAD
 		/// </summary>
 		public bool DeleteAllLayers()
 		{
-			bool flag = true;
+			bool deleted = true;
 			int layersCount = this.GetLayersCount();
-			int[] array = new int[layersCount];
-			int num = 0;
-			int num2 = this.GetLayersCount() - 1;
-			if (num2 >= num)
+			int[] layerIds = new int[layersCount];
+			int layerNo = 0;
+			int lastLayerNo = this.GetLayersCount() - 1;
+			if (lastLayerNo >= layerNo)
 			{
-				int num3 = num2 + 1;
+				int layerNoLimit = lastLayerNo + 1;
 				do
 				{
-					array[num] = this.MyLayers[num].LayerId;
-					num++;
+					layerIds[layerNo] = this.MyLayers[layerNo].LayerId;
+					layerNo++;
 				}
-				while (num != num3);
+				while (layerNo != layerNoLimit);
 			}
-			int num4 = 0;
-			int num5 = array.Length - 1;
-			if (num5 >= num4)
+			int idIndex = 0;
+			int lastIdIndex = layerIds.Length - 1;
+			if (lastIdIndex >= idIndex)
 			{
-				int num6 = num5 + 1;
+				int idIndexLimit = lastIdIndex + 1;
 				do
 				{
-					flag = this.DeleteLayerByID(array[num4]);
-					num4++;
+					deleted = this.DeleteLayerByID(layerIds[idIndex]);
+					idIndex++;
 				}
-				while (num4 != num6);
+				while (idIndex != idIndexLimit);
 			}
-			if (flag)
+			if (deleted)
 			{
 				this.FCurrentLayerId = -1;
 				this.NextLayerId = 0;
 			}
-			return flag;
+			return deleted;
 		}
 
 		/// <summary>
@@ -313,17 +313,17 @@ namespace CAD
 		public void DeleteAllShapes()
 		{
 			this.RemoveAllWorkingShapes();
-			int num = 0;
-			int num2 = this.GetShapesCount() - 1;
-			if (num2 >= num)
+			int shapeNo = 0;
+			int lastShapeNo = this.GetShapesCount() - 1;
+			if (lastShapeNo >= shapeNo)
 			{
-				int num3 = num2 + 1;
+				int shapeNoLimit = lastShapeNo + 1;
 				do
 				{
-					this.MyShapes[num].Free();
-					num++;
+					this.MyShapes[shapeNo].Free();
+					shapeNo++;
 				}
-				while (num != num3);
+				while (shapeNo != shapeNoLimit);
 			}
 			this.MyShapes = new TMyShape[0];
 			this.NextShapeId = 0;
@@ -336,65 +336,65 @@ namespace CAD
 		/// </summary>
 		public bool DeleteLayerByID(int ALayerID)
 		{
-			bool flag = true;
+			bool deleted = true;
 			this.RemoveAllWorkingShapes();
 			this.WorkingShape = null;
 			int layerNoById = this.GetLayerNoById((byte)ALayerID);
-			int[] array = null;
+			int[] shapeIds = null;
 			if (layerNoById == -1)
 			{
-				flag = false;
+				deleted = false;
 			}
 			else
 			{
-				int num = 0;
-				int num2 = this.GetShapesCount() - 1;
-				if (num2 >= num)
+				int shapeNo = 0;
+				int lastShapeNo = this.GetShapesCount() - 1;
+				if (lastShapeNo >= shapeNo)
 				{
-					int num3 = num2 + 1;
+					int shapeNoLimit = lastShapeNo + 1;
 					do
 					{
 						// Only top-level shapes are collected; DeleteShapeById removes their child
 						// shapes through CollectShapeIds.
-						if (this.MyShapes[num].LayerID == ALayerID && this.MyShapes[num].ParentShapeNo == -1)
+						if (this.MyShapes[shapeNo].LayerID == ALayerID && this.MyShapes[shapeNo].ParentShapeNo == -1)
 						{
-							Array.Resize(ref array, ((array != null) ? array.Length : 0) + 1);
-							array[array.Length - 1] = (int)this.MyShapes[num].ShapeId;
+							Array.Resize(ref shapeIds, ((shapeIds != null) ? shapeIds.Length : 0) + 1);
+							shapeIds[shapeIds.Length - 1] = (int)this.MyShapes[shapeNo].ShapeId;
 						}
-						num++;
+						shapeNo++;
 					}
-					while (num != num3);
+					while (shapeNo != shapeNoLimit);
 				}
-				int num7 = 0;
-				int num6 = ((array != null) ? array.Length : 0) - 1;
-				if (num7 <= num6)
+				int idIndex = 0;
+				int lastIdIndex = ((shapeIds != null) ? shapeIds.Length : 0) - 1;
+				if (idIndex <= lastIdIndex)
 				{
-					int num8 = num6 + 1;
+					int idIndexLimit = lastIdIndex + 1;
 					do
 					{
-						flag &= this.DeleteShapeById(array[num7], true);
-						num7++;
+						deleted &= this.DeleteShapeById(shapeIds[idIndex], true);
+						idIndex++;
 					}
-					while (num7 != num8);
+					while (idIndex != idIndexLimit);
 				}
-				if (flag)
+				if (deleted)
 				{
 					int layerId = this.MyLayers[layerNoById].LayerId;
 					string layerName = this.MyLayers[layerNoById].LayerName;
 					bool visible = this.MyLayers[layerNoById].Visible;
-					int num11 = layerNoById;
+					int filledLayerNo = layerNoById;
 					// Shifts the following layers down one place to close the gap before shrinking
 					// the array.
-					int num10 = this.GetLayersCount() - 2;
-					if (num11 <= num10)
+					int lastFilledLayerNo = this.GetLayersCount() - 2;
+					if (filledLayerNo <= lastFilledLayerNo)
 					{
-						int num12 = num10 + 1;
+						int filledLayerNoLimit = lastFilledLayerNo + 1;
 						do
 						{
-							this.MyLayers[num11] = this.MyLayers[num11 + 1];
-							num11++;
+							this.MyLayers[filledLayerNo] = this.MyLayers[filledLayerNo + 1];
+							filledLayerNo++;
 						}
-						while (num11 != num12);
+						while (filledLayerNo != filledLayerNoLimit);
 					}
 					Array.Resize(ref this.MyLayers, this.GetLayersCount() - 1);
 					if (this.FOnDeleteLayer != null)
@@ -411,11 +411,11 @@ namespace CAD
 						// none are left.
 						this.FCurrentLayerId = this.MyLayers[0].LayerId;
 					}
-					flag = true;
+					deleted = true;
 				}
 				this.Invalidate();
 			}
-			return flag;
+			return deleted;
 		}
 
 		public bool DeleteLayerByName(string ALayerName)
@@ -429,87 +429,87 @@ namespace CAD
 		/// </summary>
 		public bool DeleteSelectedShapes()
 		{
-			int[] array = new int[0];
-			bool flag = true;
+			int[] shapeIds = new int[0];
+			bool deleted = true;
 			try
 			{
 				int workingShapesCount = this.GetWorkingShapesCount();
-				int num = 0;
-				int num2 = workingShapesCount - 1;
-				if (num2 >= num)
+				int checkedShapeNo = 0;
+				int lastCheckedShapeNo = workingShapesCount - 1;
+				if (lastCheckedShapeNo >= checkedShapeNo)
 				{
-					int num3 = num2 + 1;
+					int checkedShapeNoLimit = lastCheckedShapeNo + 1;
 					do
 					{
-						if (this.WorkingShapes[num].Locked)
+						if (this.WorkingShapes[checkedShapeNo].Locked)
 						{
 							return false;
 						}
-						num++;
+						checkedShapeNo++;
 					}
-					while (num != num3);
+					while (checkedShapeNo != checkedShapeNoLimit);
 				}
 				// Starts as the same array as WorkingShapes. Array.Resize then makes a copy, so
 				// adding joined shapes never grows the selection itself.
-				TMyShape[] array2 = this.WorkingShapes;
-				int num6 = 0;
-				int num5 = workingShapesCount - 1;
-				if (num6 <= num5)
+				TMyShape[] undoShapes = this.WorkingShapes;
+				int workingShapeNo = 0;
+				int workingShapeNoLimit = workingShapesCount - 1;
+				if (workingShapeNo <= workingShapeNoLimit)
 				{
-					num5++;
+					workingShapeNoLimit++;
 					do
 					{
-						Array.Resize(ref array, array.Length + 1);
-						array[array.Length - 1] = (int)this.WorkingShapes[num6].ShapeId;
-						if (this.WorkingShapes[num6] is TMyLineLinkLine)
+						Array.Resize(ref shapeIds, shapeIds.Length + 1);
+						shapeIds[shapeIds.Length - 1] = (int)this.WorkingShapes[workingShapeNo].ShapeId;
+						if (this.WorkingShapes[workingShapeNo] is TMyLineLinkLine)
 						{
-							int num10 = 0;
-							uint[] linkShapesNo = this.WorkingShapes[num6].LinkShapesNo;
-							int num9 = ((linkShapesNo != null) ? linkShapesNo.Length : 0) - 1;
-							if (num10 <= num9)
+							int linkNo = 0;
+							uint[] linkShapesNo = this.WorkingShapes[workingShapeNo].LinkShapesNo;
+							int linkNoLimit = ((linkShapesNo != null) ? linkShapesNo.Length : 0) - 1;
+							if (linkNo <= linkNoLimit)
 							{
-								num9++;
+								linkNoLimit++;
 								do
 								{
-									TMyShape tmyShape = this.MyShapes[(int)this.WorkingShapes[num6].LinkShapesNo[num10]];
-									if (this.IsInWorkingShape(tmyShape) == -1)
+									TMyShape linkedShape = this.MyShapes[(int)this.WorkingShapes[workingShapeNo].LinkShapesNo[linkNo]];
+									if (this.IsInWorkingShape(linkedShape) == -1)
 									{
-										Array.Resize(ref array, array.Length + 1);
-										array[array.Length - 1] = (int)tmyShape.ShapeId;
-										Array.Resize(ref array2, ((array2 != null) ? array2.Length : 0) + 1);
-										array2[array2.Length - 1] = tmyShape;
+										Array.Resize(ref shapeIds, shapeIds.Length + 1);
+										shapeIds[shapeIds.Length - 1] = (int)linkedShape.ShapeId;
+										Array.Resize(ref undoShapes, ((undoShapes != null) ? undoShapes.Length : 0) + 1);
+										undoShapes[undoShapes.Length - 1] = linkedShape;
 									}
-									num10++;
+									linkNo++;
 								}
-								while (num10 != num9);
+								while (linkNo != linkNoLimit);
 							}
 						}
-						num6++;
+						workingShapeNo++;
 					}
-					while (num6 != num5);
+					while (workingShapeNo != workingShapeNoLimit);
 				}
 				// A single undo entry is pushed for the whole group, so each delete passes
 				// NeedSaved=false.
-				this.PushtoUndoRedoShapeList(array2, "ACT_DELETE");
-				int num16 = 0;
-				int num15 = array.Length - 1;
-				if (num16 <= num15)
+				this.PushtoUndoRedoShapeList(undoShapes, "ACT_DELETE");
+				int idIndex = 0;
+				int idIndexLimit = shapeIds.Length - 1;
+				if (idIndex <= idIndexLimit)
 				{
-					num15++;
+					idIndexLimit++;
 					do
 					{
-						this.DeleteShapeById(array[num16], false);
-						num16++;
+						this.DeleteShapeById(shapeIds[idIndex], false);
+						idIndex++;
 					}
-					while (num16 != num15);
+					while (idIndex != idIndexLimit);
 				}
 				this.Invalidate();
 			}
 			catch (Exception)
 			{
-				flag = false;
+				deleted = false;
 			}
-			return flag;
+			return deleted;
 		}
 
 		/// <summary>
@@ -520,10 +520,10 @@ namespace CAD
 		{
 			ShapeIdList shapeIdList = default(ShapeIdList);
 			int shapeNoById = this.GetShapeNoById((uint)AShapeId);
-			bool flag2;
+			bool deleted;
 			if (this.MyShapes[shapeNoById].Locked)
 			{
-				flag2 = false;
+				deleted = false;
 			}
 			else
 			{
@@ -542,24 +542,24 @@ namespace CAD
 				// Gathers the shape's whole tree of ids before deleting. Deleting one by one
 				// changes shape numbers, so indexes cannot be used.
 				CollectShapeIds(ref shapeIdList, this, shapeNoById);
-				int num = 0;
+				int idIndex = 0;
 				uint[] shapeIds = shapeIdList.ShapeIds;
-				int num2 = ((shapeIds != null) ? shapeIds.Length : 0) - 1;
-				if (num2 >= num)
+				int lastIdIndex = ((shapeIds != null) ? shapeIds.Length : 0) - 1;
+				if (lastIdIndex >= idIndex)
 				{
-					int num3 = num2 + 1;
+					int idIndexLimit = lastIdIndex + 1;
 					do
 					{
-						DeleteShapeById2(this, (int)shapeIdList.ShapeIds[num]);
-						num++;
+						DeleteShapeById2(this, (int)shapeIdList.ShapeIds[idIndex]);
+						idIndex++;
 					}
-					while (num != num3);
+					while (idIndex != idIndexLimit);
 				}
-				flag2 = true;
+				deleted = true;
 				this.RemoveAllWorkingShapes();
 				this.WorkingShape = null;
 			}
-			return flag2;
+			return deleted;
 		}
 
 		public void DeSelectedAllShapesByCode()
@@ -578,30 +578,30 @@ namespace CAD
 			{
 				try
 				{
-					int num = 0;
-					int num2 = this.GetMemShapesCount() - 1;
-					if (num2 >= num)
+					int memShapeNo = 0;
+					int lastMemShapeNo = this.GetMemShapesCount() - 1;
+					if (lastMemShapeNo >= memShapeNo)
 					{
-						int num3 = num2 + 1;
+						int memShapeNoLimit = lastMemShapeNo + 1;
 						do
 						{
-							this.MemShapes[num].Free();
-							num++;
+							this.MemShapes[memShapeNo].Free();
+							memShapeNo++;
 						}
-						while (num != num3);
+						while (memShapeNo != memShapeNoLimit);
 					}
 					this.MemShapes = new TMyShape[0];
-					int num6 = 0;
-					int num7 = this.GetShapesCount() - 1;
-					if (num7 >= num6)
+					int shapeNo = 0;
+					int lastShapeNo = this.GetShapesCount() - 1;
+					if (lastShapeNo >= shapeNo)
 					{
-						int num8 = num7 + 1;
+						int shapeNoLimit = lastShapeNo + 1;
 						do
 						{
-							this.MyShapes[num6].Free();
-							num6++;
+							this.MyShapes[shapeNo].Free();
+							shapeNo++;
 						}
-						while (num6 != num8);
+						while (shapeNo != shapeNoLimit);
 					}
 					this.MyShapes = new TMyShape[0];
 					this.ClearAllUndoStuff();
@@ -635,80 +635,80 @@ namespace CAD
 			CanvasHolder canvasHolder = default(CanvasHolder);
 			canvasHolder.MyCanvas = MyCanvas;
 			this.WillDrawShapesNo = new uint[0];
-			int num = 0;
-			int num2 = this.GetShapesCount() - 1;
-			if (num2 >= num)
+			int firstShapeNo = 0;
+			int lastShapeNo = this.GetShapesCount() - 1;
+			if (lastShapeNo >= firstShapeNo)
 			{
-				int num3 = num2 + 1;
-				int num4 = num;
-				while (num4 != num3)
+				int shapeNoLimit = lastShapeNo + 1;
+				int shapeNo = firstShapeNo;
+				while (shapeNo != shapeNoLimit)
 				{
 					// Child shapes are skipped; the tree walks below draw them through their
 					// parent.
-					if (!this.MyShapes[num4].HasParentShape() && this.IsVisibleLayerByID(this.MyShapes[num4].LayerID))
+					if (!this.MyShapes[shapeNo].HasParentShape() && this.IsVisibleLayerByID(this.MyShapes[shapeNo].LayerID))
 					{
-						if (this.IsShapeBigthanRegion(ARect, this.MyShapes[num4]) || this.IsPtinRegion(ARect, this.MyShapes[num4]))
+						if (this.IsShapeBigthanRegion(ARect, this.MyShapes[shapeNo]) || this.IsPtinRegion(ARect, this.MyShapes[shapeNo]))
 						{
 							Array.Resize(ref this.WillDrawShapesNo, ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) + 1);
-							this.WillDrawShapesNo[this.WillDrawShapesNo.Length - 1] = this.MyShapes[num4].ShapeNo;
+							this.WillDrawShapesNo[this.WillDrawShapesNo.Length - 1] = this.MyShapes[shapeNo].ShapeNo;
 						}
 					}
-					num4++;
+					shapeNo++;
 				}
 			}
-			int num8 = 0;
-			int num7 = ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) - 1;
-			if (num8 <= num7)
+			int offsetIndex = 0;
+			int offsetLimit = ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) - 1;
+			if (offsetIndex <= offsetLimit)
 			{
-				num7++;
+				offsetLimit++;
 				do
 				{
-					OffsetShapeTree(this, this.GetShapeByNo((int)this.WillDrawShapesNo[num8]), -ARect.Left / this.FZoom, -ARect.Top / this.FZoom);
-					num8++;
+					OffsetShapeTree(this, this.GetShapeByNo((int)this.WillDrawShapesNo[offsetIndex]), -ARect.Left / this.FZoom, -ARect.Top / this.FZoom);
+					offsetIndex++;
 				}
-				while (num8 != num7);
+				while (offsetIndex != offsetLimit);
 			}
-			int num12 = 0;
-			int num11 = ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) - 1;
-			if (num12 <= num11)
+			int drawIndex = 0;
+			int drawLimit = ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) - 1;
+			if (drawIndex <= drawLimit)
 			{
-				num11++;
+				drawLimit++;
 				do
 				{
-					DrawVisibleShapeTree(ref canvasHolder, this, this.GetShapeByNo((int)this.WillDrawShapesNo[num12]));
-					num12++;
+					DrawVisibleShapeTree(ref canvasHolder, this, this.GetShapeByNo((int)this.WillDrawShapesNo[drawIndex]));
+					drawIndex++;
 				}
-				while (num12 != num11);
+				while (drawIndex != drawLimit);
 			}
-			int num16 = 0;
-			int num15 = ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) - 1;
-			if (num16 <= num15)
+			int hotLinkIndex = 0;
+			int hotLinkLimit = ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) - 1;
+			if (hotLinkIndex <= hotLinkLimit)
 			{
-				num15++;
+				hotLinkLimit++;
 				do
 				{
 					// Hot-link markers are drawn in a separate pass after all shapes, so later
 					// shapes cannot paint over them.
-					DrawHotLinkTree(this, ref canvasHolder, this.GetShapeByNo((int)this.WillDrawShapesNo[num16]));
-					num16++;
+					DrawHotLinkTree(this, ref canvasHolder, this.GetShapeByNo((int)this.WillDrawShapesNo[hotLinkIndex]));
+					hotLinkIndex++;
 				}
-				while (num16 != num15);
+				while (hotLinkIndex != hotLinkLimit);
 			}
-			int num20 = 0;
-			int num19 = ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) - 1;
-			if (num20 <= num19)
+			int restoreIndex = 0;
+			int restoreLimit = ((this.WillDrawShapesNo != null) ? this.WillDrawShapesNo.Length : 0) - 1;
+			if (restoreIndex <= restoreLimit)
 			{
-				num19++;
+				restoreLimit++;
 				do
 				{
 					// Must exactly undo the earlier offset, or the model coordinates will drift
 					// after every paint.
-					OffsetShapeTree(this, this.GetShapeByNo((int)this.WillDrawShapesNo[num20]), ARect.Left / this.FZoom, ARect.Top / this.FZoom);
-					num20++;
+					OffsetShapeTree(this, this.GetShapeByNo((int)this.WillDrawShapesNo[restoreIndex]), ARect.Left / this.FZoom, ARect.Top / this.FZoom);
+					restoreIndex++;
 				}
-				while (num20 != num19);
+				while (restoreIndex != restoreLimit);
 			}
-			System.Int32 _i_ = num20;
+			System.Int32 _i_ = restoreIndex;
 			CanvasHolder MyInputArs = canvasHolder;
 			System.Char _ct_;
 			System.Char _cl_;
@@ -772,20 +772,20 @@ namespace CAD
 		public int GetLayerIdByName(string ALayerName)
 		{
 			int result = -1;
-			int num = 0;
-			int num2 = this.GetLayersCount() - 1;
-			if (num2 >= num)
+			int layerNo = 0;
+			int lastLayerNo = this.GetLayersCount() - 1;
+			if (lastLayerNo >= layerNo)
 			{
-				int num3 = num2 + 1;
+				int layerNoLimit = lastLayerNo + 1;
 				do
 				{
-					if (string.CompareOrdinal(this.MyLayers[num].LayerName, ALayerName) == 0)
+					if (string.CompareOrdinal(this.MyLayers[layerNo].LayerName, ALayerName) == 0)
 					{
-						result = (int)this.MyLayers[num].LayerId;
+						result = (int)this.MyLayers[layerNo].LayerId;
 					}
-					num++;
+					layerNo++;
 				}
-				while (num != num3);
+				while (layerNo != layerNoLimit);
 			}
 			return result;
 		}
@@ -802,42 +802,42 @@ namespace CAD
 
 		public string GetLayerNameByID(byte ALayerId)
 		{
-			string text = "";
-			int num = 0;
-			int num2 = this.GetLayersCount() - 1;
-			if (num2 >= num)
+			string layerName = "";
+			int layerNo = 0;
+			int lastLayerNo = this.GetLayersCount() - 1;
+			if (lastLayerNo >= layerNo)
 			{
-				int num3 = num2 + 1;
+				int layerNoLimit = lastLayerNo + 1;
 				do
 				{
-					if ((int)this.MyLayers[num].LayerId == (int)ALayerId)
+					if ((int)this.MyLayers[layerNo].LayerId == (int)ALayerId)
 					{
-						text = this.MyLayers[num].LayerName;
+						layerName = this.MyLayers[layerNo].LayerName;
 					}
-					num++;
+					layerNo++;
 				}
-				while (num != num3);
+				while (layerNo != layerNoLimit);
 			}
-			return text;
+			return layerName;
 		}
 
 		public int GetLayerNoById(byte ALayerId)
 		{
 			int result = -1;
-			int num = 0;
-			int num2 = this.GetLayersCount() - 1;
-			if (num2 >= num)
+			int layerNo = 0;
+			int lastLayerNo = this.GetLayersCount() - 1;
+			if (lastLayerNo >= layerNo)
 			{
-				int num3 = num2 + 1;
+				int layerNoLimit = lastLayerNo + 1;
 				do
 				{
-					if ((int)this.MyLayers[num].LayerId == (int)ALayerId)
+					if ((int)this.MyLayers[layerNo].LayerId == (int)ALayerId)
 					{
-						result = num;
+						result = layerNo;
 					}
-					num++;
+					layerNo++;
 				}
-				while (num != num3);
+				while (layerNo != layerNoLimit);
 			}
 			return result;
 		}
@@ -857,8 +857,8 @@ namespace CAD
 		public byte GetLayersCount()
 		{
 			byte result;
-			LayerRec[] array = this.MyLayers;
-			result = (byte)((array != null) ? array.Length : 0);
+			LayerRec[] layers = this.MyLayers;
+			result = (byte)((layers != null) ? layers.Length : 0);
 			return result;
 		}
 
@@ -885,8 +885,8 @@ namespace CAD
 			int result;
 			checked
 			{
-				TMyShape[] array = this.MemShapes;
-				result = ((array != null) ? array.Length : 0) - 1 + 1;
+				TMyShape[] memShapes = this.MemShapes;
+				result = ((memShapes != null) ? memShapes.Length : 0) - 1 + 1;
 			}
 			return result;
 		}
