@@ -64,6 +64,20 @@ namespace Tests.Cad
             }
         }
 
+        /// <summary>Arc angles in upward-y terms: a point straight above the centre is at 90
+        /// degrees and one straight below at 270, as the Atan branches give beside them.</summary>
+        [Fact]
+        public void PointsStraightAboveAndBelowTheCentreTakeTheirAngles()
+        {
+            using (var h = new CadHost())
+            {
+                double r = 0, a1 = 0, a2 = 0;
+                int top = h.Cad.Height;                 // y = 0 flipped
+                h.Cad.GetRA1A2By3Points(P(100, top - 150), P(0, 0), P(100, top - 50), P(100, 100), ref r, ref a1, ref a2);
+                Assert.Equal(new[] { 50.0, 270, 90 }, new[] { r, a1, a2 });
+            }
+        }
+
         /// <summary>SizeShape moves any handle InWhichHot hands out, the last point's too.</summary>
         [Fact]
         public void LastPointIsMovedBySizeShape()

@@ -44,6 +44,17 @@ namespace Tests.Framework
             Assert.Equal("1", editor.get_Values("a"));
         }
 
+        /// <summary>A moved grid row moves its line: grid rows count the title row, lines don't.</summary>
+        [Fact]
+        public void MovedRowMovesItsLine()
+        {
+            editor.InsertRow("a", "1", true);
+            editor.InsertRow("b", "2", true);
+            editor.InsertRow("c", "3", true);
+            editor.RowMoved(1, 3);
+            Assert.Equal(new[] { "b", "c", "a" }, Keys());
+        }
+
         [Fact]
         public void UniqueKeysRefuseADuplicate()
         {

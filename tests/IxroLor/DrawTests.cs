@@ -60,13 +60,19 @@ namespace Tests.Editor
                 e.WhenModal(f =>
                 {
                     var editor = (StrsEdit.TStringsForm)f;
-                    editor.reStrings.Lines.Text = "Hall\r\nStairs";
+                    editor.reStrings.Lines.Text = "Hall\r\nStairs" + new string('s', 300);
                     ((System.Windows.Forms.Button)editor.btnOK.WinControl).PerformClick();
                 });
                 e.Click(100, 100);
                 e.Click(200, 150);
                 var text = Assert.IsType<CAD.TMyText>(e.Main.MyCAD1.GetShapeByNo(0));
-                Assert.Equal("Stairs", text.Lines[1]);
+                Assert.Equal("Stairs" + new string('s', 300), text.Lines[1]);
+                // A line longer than 255 characters is saved and read back whole.
+                string file = e.File("text.tcad");
+                Assert.True(e.Main.MyCAD1.SaveToFile(file));
+                var back = new CAD.DrawingCanvas(null);
+                Assert.True(back.LoadFromFile(file));
+                Assert.Equal(text.Lines.Text, ((CAD.TMyText)back.GetShapeByNo(0)).Lines.Text);
             });
         }
 

@@ -44,6 +44,45 @@ namespace Tests.Editor
             });
         }
 
+        /// <summary>A control on a bar lays its item's caption out inside its margins, also when
+        /// working out its bounds again leaves its size as it was.</summary>
+        [Fact]
+        public void ItemCaptionIsLaidOutInsideTheMargins()
+        {
+            Editor.Run(e =>
+            {
+                var bar = new TActionToolBar(e.Main) { Parent = e.Main };
+                var item = e.Main.ActionManager1.ActionBars.Add().Items.Add();
+                item.Caption = "Abc";
+                var control = new TCustomActionControl(e.Main) { Parent = bar };
+                control.ActionClient = item;
+                control.CalcBounds();
+                Assert.Equal(control.Margins.Left, control.TextBounds.Left);
+            });
+        }
+
+        /// <summary>Selecting a control that has no item; showing an item whose bar is hidden in a
+        /// floating tool form shows the form.</summary>
+        [Fact]
+        public void SelectionAndShowingAnItemHoldWithoutAClientOrADock()
+        {
+            Editor.Run(e =>
+            {
+                var lone = new TCustomActionControl(e.Main);
+                lone.Selected = true;
+                Assert.True(lone.Selected);
+
+                var item = e.Main.ActionManager1.ActionBars.Add().Items.Add();
+                var floating = new TXToolDockForm(e.Main);
+                var bar = new TActionToolBar(e.Main) { Visible = false };
+                bar.Parent = floating;
+                item.ActionBar = bar;
+                item.Visible = false;
+                item.Visible = true;
+                Assert.True(floating.Visible);
+            });
+        }
+
         /// <summary>The main menu bar the action manager built: pressing a menu's button opens
         /// its items (the captions of their actions); pressing an item runs its action.</summary>
         [Fact]

@@ -49,9 +49,8 @@ namespace CAD
                 }
                 for (_j_ = 0,_k_ = (LinkLineIds != null ? LinkLineIds.Length : 0) - 1; _j_ <= _k_; _j_ += 1)
                 {
-                    // The result holds only the last delete's outcome. If the last shape is
-                    // locked, the layer stays even when earlier shapes were removed.
-                    _deleteLayerByID_result_ = this.DeleteShapeById(LinkLineIds[_j_], true);
+                    // The layer stays when any of its shapes is locked and was not removed.
+                    _deleteLayerByID_result_ &= this.DeleteShapeById(LinkLineIds[_j_], true);
                 }
                 System.Array.Resize(ref LinkLineIds, 0);
                 if (_deleteLayerByID_result_)
@@ -443,19 +442,19 @@ namespace CAD
             // form below would divide by zero.
             if (_cc_ == (System.Double) (CenterPoint.X) && _tempa_ < CenterPoint.Y)
             {
-                A1 = 90;
+                A1 = 270;
             }
             if (_cc_ == (System.Double) (CenterPoint.X) && _tempa_ > CenterPoint.Y)
             {
-                A1 = 270;
+                A1 = 90;
             }
             if (_temp_ == (System.Double) (CenterPoint.X) && _aa_ < CenterPoint.Y)
             {
-                A2 = 90;
+                A2 = 270;
             }
             if (_temp_ == (System.Double) (CenterPoint.X) && _aa_ > CenterPoint.Y)
             {
-                A2 = 270;
+                A2 = 90;
             }
             if (_cc_ > (System.Double) (CenterPoint.X))
             {

@@ -508,13 +508,13 @@ namespace CAD
                     }
                     else if (unit == TUnits.dm)
                     {
-                        result = "Area=" + SysUtils.Format("%9.2f", new object[] { (Ratio2 / PixPerInch2 * (X) * (Y) * 25.4 * 25.4 / 100) }) + "dm2";
+                        result = "Area=" + SysUtils.Format("%9.2f", new object[] { (Ratio2 / PixPerInch2 * (X) * (Y) * 25.4 * 25.4 / 10000) }) + "dm2";
                     }
                     else
                     {
                         if (unit == TUnits.m)
                         {
-                            result = "Area=" + SysUtils.Format("%9.2f", new object[] { (Ratio2 / PixPerInch2 * (X) * (Y) * 25.4 * 25.4 / 10000) }) + "m2";
+                            result = "Area=" + SysUtils.Format("%9.2f", new object[] { (Ratio2 / PixPerInch2 * (X) * (Y) * 25.4 * 25.4 / 1000000) }) + "m2";
                         }
                         else
                         {

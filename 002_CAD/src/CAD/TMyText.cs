@@ -137,9 +137,7 @@ namespace CAD
 				for (i = 0; i <= tempFor1; i++)
 				{
 					AStream.ReadBuffer(ref  LineLen, 4);
-					// Each line's length is narrowed to a byte, so a line is read as at most 255
-					// characters.
-					FLines.Add(CAD.Units.CAD.ReadStrBuffer(AStream, (byte) LineLen));
+					FLines.Add(CAD.Units.CAD.ReadStrBuffer(AStream, LineLen));
 				}
 				AStream.ReadBuffer(ref  b, 1);
 				FVAlignment = (TVAlignment) b;
@@ -192,11 +190,10 @@ namespace CAD
 			tempFor1 = FLines.Count - 1;
 			for (i = 0; i <= tempFor1; i++)
 			{
-				// A null line is written with length 0. The length is cast to byte for the text
-				// write, so a line longer than 255 characters is not stored in full.
+				// A null line is written with length 0.
 				LineLen = FLines[i] == null ? 0 : FLines[i].Length;
 				AStream.WriteBuffer(LineLen, 4);
-				((TMyCAD) Owner).WriteStrBuffer(AStream, FLines[i], (byte) LineLen);
+				((TMyCAD) Owner).WriteStrBuffer(AStream, FLines[i], LineLen);
 			}
 			b = (byte) FVAlignment;
 			AStream.WriteBuffer(b, 1);

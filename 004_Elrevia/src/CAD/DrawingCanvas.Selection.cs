@@ -870,12 +870,12 @@ namespace CAD
         /// know the count. If AStr is shorter, an exception returns false after part of the string
         /// has been written.
         /// </summary>
-        internal bool WriteStrBuffer(TStream Fs, string AStr, byte CharCount)
+        internal bool WriteStrBuffer(TStream Fs, string AStr, int CharCount)
         {
             bool result;
             try
             {
-                byte charsToWrite = CharCount;
+                int charsToWrite = CharCount;
                 for (int i = 1; i <= (int)charsToWrite; i++)
                 {
                     char currentChar = AStr[i - 1];

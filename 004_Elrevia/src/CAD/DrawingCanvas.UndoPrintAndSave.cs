@@ -500,8 +500,8 @@ namespace CAD
 			try
 			{
 				Result = SaveToStream(FileStream);
-				// The changed flag is cleared even when SaveToStream returns false.
-				this.Global_Changed = false;
+				// The changed flag is cleared only when the drawing was written.
+				if (Result) this.Global_Changed = false;
 			}
 			finally
 			{

@@ -354,9 +354,8 @@ public override void LoadFromStream(TStream AStream)
     for (i = 0; i < id3; i++)
     {
       AStream.ReadBuffer(ref Sss, 4);
-      // Each line is preceded by a 4-byte length, but only its low byte is passed to
-      // ReadStrBuffer.
-      FLines.Add(CAD.Units.CAD.ReadStrBuffer(AStream, (byte)Sss));
+      // Each line is preceded by its 4-byte length.
+      FLines.Add(CAD.Units.CAD.ReadStrBuffer(AStream, Sss));
     }
     AStream.ReadBuffer(ref ID8, 1);
     FVAlignment = (TVAlignment)ID8;
@@ -412,7 +411,7 @@ public override void SaveToStream(TStream AStream)
     string Line = FLines[i];
     id3 = Line == null ? 0 : Line.Length;
     AStream.WriteBuffer(id3, 4);
-    ((DrawingCanvas)Owner).WriteStrBuffer(AStream, FLines[i], (byte)id3);
+    ((DrawingCanvas)Owner).WriteStrBuffer(AStream, FLines[i], id3);
   }
   ID8 = (byte)FVAlignment;
   AStream.WriteBuffer(ID8, 1);

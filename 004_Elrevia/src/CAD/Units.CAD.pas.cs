@@ -92,19 +92,19 @@ namespace CAD
             // by zero there.
             if ((cx == CenterPoint.X) && (cy < CenterPoint.Y))
             {
-                A1 = 90.0;
+                A1 = 270.0;
             }
             if ((cx == CenterPoint.X) && (cy > CenterPoint.Y))
             {
-                A1 = 270.0;
+                A1 = 90.0;
             }
             if ((ax == CenterPoint.X) && (ay < CenterPoint.Y))
             {
-                A2 = 90.0;
+                A2 = 270.0;
             }
             if ((ax == CenterPoint.X) && (ay > CenterPoint.Y))
             {
-                A2 = 270.0;
+                A2 = 90.0;
             }
             // Atan only covers -90..90, so points left of the centre get 180 added. Angles
             // therefore fall in -90..270. With the centre at (0,0), a flipped C at (1,1) gives 45,

@@ -178,7 +178,7 @@ namespace CAD.Units
         /// Reads CharCount single chars from Fs into a string padded with spaces to that length.
         /// Each read fills one position.
         /// </summary>
-        public static string ReadStrBuffer(TStream Fs, byte CharCount)
+        public static string ReadStrBuffer(TStream Fs, int CharCount)
         {
             int IntC, i;
             char Buff = default;

@@ -119,7 +119,7 @@ namespace CAD.Units
         /// exactly that length. The stream must already be positioned; both lib-file checks set
         /// Position to 0 first.
         /// </summary>
-        public static string ReadStrBuffer(TStream Fs, byte CharCount)
+        public static string ReadStrBuffer(TStream Fs, int CharCount)
         {
 
             int i;

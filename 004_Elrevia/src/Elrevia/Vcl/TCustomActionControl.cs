@@ -1047,7 +1047,7 @@ namespace Elrevia.Vcl
         /// <summary>
         /// The selection broadcast happens before Invalidate, so siblings are told to deselect
         /// before this control repaints. The application hint follows the selected action's long
-        /// hint, and is cancelled when there is no action.
+        /// hint, and is cancelled when the control has no custom action.
         /// </summary>
         protected internal virtual void SetSelected(bool Value)
         {
@@ -1061,9 +1061,8 @@ namespace Elrevia.Vcl
                 Invalidate();
                 if (Value)
                 {
-                    if ((ActionClient.Action != null))
+                    if (((ActionClient != null) && (ActionClient.Action is TCustomAction)))
                     {
-                        // The cast assumes a selected action is a TCustomAction.
                         Elrevia.Vcl.Units.Forms.Application.Hint = Elrevia.Vcl.Units.Controls.GetLongHint(((TCustomAction)ActionClient.Action).Hint);
                     }
                     else
@@ -1344,8 +1343,8 @@ namespace Elrevia.Vcl
                         lH = (((Margins.Top + ImageSize.Y) + ActualSpacing(ImageSize)) + CaptionHeight()) + Margins.Bottom;
                         break;
                 }
-                // Resize, re-lay out and re-align only when the size really changed. When the size
-                // is unchanged, CalcLayout is not run from here.
+                // Resize and re-align only when the size really changed. The layout is worked out
+                // again either way, because UpdateTextBounds has moved the text back to the origin.
                 if (((lW != Width) || (lH != Height)))
                 {
                     // SetBounds must come before CalcLayout, because CalcLayout reads Width and
@@ -1353,6 +1352,10 @@ namespace Elrevia.Vcl
                     SetBounds(Left, Top, lW, lH);
                     CalcLayout();
                     RequestAlign();
+                }
+                else
+                {
+                    CalcLayout();
                 }
             }
         }

@@ -488,11 +488,10 @@ namespace Elrevia.Vcl
         {
           if (FActionBar.Visible != Value)
           {
-            // A bar docked in a floating tool form is hidden by hiding the form. This branch
-            // always sets it to false, whatever the new value.
+            // A bar docked in a floating tool form is shown or hidden with the form.
             if (FActionBar.Parent is TXToolDockForm)
             {
-              FActionBar.Parent.Visible = false;
+              FActionBar.Parent.Visible = FVisible;
             }
             else
             {

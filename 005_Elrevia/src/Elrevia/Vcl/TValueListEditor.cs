@@ -635,7 +635,7 @@ namespace Elrevia.Vcl
     /// </summary>
     protected internal override void RowMoved(int FromIndex, int ToIndex)
     {
-      Strings.Move(FromIndex, ToIndex);
+      Strings.Move(FromIndex - FixedRows, ToIndex - FixedRows);
       base.RowMoved(FromIndex, ToIndex);
     }
 
